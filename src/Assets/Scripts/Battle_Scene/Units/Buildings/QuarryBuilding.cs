@@ -1,0 +1,8 @@
+public class QuarryBuilding : ResourceAttachmentBuilding
+{
+	public override void OnStartTurn()
+	{
+		Owner.Gold += 1;
+		base.OnStartTurn();
+	}
+}

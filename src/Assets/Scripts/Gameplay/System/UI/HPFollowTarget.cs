@@ -1,0 +1,117 @@
+using UnityEngine;
+
+public class HPFollowTarget : UIFollowTarget
+{	
+	private bool isGlow;
+	private Building[] building;
+	protected override void OnUpdate (bool isVisible)
+	{
+		Vector3 eh = gameCamera.WorldToViewportPoint(target.position);
+		Vector3 sc = new Vector3(1f, 1f, 1f);
+		if (isVisible)
+		{
+			transform.position = uiCamera.ViewportToWorldPoint(eh);
+			
+			eh = mTrans.localPosition;
+			eh.x = Mathf.FloorToInt(eh.x);
+			
+			Troop troop;
+			Unit unit;
+			float pixelSize = (480f / gameCamera.orthographicSize);
+			
+			troop = target.transform.GetComponent<Troop>();
+			unit = target.transform.GetComponent<Unit>();
+			
+			if (!(troop==null?false:true))
+      		{
+				eh.y = Mathf.FloorToInt(eh.y) + Mathf.Sqrt(pixelSize * 45f);
+			}
+      		else if (troop.IsCavalry == true)
+      		{
+				eh.y = Mathf.FloorToInt(eh.y) + Mathf.Sqrt(pixelSize * 80f);
+			}
+      		else
+      		{
+				eh.y = Mathf.FloorToInt(eh.y) + Mathf.Sqrt(pixelSize * 45f);
+			}	
+			eh.z = 0f;
+			if (!(troop==null?false:true))
+      		{
+				eh.z = 10f;
+			}
+			
+			mTrans.localPosition = eh;
+			
+			//resize start
+			sc.x = 0.45f;
+			sc.y = 6.5f / Mathf.Sqrt(360f / gameCamera.orthographicSize);
+			if(sc.y >= 0.9f)
+			{
+				sc.y = 0.9f;
+			}
+			else if(sc.y <= 0.68f)
+			{
+				sc.y = 0.68f;
+			}
+			sc.z = 1f;
+			
+			mTrans.localScale = sc;
+			
+			if(unit.Health == unit.MaxHealth)
+			{
+				foreach (Transform thing in transform)
+				{
+					thing.gameObject.SetActive(false);
+				}
+			}
+			else
+			{
+				foreach (Transform thing in transform)
+				{
+					thing.gameObject.SetActive(true);
+				}
+			}
+			//resize end
+			//alpha start
+			if(isOnBuilding(unit))
+			{
+				if(GetComponent<UIPanel>().alpha <= 0.5f)
+				{
+					isGlow = false;
+				}
+				else if(GetComponent<UIPanel>().alpha >= 1.0f)
+				{
+					isGlow = true;
+				}
+				if(isGlow)
+				{
+					GetComponent<UIPanel>().alpha -= 0.05f;
+				}
+				else
+				{
+					GetComponent<UIPanel>().alpha += 0.05f;
+				}
+			}
+			else
+			{
+				GetComponent<UIPanel>().alpha = 1f;
+			}
+			//alpha end
+		}
+	}
+	private void Start()
+	{
+		building = FindObjectsOfType(typeof(Building)) as Building[];
+	}
+	private bool isOnBuilding(Unit m_unit)
+	{
+		foreach(Building thing in building)
+		{
+			if(m_unit.node == thing.node)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+}

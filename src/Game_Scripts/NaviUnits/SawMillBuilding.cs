@@ -1,0 +1,23 @@
+public class SawMillBuilding : ResourcesBuilding
+{
+    protected override void Start()
+    {
+        base.Start();
+        BattlePlayer.OnResourcesIncreased += IncreaseWood;
+    }
+
+    public override void OnStartTurn()
+    {
+        Owner.Wood++;
+        base.OnStartTurn();
+    }
+
+    public void IncreaseWood(BattlePlayer player)
+    {
+        if(player.Team == Owner.Team)
+        {
+            Owner.Wood++;
+        }
+    }
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class QuitPanel : UI
+{
+
+	void Awake()
+	{
+		m_bBypassControllerRestriction = true;
+	}
+}
