@@ -1529,7 +1529,7 @@ public void salvageInfosUndo()
 	public void ShowMergeTilesForTroop()
 	{
 		TileNode nodeToCheck;
-		for(int i = 0; i < SelectedTroop.node.nodeLinks.Count;++i)
+		for(int i = 0; i < SelectedTroop.node.nodeLinks.Length;++i)
 		{
 			nodeToCheck = SelectedTroop.node.nodeLinks[i];
 			Unit u = nodeToCheck.GetUnitInLevel(TileNode.TileType.LandUnit) as Unit;

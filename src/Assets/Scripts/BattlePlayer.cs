@@ -309,15 +309,15 @@ public class BattlePlayer : MonoBehaviour
         }
 
         string descFarming = Localization.Localize("game_label_techTreeFarming");
-        InitTechEntry(ref TechTree[(int)TechList.Farming], "Farming", descFarming.Replace("#", "2"), descFarming.Replace("#", "4"), descFarming.Replace("#", "6"));
+        InitTechEntry(ref TechTree[(int)Tech.Farming], "Farming", descFarming.Replace("#", "2"), descFarming.Replace("#", "4"), descFarming.Replace("#", "6"));
         string descForestry = Localization.Localize("game_label_techTreeForestry");
-        InitTechEntry(ref TechTree[(int)TechList.Forestry], "Forestry", descForestry.Replace("#", "2"), descForestry.Replace("#", "4"), descForestry.Replace("#", "6"));
+        InitTechEntry(ref TechTree[(int)Tech.Forestry], "Forestry", descForestry.Replace("#", "2"), descForestry.Replace("#", "4"), descForestry.Replace("#", "6"));
         string descMining = Localization.Localize("game_label_techTreeMining");
-        InitTechEntry(ref TechTree[(int)TechList.Mining], "Mining", descMining.Replace("#", "2"), descMining.Replace("#", "4"), descMining.Replace("#", "6"));
-        InitTechEntry(ref TechTree[(int)TechList.Ballistics], "Ballistics", Localization.Localize("game_label_techTreeBallistics01"), Localization.Localize("game_label_techTreeBallistics02"), (Faction == Faction.England ? Localization.Localize("game_label_techTreeBallistics03England") : Localization.Localize("game_label_techTreeBallistics03")));
-        InitTechEntry(ref TechTree[(int)TechList.Forging], "Forging", Localization.Localize("game_label_techTreeForging01"), Localization.Localize("game_label_techTreeForging02"), (Faction == Faction.Hapsburgs ? Localization.Localize("game_label_techTreeForging03Germany") : Localization.Localize("game_label_techTreeForging03")));
-        InitTechEntry(ref TechTree[(int)TechList.Husbandry], "Husbandry", Localization.Localize("game_label_techTreeHusbandry01"), Localization.Localize("game_label_techTreeHusbandry02"), (Faction == Faction.France ? Localization.Localize("game_label_techTreeHusbandry03France") : Localization.Localize("game_label_techTreeHusbandry03")));
-        InitTechEntry(ref TechTree[(int)TechList.Engineering], "Engineering", Localization.Localize("game_label_techTreeEngineering01"), Localization.Localize("game_label_techTreeEngineering02"), Localization.Localize("game_label_techTreeEngineering03"));
+        InitTechEntry(ref TechTree[(int)Tech.Mining], "Mining", descMining.Replace("#", "2"), descMining.Replace("#", "4"), descMining.Replace("#", "6"));
+        InitTechEntry(ref TechTree[(int)Tech.Ballistics], "Ballistics", Localization.Localize("game_label_techTreeBallistics01"), Localization.Localize("game_label_techTreeBallistics02"), (Faction == Faction.England ? Localization.Localize("game_label_techTreeBallistics03England") : Localization.Localize("game_label_techTreeBallistics03")));
+        InitTechEntry(ref TechTree[(int)Tech.Forging], "Forging", Localization.Localize("game_label_techTreeForging01"), Localization.Localize("game_label_techTreeForging02"), (Faction == Faction.Hapsburgs ? Localization.Localize("game_label_techTreeForging03Germany") : Localization.Localize("game_label_techTreeForging03")));
+        InitTechEntry(ref TechTree[(int)Tech.Husbandry], "Husbandry", Localization.Localize("game_label_techTreeHusbandry01"), Localization.Localize("game_label_techTreeHusbandry02"), (Faction == Faction.France ? Localization.Localize("game_label_techTreeHusbandry03France") : Localization.Localize("game_label_techTreeHusbandry03")));
+        InitTechEntry(ref TechTree[(int)Tech.Engineering], "Engineering", Localization.Localize("game_label_techTreeEngineering01"), Localization.Localize("game_label_techTreeEngineering02"), Localization.Localize("game_label_techTreeEngineering03"));
     }
 
     private void InitTechEntry(ref TechEntry tech, string name, string desc1, string desc2, string desc3)

@@ -187,7 +187,7 @@ public class OnlineMultiplayerGame : Game
         base.OnUnitEvent(unit, eventCode);
         
         // On arrival at new tile
-        if (eventCode == (int)UnitEvents.UNIT_EVENT_TARGETREACHED ) {
+        if (eventCode == (int)UnitEventCode.MoveComplete ) {
 			if(MPMessageQueue.Peek() != null && MPMessageQueue.Peek().m_type == "Move")
 				MPMessageQueue.ResolveCurrent();
 			

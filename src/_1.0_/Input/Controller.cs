@@ -3,6 +3,10 @@ using UnityEngine;
 
 public class Controller : MonoBehaviour
 {
+    public const int A = 0, B = 1, X = 2, Y = 3, L1 = 4, R1 = 5, L = L1, R = R1, Start = 7;
+    public const int LEFT_X = 1, LEFT_Y = 2, RIGHT_X = 3, RIGHT_Y = 4, LEFT_TRIGGER = 5, RIGHT_TRIGGER = 6;
+    public const int LeftStickHoriz = LEFT_X, LeftStickVic = LEFT_Y, RightStickHoriz = RIGHT_X, RightStickVic = RIGHT_Y, LT = LEFT_TRIGGER, RT = RIGHT_TRIGGER;
+
     private static int s_joy1 = 1;
     private static int s_joy2 = 2;
 

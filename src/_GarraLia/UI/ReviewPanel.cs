@@ -28,19 +28,19 @@ public class ReviewPanel : UI
 
         switch ((int)Game.Instance.CurrentPlayer.Faction)
         {
-            case (int)BattlePlayer.Faction.England:
+            case (int)global::Faction.England:
                 flagSprite = "flag_england";
                 specialUnitSprite = "icon_longbow";
                 break;
-            case (int)BattlePlayer.Faction.France:
+            case (int)global::Faction.France:
                 flagSprite = "flag_france";
                 specialUnitSprite = "icon_knight_special";
                 break;
-            case (int)BattlePlayer.Faction.German:
+            case (int)global::Faction.Hapsburgs:
                 flagSprite = "flag_germany";
                 specialUnitSprite = "icon_pikemen_special";
                 break;
-            case (int)BattlePlayer.Faction.Spain:
+            case (int)global::Faction.Spain:
                 flagSprite = "flag_spain";
                 specialUnitSprite = "icon_peasant";
                 break;

@@ -1,6 +1,4 @@
-using UnityEngine.SocialPlatforms.GameCenter;
 
-using UnityEngine.SocialPlatforms;
 using System;
 using UnityEngine;
 public class TopPanel : UI

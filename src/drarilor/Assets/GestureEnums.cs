@@ -13,7 +13,9 @@ public enum Faction
 	England,
 	France,
 	Hapsburgs,
-	Spain
+	Spain,
+	Swiss,
+	Any
 }
 
 public enum FingerHoverPhase
@@ -78,7 +80,13 @@ public enum Tech
 	Ballistics,
 	Forging,
 	Husbandry,
-	Engineering
+	Engineering,
+	Fletching = Ballistics,
+	Bowyer = Ballistics,
+	Blacksmith = Forging,
+	HorseBreeding = Husbandry,
+	Stables = Husbandry,
+	EngineerGuild = Engineering
 }
 
 public enum Themes
@@ -151,7 +159,8 @@ public enum UnitType
 	LumberCamp,
 	GoldMine,
 	MineShaft,
-	Stable
+	Stable,
+	None
 }
 
 [System.Serializable]

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DragonStationDefense;
-using GarveLin.IMGUI;
 
 // This class is to help with reveting back to the title screen when some has lost
 // there network connection in the midst of multiplayer.

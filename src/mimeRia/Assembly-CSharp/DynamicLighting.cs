@@ -1,5 +1,4 @@
 using UnityEngine;
-using PowerUp;
 
 public class DynamicLighting : MonoBehaviour {
     public float m_maxHeight, m_minHeight;

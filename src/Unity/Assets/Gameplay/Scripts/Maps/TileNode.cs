@@ -24,7 +24,8 @@ public class TileNode : MonoBehaviour
 		Roads,
 		Bridge,
 		None,
-		Border
+		Border,
+		Normal = Plains
 	};
 
 	public MapNav parent;
@@ -232,7 +233,7 @@ public class TileNode : MonoBehaviour
 	}
 
 
-	public List<TileNode> GetPathable(float moveRange, TileNode.TileType validNodesLayer, int team, bool useActualMoveCost)
+	public List<TileNode> GetPathable(float moveRange, TileNode.TileType validNodesLayer, int team, bool useActualMoveCost = false)
 	{
 		List<TileNode> pathableNode= new List<TileNode>();
 		Dictionary<TileNode,float> yeOldeQueue = new Dictionary<TileNode, float>();

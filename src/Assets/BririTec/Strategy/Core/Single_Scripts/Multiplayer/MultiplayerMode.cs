@@ -11,7 +11,8 @@ public class MultiplayerMode : MonoBehaviour {
 		Host,
 		Client,
 		NoHost,
-		BothHost
+		BothHost,
+		FirstPlayer = Host
 	}
 	
 	public enum menuType

@@ -1,0 +1,18 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SavedPlayer
+{
+	public int team;
+	public int gold;
+	public int wood;
+	public int mercenaryPoints;
+	public int kills;
+	public int researches;
+	public int captures;
+	public int techPoints;
+	public List<int> techTree;
+	public List<bool> skillList;
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SavedUnit
+{
+	public string rotX;
+	public string rotY;
+	public string rotZ;
+	public string rotW;
+	public string health;
+	public int playerTeam;
+	public string unitType;
+	public bool turnDone;
+	public bool isBeingBuilded;
+	public bool isBuilding;
+	public int level;
+	public string node;
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class GameTypes
+{
+	public const int Campaign = 0;
+	public const int Online = 2;
+}

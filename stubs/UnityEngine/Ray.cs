@@ -1,0 +1,11 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public struct Ray
+	{
+		public Ray(Vector3 origin, Vector3 direction) { }
+	}
+}
