@@ -1,0 +1,76 @@
+// The player's commands, as DESIGN.md lists them: send, tap, drag, pinch, key, wait, show.
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+public static class Commands
+{
+	public static void Execute(string line, TextWriter output)
+	{
+		string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0 || words[0].StartsWith("#"))
+		{
+			return;
+		}
+		switch (words[0])
+		{
+			case "send":
+				Send(words, output);
+				break;
+			case "key":
+				EngineHost.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+				EngineHost.Step();
+				break;
+			case "wait":
+				EngineHost.Run(Number(words[1]));
+				break;
+			case "show":
+				ScreenText.Show(output);
+				break;
+			default:
+				output.WriteLine("Unknown command: " + words[0]);
+				break;
+		}
+	}
+
+	// What an NGUI button or checkbox does: SendMessage to the named GameObject, with an optional argument.
+	static void Send(string[] words, TextWriter output)
+	{
+		GameObject target = ScreenText.FindObject(words[1]);
+		if (target == null)
+		{
+			output.WriteLine("No object " + words[1]);
+			return;
+		}
+		if (words.Length > 3)
+		{
+			target.SendMessage(words[2], Argument(words[3]));
+		}
+		else
+		{
+			target.SendMessage(words[2]);
+		}
+		EngineHost.Step();
+	}
+
+	static object Argument(string word)
+	{
+		bool flag;
+		int whole;
+		if (bool.TryParse(word, out flag))
+		{
+			return flag;
+		}
+		if (int.TryParse(word, NumberStyles.Integer, CultureInfo.InvariantCulture, out whole))
+		{
+			return whole;
+		}
+		return word;
+	}
+
+	static float Number(string word)
+	{
+		return float.Parse(word, CultureInfo.InvariantCulture);
+	}
+}

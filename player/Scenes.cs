@@ -1,0 +1,19 @@
+// The scene builders: Unity builds a scene from its scene file; none exists here, so each builder creates the
+// GameObjects and components that the scripts of that scene find or are wired to, as the scene file would have.
+using UnityEngine;
+
+public static class Scenes
+{
+	public const string Boot = "Boot";
+
+	public static void Register()
+	{
+		EngineHost.RegisterScene(Boot, BuildBoot);
+	}
+
+	// The first scene: ChoosePlatform goes on to the title screen (or the OBB downloader when its flag asks).
+	static void BuildBoot()
+	{
+		new GameObject("ChoosePlatform").AddComponent<ChoosePlatform>();
+	}
+}

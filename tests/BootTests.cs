@@ -1,0 +1,22 @@
+using UnityEngine;
+using Xunit;
+
+public class BootTests : GameTest
+{
+	[Fact]
+	public void BootSceneGoesOnToTheTitleScreen()
+	{
+		EngineHost.LoadScene(Scenes.Boot);
+		EngineHost.Step();
+		Assert.Equal("TitleAndroid", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void BootSceneGoesToTheDownloaderWhenItsFlagAsks()
+	{
+		EngineHost.RegisterScene("BootWithObb", () => new GameObject("ChoosePlatform").AddComponent<ChoosePlatform>().tryDownloadOBB = true);
+		EngineHost.LoadScene("BootWithObb");
+		EngineHost.Step();
+		Assert.Equal("OBBDownloader", Application.loadedLevelName);
+	}
+}
