@@ -1,8 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+// Stand-in for Prime31's GPGParticipant: a player in the real-time room (see GPGMultiplayerManager).
 public class GPGParticipant
 {
 	public string participantId { get; set; }

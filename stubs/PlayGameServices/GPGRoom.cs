@@ -1,8 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+// Stand-in for Prime31's GPGRoom: the real-time room that the room events report (see GPGMultiplayerManager).
 public class GPGRoom
 {
 	public string roomId { get; set; }

@@ -1,8 +1,5 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+// Stand-in for Prime31's GPGRoomUpdateStatus: the status the room events carry; the loopback room only reports success.
 public enum GPGRoomUpdateStatus
 {
+	Ok
 }

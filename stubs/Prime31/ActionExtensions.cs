@@ -1,13 +1,20 @@
+// Stand-in for Prime31's ActionExtensions: fire() calls an event's handlers if it has any.
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 
 namespace Prime31
 {
 	public static class ActionExtensions
 	{
-		public static void fire(this Action handler) { throw new System.NotImplementedException(); }
-		public static void fire<T>(this Action<T> handler, T param) { throw new System.NotImplementedException(); }
+		public static void fire(this Action handler)
+		{
+			if (handler != null)
+				handler();
+		}
+
+		public static void fire<T>(this Action<T> handler, T param)
+		{
+			if (handler != null)
+				handler(param);
+		}
 	}
 }

@@ -1,14 +1,53 @@
+// Stand-in for Prime31's GoogleIABManager: the billing events. GoogleIAB (the billing stand-in) raises them
+// while it handles a call; billingNotSupportedEvent and queryInventoryFailedEvent are never raised.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class GoogleIABManager : UnityEngine.MonoBehaviour
+public class GoogleIABManager : MonoBehaviour
 {
 	public static event Action billingSupportedEvent;
 	public static event Action<string> billingNotSupportedEvent;
 	public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
 	public static event Action<string> queryInventoryFailedEvent;
+	public static event Action<GooglePurchase> purchaseSucceededEvent;
+	public static event Action<string> purchaseFailedEvent;
 	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
 	public static event Action<string> consumePurchaseFailedEvent;
+
+	internal static void RaiseBillingSupported()
+	{
+		if (billingSupportedEvent != null)
+			billingSupportedEvent();
+	}
+
+	internal static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
+	{
+		if (queryInventorySucceededEvent != null)
+			queryInventorySucceededEvent(purchases, skus);
+	}
+
+	internal static void RaisePurchaseSucceeded(GooglePurchase purchase)
+	{
+		if (purchaseSucceededEvent != null)
+			purchaseSucceededEvent(purchase);
+	}
+
+	internal static void RaisePurchaseFailed(string error)
+	{
+		if (purchaseFailedEvent != null)
+			purchaseFailedEvent(error);
+	}
+
+	internal static void RaiseConsumePurchaseSucceeded(GooglePurchase purchase)
+	{
+		if (consumePurchaseSucceededEvent != null)
+			consumePurchaseSucceededEvent(purchase);
+	}
+
+	internal static void RaiseConsumePurchaseFailed(string error)
+	{
+		if (consumePurchaseFailedEvent != null)
+			consumePurchaseFailedEvent(error);
+	}
 }

@@ -1,8 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+// Stand-in for Prime31's GoogleSkuInfo: a product's store listing. The billing stand-in serves no listings.
 public class GoogleSkuInfo
 {
 	public string title { get; set; }

@@ -1,9 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
-public class Lobby : UnityEngine.MonoBehaviour
+// The match settings that MultiplayerMode.InitializeGame hands to the map scene (object "LobbyInfo").
+// It outlives the scene loads; the map's Game destroys it when the match ends or is left.
+public class Lobby : MonoBehaviour
 {
 	public string m_levelId;
 	public string m_winCondition;
@@ -15,4 +14,9 @@ public class Lobby : UnityEngine.MonoBehaviour
 	public string m_myId;
 	public int m_myIndex;
 	public int m_enemyIndex;
+
+	void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+	}
 }

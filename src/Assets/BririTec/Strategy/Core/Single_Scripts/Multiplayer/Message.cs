@@ -1,8 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+// One online multiplayer message, sent as JSON by MultiplayerMode.SendMessageToQueue and parsed by MPMessageQueue.
+// m_type names it ("UpdateMatch", "ReadyAck", "Start", "InitializeQuickAck", "ConnectAck", "Move", "Attack", "Merge",
+// "Build", "Salvage", "Train", "Upgrade", "Research", "Skill", "EndTurn"); the other fields are its data.
 public class Message
 {
 	public string m_type;
