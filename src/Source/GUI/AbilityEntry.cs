@@ -1,11 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
-public class AbilityEntry : UnityEngine.MonoBehaviour
+public class AbilityEntry : MonoBehaviour
 {
-	public UILabel m_name;
-	public UILabel m_description;
-	public UISprite m_icon;
+	public UILabel m_name;	//Ability name
+	public UILabel m_description;	//Ability description
+	public UISprite m_icon;	//Ability icon
 }

@@ -1,10 +1,21 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
+// Blocks the screen with a message while something is loading or connecting.
 public class LoadingOverlayPanel : UI
 {
-	public void ShowMessage() { throw new System.NotImplementedException(); }
-	public void ShowMessage(string message) { throw new System.NotImplementedException(); }
+	public UILabel m_message;
+
+	public void ShowMessage()
+	{
+		ShowMessage(Localization.Localize("game_label_loading"));
+	}
+
+	public void ShowMessage(string p_message)
+	{
+		m_message.text = p_message;
+		if (!m_isOpen)
+		{
+			Open();
+		}
+	}
 }
