@@ -1,10 +1,17 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class Utilities
 {
-	public static bool CheckForInternet() { throw new System.NotImplementedException(); }
-	public static bool IsDeviceShield() { throw new System.NotImplementedException(); }
+	// The network counts as reachable unless the setting BROADSWORD_OFFLINE=1 says it is down.
+	public static bool CheckForInternet()
+	{
+		return Environment.GetEnvironmentVariable("BROADSWORD_OFFLINE") != "1";
+	}
+
+	// No NVIDIA Shield here.
+	public static bool IsDeviceShield()
+	{
+		return false;
+	}
 }

@@ -1,12 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class TestGameController
 {
 	public enum GameType
 	{
-		Online,
+		Online = 2,
 	}
 }
