@@ -1,9 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
-public class CameraMove : UnityEngine.MonoBehaviour
+public class CameraMove : MonoBehaviour
 {
 	public bool allowInput;
 }

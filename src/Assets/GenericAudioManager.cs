@@ -1,11 +1,29 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
-public class GenericAudioManager : UnityEngine.MonoBehaviour
+public class GenericAudioManager : MonoBehaviour
 {
-	public void Play() { throw new System.NotImplementedException(); }
-	public void FadeIn(float duration) { throw new System.NotImplementedException(); }
-	public void FadeOut(float duration) { throw new System.NotImplementedException(); }
+	// the music that the AudioSource starts with; Play goes back to it
+	private AudioClip m_music;
+
+	protected virtual void Awake()
+	{
+		m_music = audio.clip;
+	}
+
+	public void Play()
+	{
+		audio.clip = m_music;
+		audio.loop = true;
+		audio.Play();
+	}
+
+	public void FadeIn(float p_duration)
+	{
+		TweenVolume.Begin(gameObject, p_duration, PlayerPrefs.GetInt("S.Music", 1));
+	}
+
+	public void FadeOut(float p_duration)
+	{
+		TweenVolume.Begin(gameObject, p_duration, 0);
+	}
 }

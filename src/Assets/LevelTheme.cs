@@ -1,12 +1,22 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
-public class LevelTheme : UnityEngine.MonoBehaviour
+public class LevelTheme : MonoBehaviour
 {
 	public Themes selectTheme;
-	public int getTheme() { throw new System.NotImplementedException(); }
-	public void EnableGrass() { throw new System.NotImplementedException(); }
-	public void DisableGrass() { throw new System.NotImplementedException(); }
+	public GameObject grass;
+
+	public int getTheme()
+	{
+		return (int)selectTheme;
+	}
+
+	public void EnableGrass()
+	{
+		grass.SetActive(true);
+	}
+
+	public void DisableGrass()
+	{
+		grass.SetActive(false);
+	}
 }

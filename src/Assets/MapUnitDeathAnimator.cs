@@ -1,9 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
-public class MapUnitDeathAnimator : UnityEngine.MonoBehaviour
+public class MapUnitDeathAnimator : MonoBehaviour
 {
 	public float m_deathDelay;
+
+	private void Start()
+	{
+		Destroy(gameObject, m_deathDelay);
+	}
 }

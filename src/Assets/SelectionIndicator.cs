@@ -1,10 +1,18 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
-public class SelectionIndicator : UnityEngine.MonoBehaviour
+public class SelectionIndicator : MonoBehaviour
 {
-	public void Show(Transform target) { throw new System.NotImplementedException(); }
-	public void changeLayer(int layer) { throw new System.NotImplementedException(); }
+	public Transform m_target;
+	public int m_layer;
+
+	public void Show(Transform p_target)
+	{
+		m_target = p_target;
+		transform.position = p_target.position;
+	}
+
+	public void changeLayer(int p_layer)
+	{
+		m_layer = p_layer;
+	}
 }

@@ -1,9 +1,18 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
-public class SetActiveFalseTimer : UnityEngine.MonoBehaviour
+public class SetActiveFalseTimer : MonoBehaviour
 {
-	public void StartTimer(float time) { throw new System.NotImplementedException(); }
+	// how long the effect shows; StartTimer adds its own time to it
+	public float m_duration = 2.0f;
+
+	public void StartTimer(float p_time)
+	{
+		CancelInvoke("SetActiveFalse");
+		Invoke("SetActiveFalse", m_duration + p_time);
+	}
+
+	private void SetActiveFalse()
+	{
+		gameObject.SetActive(false);
+	}
 }

@@ -1,9 +1,13 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
-public class ExplosionParticleController : UnityEngine.MonoBehaviour
+public class ExplosionParticleController : MonoBehaviour
 {
-	public void SetIntensity(float intensity) { throw new System.NotImplementedException(); }
+	public void SetIntensity(float p_intensity)
+	{
+		foreach(ParticleSystem particles in GetComponentsInChildren<ParticleSystem>())
+		{
+			particles.emissionRate *= p_intensity;
+			particles.maxParticles = Mathf.RoundToInt(particles.maxParticles * p_intensity);
+		}
+	}
 }
