@@ -1,14 +1,37 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for Map & Nav's TMNController (customised): the base of the game controller; it knows the map and keeps
+// the selected unit's object. Game overrides Start, OnClick and OnClearNaviUnitSelection.
 using UnityEngine;
 
-public abstract class TMNController : UnityEngine.MonoBehaviour
+public abstract class TMNController : MonoBehaviour
 {
 	public MapNav map;
 	protected GameObject mSelectedGameObject;
-	public virtual void Start() { throw new System.NotImplementedException(); }
-	public virtual void OnClick() { throw new System.NotImplementedException(); }
-	protected virtual void OnNaviUnitClick(GameObject unitGo) { throw new System.NotImplementedException(); }
-	protected virtual void OnClearNaviUnitSelection(GameObject clickedAnotherUnit) { throw new System.NotImplementedException(); }
+
+	public virtual void Start()
+	{
+		if(map == null)
+		{
+			map = MapNav.Instance;
+		}
+	}
+
+	// A click that hit no unit clears the selection.
+	public virtual void OnClick()
+	{
+		OnClearNaviUnitSelection(null);
+	}
+
+	protected virtual void OnNaviUnitClick(GameObject unitGo)
+	{
+		if(mSelectedGameObject != null && mSelectedGameObject != unitGo)
+		{
+			OnClearNaviUnitSelection(unitGo);
+		}
+		mSelectedGameObject = unitGo;
+	}
+
+	protected virtual void OnClearNaviUnitSelection(GameObject clickedAnotherUnit)
+	{
+		mSelectedGameObject = null;
+	}
 }

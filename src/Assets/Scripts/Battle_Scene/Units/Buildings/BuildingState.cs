@@ -1,8 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
 public enum BuildingState
 {
+	Constructing,
+	Built,
+	Damaged,
+	Destroyed,
 }

@@ -1,8 +1,5 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
-public class Projectile : UnityEngine.MonoBehaviour
+public class Projectile : MonoBehaviour
 {
 }
