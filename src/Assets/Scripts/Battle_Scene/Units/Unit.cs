@@ -8,8 +8,8 @@ using UnityEngine;
 public class Unit : NaviUnit
 {
 	// Battles a unit must survive to become a veteran, and the advantage a veteran gets in battle.
-	public const int VeteranBattles = 10;
-	public const float VeteranAdvantage = 0.25f;
+	private const int VeteranBattles = 10;
+	private const float VeteranAdvantage = 0.25f;
 
 	public UnitType Type;
 	public string Name;
