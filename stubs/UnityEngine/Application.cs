@@ -1,14 +1,18 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for UnityEngine.Application: LoadLevel queues a scene load that EngineHost performs at the end of the frame
+// (through the builder the host registered for that name); Quit raises EngineHost.QuitRequested.
 namespace UnityEngine
 {
 	public static class Application
 	{
-		public static void LoadLevel(string name) { throw new System.NotImplementedException(); }
-		public static void Quit() { throw new System.NotImplementedException(); }
-		public static void RegisterLogCallback(LogCallback handler) { throw new System.NotImplementedException(); }
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		internal static LogCallback s_logCallback;
+		internal static string s_levelToLoad;
+
+		public static string loadedLevelName { get; internal set; } = "";
+
+		public static void LoadLevel(string name) { s_levelToLoad = name; }
+		public static void Quit() { EngineHost.QuitRequested = true; }
+		public static void RegisterLogCallback(LogCallback handler) { s_logCallback = handler; }
 	}
 }

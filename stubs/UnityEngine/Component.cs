@@ -1,27 +1,64 @@
+// Stand-in for UnityEngine.Component and Behaviour: a part of a GameObject, with Unity 4's shortcuts to its siblings
+// (renderer, collider, audio...), lookups handed on to the GameObject, and Behaviour's enabled flag.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class Component : Object
 	{
-		public GameObject gameObject { get; set; }
-		public Transform transform { get; set; }
-		public string tag { get; set; }
-		public Renderer renderer { get; set; }
-		public Collider collider { get; set; }
-		public Rigidbody rigidbody { get; set; }
-		public AudioSource audio { get; set; }
-		public Camera camera { get; set; }
-		public Animation animation { get; set; }
-		public T GetComponent<T>() { throw new System.NotImplementedException(); }
-		public Component GetComponent(Type type) { throw new System.NotImplementedException(); }
-		public Component GetComponent(string type) { throw new System.NotImplementedException(); }
-		public Component GetComponentInChildren(Type t) { throw new System.NotImplementedException(); }
-		public T[] GetComponentsInChildren<T>() { throw new System.NotImplementedException(); }
-		public Component[] GetComponentsInChildren(Type t) { throw new System.NotImplementedException(); }
-		public bool CompareTag(string tag) { throw new System.NotImplementedException(); }
-		public void SendMessage(string methodName) { throw new System.NotImplementedException(); }
+		internal GameObject m_gameObject;
+
+		public GameObject gameObject { get { return m_gameObject; } }
+		public Transform transform { get { return m_gameObject.transform; } }
+		public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
+		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
+
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+
+		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
+		public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
+		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
+
+		public Component GetComponentInChildren(Type t)
+		{
+			Component[] all = GetComponentsInChildren(t);
+			return all.Length > 0 ? all[0] : null;
+		}
+
+		public Component[] GetComponentsInChildren(Type t)
+		{
+			return Array.FindAll(m_gameObject.GetComponentsInChildren<Component>(), t.IsInstanceOfType);
+		}
+
+		public bool CompareTag(string tag) { return m_gameObject.tag == tag; }
+		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
+
+		// The lifecycle, which only MonoBehaviour fills: catch up with the object's active state, then leave the object.
+		internal virtual void Refresh() { }
+		internal virtual void Disable() { }
+		internal virtual void Destroyed() { }
+	}
+
+	public class Behaviour : Component
+	{
+		internal bool m_enabled = true;
+
+		public bool enabled
+		{
+			get { return m_enabled; }
+			set
+			{
+				m_enabled = value;
+				Refresh();
+			}
+		}
 	}
 }

@@ -1,9 +1,0 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
-namespace UnityEngine
-{
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute { public RequireComponent(Type requiredComponent) { } }
-}
