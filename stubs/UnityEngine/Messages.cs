@@ -10,23 +10,32 @@ namespace UnityEngine
 	internal static class Messages
 	{
 		const BindingFlags Declared = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo[]> s_methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
+
+		// A method and the type of its one parameter (null if it has none).
+		struct Method
+		{
+			public MethodInfo m_info;
+			public Type m_parameter;
+		}
+
+		static readonly Dictionary<(Type, string), Method[]> s_methods = new Dictionary<(Type, string), Method[]>();
 
 		// The methods of that name taking no argument or one, the most derived class first.
-		static MethodInfo[] Methods(Type type, string name)
+		static Method[] Methods(Type type, string name)
 		{
-			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
-			MethodInfo[] methods;
+			(Type, string) key = (type, name);
+			Method[] methods;
 			if (!s_methods.TryGetValue(key, out methods))
 			{
-				List<MethodInfo> found = new List<MethodInfo>();
+				List<Method> found = new List<Method>();
 				for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				{
 					foreach (MethodInfo m in t.GetMethods(Declared))
 					{
-						if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1)
+						ParameterInfo[] parameters = m.GetParameters();
+						if (m.Name == name && !m.IsGenericMethodDefinition && parameters.Length <= 1)
 						{
-							found.Add(m);
+							found.Add(new Method { m_info = m, m_parameter = parameters.Length == 1 ? parameters[0].ParameterType : null });
 						}
 					}
 				}
@@ -35,39 +44,34 @@ namespace UnityEngine
 			return methods;
 		}
 
-		// With a value: the first method whose parameter takes it, else one without parameters. Without: one without
-		// parameters, else one with a parameter, which gets its default.
-		static MethodInfo Find(Type type, string name, object value, bool hasValue)
+		// With a value: the first method whose parameter takes it, else one without parameters; without: one without.
+		static Method? Find(Type type, string name, object value, bool hasValue)
 		{
-			MethodInfo[] methods = Methods(type, name);
-			if (hasValue)
+			Method[] methods = Methods(type, name);
+			foreach (Method m in methods)
 			{
-				foreach (MethodInfo m in methods)
-				{
-					ParameterInfo[] parameters = m.GetParameters();
-					if (parameters.Length == 1 && (value == null ? !parameters[0].ParameterType.IsValueType : parameters[0].ParameterType.IsInstanceOfType(value)))
-					{
-						return m;
-					}
-				}
-			}
-			foreach (MethodInfo m in methods)
-			{
-				if (m.GetParameters().Length == 0)
+				if (hasValue && m.m_parameter != null && (value == null ? !m.m_parameter.IsValueType : m.m_parameter.IsInstanceOfType(value)))
 				{
 					return m;
 				}
 			}
-			return hasValue || methods.Length == 0 ? null : methods[0];
+			foreach (Method m in methods)
+			{
+				if (m.m_parameter == null)
+				{
+					return m;
+				}
+			}
+			return null;
 		}
 
 		// Calls the message if the behaviour has it; tells whether it has.
 		internal static bool Call(MonoBehaviour target, string name, object value = null, bool hasValue = false)
 		{
-			MethodInfo method = Find(target.GetType(), name, value, hasValue);
+			Method? method = Find(target.GetType(), name, value, hasValue);
 			if (method != null)
 			{
-				Run(target, method, value);
+				Run(target, method.Value, value);
 			}
 			return method != null;
 		}
@@ -75,22 +79,15 @@ namespace UnityEngine
 		// Calls the message and hands back what it returns (null if it has no such method).
 		internal static object Invoke(MonoBehaviour target, string name, object value, bool hasValue)
 		{
-			MethodInfo method = Find(target.GetType(), name, value, hasValue);
-			return method == null ? null : Run(target, method, value);
+			Method? method = Find(target.GetType(), name, value, hasValue);
+			return method == null ? null : Run(target, method.Value, value);
 		}
 
-		static object Run(MonoBehaviour target, MethodInfo method, object value)
+		static object Run(MonoBehaviour target, Method method, object value)
 		{
-			ParameterInfo[] parameters = method.GetParameters();
-			object[] args = null;
-			if (parameters.Length == 1)
-			{
-				Type type = parameters[0].ParameterType;
-				args = new object[] { value ?? (type.IsValueType ? Activator.CreateInstance(type) : null) };
-			}
 			try
 			{
-				return method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
+				return method.m_info.Invoke(target, BindingFlags.DoNotWrapExceptions, null, method.m_parameter == null ? null : new object[] { value }, null);
 			}
 			catch (Exception e)
 			{

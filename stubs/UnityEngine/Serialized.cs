@@ -1,6 +1,6 @@
 // What Unity serializes of a component, which Instantiate copies and a prefab file may set: the fields that are public or
 // [SerializeField], not static, const, readonly or [NonSerialized], of a kind Unity keeps (numbers, strings, enums,
-// structs, UnityEngine.Object references, [Serializable] classes, and arrays and lists of these), declared on the
+// structs, UnityEngine.Object references, the game's [Serializable] classes, and arrays and lists of these), declared on the
 // class or its bases. The engine's own components keep all their fields. Also finds component classes by name.
 using System;
 using System.Collections;
@@ -48,7 +48,8 @@ namespace UnityEngine
 				return Kept(type.GetGenericArguments()[0]);
 			}
 			return type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type)
-				|| (type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type));
+				|| (type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type)
+					&& !type.Assembly.GetName().Name.StartsWith("System"));
 		}
 
 		internal static void CopyFields(object from, object to, Func<Object, Object> remap)
