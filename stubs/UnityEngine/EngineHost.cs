@@ -7,7 +7,7 @@
 // after Application.Quit, and last a pending Application.LoadLevel.
 // A scene load destroys every root object not kept by DontDestroyOnLoad, then runs the builder registered for the name.
 // While a builder runs, Awake/OnEnable wait and then run in creation order, as for objects read from a scene file, so a
-// builder may set fields after AddComponent.
+// builder may set fields after AddComponent; what they Destroy is gone before the first frame.
 using System;
 using System.Collections.Generic;
 
@@ -51,7 +51,7 @@ namespace UnityEngine
 			Action build;
 			if (!s_builders.TryGetValue(name, out build))
 			{
-				LogHandler("No builder for scene " + name);
+				LogHandler?.Invoke("No builder for scene " + name);
 				return;
 			}
 			s_suspend++;
@@ -74,6 +74,7 @@ namespace UnityEngine
 					c.Refresh();
 				}
 			}
+			DestroyDue();
 		}
 
 		public static void Step()
@@ -138,7 +139,8 @@ namespace UnityEngine
 			}
 		}
 
-		static void EndFrame()
+		// Objects whose Destroy is due; a load runs this too, so that what Awake destroyed never starts.
+		static void DestroyDue()
 		{
 			foreach (KeyValuePair<Object, float> pending in s_destroys.ToArray())
 			{
@@ -148,6 +150,11 @@ namespace UnityEngine
 					Object.DestroyNow(pending.Key);
 				}
 			}
+		}
+
+		static void EndFrame()
+		{
+			DestroyDue();
 			if (QuitRequested && !s_quitSent)
 			{
 				s_quitSent = true;
