@@ -39,13 +39,7 @@ namespace UnityEngine
 
 		public static void LoadScene(string name)
 		{
-			foreach (GameObject go in s_objects.ToArray())
-			{
-				if (go.transform.parent == null && !go.m_keep)
-				{
-					Object.DestroyNow(go);
-				}
-			}
+			DestroyRoots(false);
 			Application.loadedLevelName = name;
 			Time.timeSinceLevelLoad = 0f;
 			Action build;
@@ -77,23 +71,25 @@ namespace UnityEngine
 			DestroyDue();
 		}
 
+		// At once, with OnDisable/OnDestroy; those kept by DontDestroyOnLoad only if asked.
+		static void DestroyRoots(bool kept)
+		{
+			foreach (GameObject go in s_objects.ToArray())
+			{
+				if (go.transform.parent == null && (kept || !go.m_keep))
+				{
+					Object.DestroyNow(go);
+				}
+			}
+		}
+
 		public static void Step()
 		{
 			s_frame++;
 			Input.s_down.UnionWith(Input.s_raised);
 			Input.s_raised.Clear();
 			Time.Advance(FrameTime);
-			List<MonoBehaviour> live = new List<MonoBehaviour>();
-			foreach (GameObject go in s_objects)
-			{
-				foreach (Component c in go.m_components)
-				{
-					if (c is MonoBehaviour && ((MonoBehaviour)c).m_live)
-					{
-						live.Add((MonoBehaviour)c);
-					}
-				}
-			}
+			List<MonoBehaviour> live = Live();
 			foreach (MonoBehaviour behaviour in live)
 			{
 				Started(behaviour);
@@ -110,13 +106,27 @@ namespace UnityEngine
 			Input.s_down.Clear();
 		}
 
+		// The behaviours that are enabled on active objects (those destroyed are no longer).
+		static List<MonoBehaviour> Live()
+		{
+			List<MonoBehaviour> live = new List<MonoBehaviour>();
+			foreach (GameObject go in s_objects)
+			{
+				foreach (Component c in go.m_components)
+				{
+					if (c is MonoBehaviour && ((MonoBehaviour)c).m_live)
+					{
+						live.Add((MonoBehaviour)c);
+					}
+				}
+			}
+			return live;
+		}
+
+		// Calls Start the first time; tells whether the behaviour is still live.
 		static bool Started(MonoBehaviour behaviour)
 		{
-			if (!behaviour.m_live || behaviour.m_destroyed)
-			{
-				return false;
-			}
-			if (!behaviour.m_started)
+			if (behaviour.m_live && !behaviour.m_started)
 			{
 				behaviour.m_started = true;
 				System.Collections.IEnumerator routine = Messages.Invoke(behaviour, "Start", null, false) as System.Collections.IEnumerator;
@@ -125,7 +135,7 @@ namespace UnityEngine
 					behaviour.StartCoroutine(routine);
 				}
 			}
-			return behaviour.m_live && !behaviour.m_destroyed;
+			return behaviour.m_live;
 		}
 
 		static void Send(List<MonoBehaviour> behaviours, string message)
@@ -158,15 +168,9 @@ namespace UnityEngine
 			if (QuitRequested && !s_quitSent)
 			{
 				s_quitSent = true;
-				foreach (GameObject go in s_objects.ToArray())
+				foreach (MonoBehaviour behaviour in Live())
 				{
-					foreach (Component c in go.m_components.ToArray())
-					{
-						if (c is MonoBehaviour && ((MonoBehaviour)c).m_live)
-						{
-							Messages.Call((MonoBehaviour)c, "OnApplicationQuit");
-						}
-					}
+					Messages.Call(behaviour, "OnApplicationQuit");
 				}
 			}
 			string level = Application.s_levelToLoad;
@@ -191,14 +195,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			s_suspend = 0;
-			foreach (GameObject go in s_objects.ToArray())
-			{
-				if (go.transform.parent == null)
-				{
-					Object.DestroyNow(go);
-				}
-			}
-			s_objects.Clear();
+			DestroyRoots(true);
 			s_destroys.Clear();
 			MonoBehaviour.Clear();
 			Resources.Clear();

@@ -132,7 +132,7 @@ namespace UnityEngine
 			{
 				StopAllCoroutines();
 			}
-			bool live = active && enabled && !m_destroyed;
+			bool live = active && enabled;
 			if (live != m_live)
 			{
 				m_live = live;

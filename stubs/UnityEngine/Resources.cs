@@ -46,7 +46,7 @@ namespace UnityEngine
 			Type type = systemTypeInstance;
 			if (type != typeof(Object) && type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
 			{
-				return Asset(Path.GetFileName(path), type);
+				return Asset(path, type);
 			}
 			GameObject prefab = Prefab(path);
 			return prefab == null || !typeof(Component).IsAssignableFrom(type) ? prefab : prefab.GetComponent(type);
@@ -63,14 +63,14 @@ namespace UnityEngine
 			s_assets.Clear();
 		}
 
-		static Object Asset(string name, Type type)
+		static Object Asset(string path, Type type)
 		{
-			string key = type.FullName + ":" + name;
+			string key = type.FullName + ":" + path;
 			Object asset;
 			if (!s_assets.TryGetValue(key, out asset))
 			{
 				asset = s_assets[key] = (Object)Activator.CreateInstance(type, true);
-				asset.name = name;
+				asset.name = Path.GetFileName(path);
 			}
 			return asset;
 		}
