@@ -12,6 +12,7 @@ namespace UnityEngine
 	internal static class Serialized
 	{
 		const BindingFlags Declared = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+		static readonly Type[] s_bases = { typeof(object), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour) };
 		static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
 		static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
 
@@ -21,12 +22,13 @@ namespace UnityEngine
 			if (!s_fields.TryGetValue(type, out fields))
 			{
 				List<FieldInfo> found = new List<FieldInfo>();
-				for (Type t = type; t != null && t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+				for (Type t = type; Array.IndexOf(s_bases, t) < 0; t = t.BaseType)
 				{
 					bool engine = t.Assembly == typeof(Object).Assembly;
 					foreach (FieldInfo f in t.GetFields(Declared))
 					{
-						if (!f.IsDefined(typeof(NonSerializedAttribute), false) && (engine || (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && Kept(f.FieldType))))
+						bool kept = engine || (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && Kept(f.FieldType));
+						if (kept && !f.IsDefined(typeof(NonSerializedAttribute), false))
 						{
 							found.Add(f);
 						}
