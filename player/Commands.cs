@@ -19,8 +19,7 @@ public static class Commands
 				Send(words, output);
 				break;
 			case "key":
-				EngineHost.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
-				EngineHost.Step();
+				Key(line.Trim().Substring(4).Trim());
 				break;
 			case "wait":
 				EngineHost.Run(Number(words[1]));
@@ -50,6 +49,21 @@ public static class Commands
 		else
 		{
 			target.SendMessage(words[2]);
+		}
+		EngineHost.Step();
+	}
+
+	// A key by its KeyCode name (Escape), or a gamepad button by Unity's input name (joystick 1 button 0).
+	static void Key(string name)
+	{
+		KeyCode code;
+		if (Enum.TryParse(name, true, out code))
+		{
+			EngineHost.KeyDown(code);
+		}
+		else
+		{
+			EngineHost.KeyDown(name);
 		}
 		EngineHost.Step();
 	}
