@@ -1,6 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for FingerGestures' DragGesture: a one-finger drag; DeltaMove is how far the finger moved on the screen.
 using UnityEngine;
 
 public class DragGesture : Gesture

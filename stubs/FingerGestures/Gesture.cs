@@ -1,6 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for FingerGestures' Gesture: what a recognized gesture carries; Hit is the collider under the touch.
 using UnityEngine;
 
 public abstract class Gesture

@@ -1,8 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for FingerGestures' GestureRecognizer: the base of the recognizers (see GestureRecognizerTS<T>).
 using UnityEngine;
 
-public abstract class GestureRecognizer : UnityEngine.MonoBehaviour
+public abstract class GestureRecognizer : MonoBehaviour
 {
 }

@@ -1,6 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for FingerGestures' PinchGesture: a two-finger pinch; Delta is how much the fingers' distance changed.
 using UnityEngine;
 
 public class PinchGesture : Gesture

@@ -1,6 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for FingerGestures' PinchRecognizer: raises PinchGesture events (see GestureRecognizerTS<T>).
 using UnityEngine;
 
 public class PinchRecognizer : GestureRecognizerTS<PinchGesture>

@@ -1,6 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for FingerGestures' TapGesture: a one-finger tap.
 using UnityEngine;
 
 public class TapGesture : Gesture

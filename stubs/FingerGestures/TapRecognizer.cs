@@ -1,6 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for FingerGestures' TapRecognizer: raises TapGesture events (see GestureRecognizerTS<T>).
 using UnityEngine;
 
 public class TapRecognizer : GestureRecognizerTS<TapGesture>

@@ -1,10 +1,17 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's TweenColor: tweens the colour of the UIWidget on its object.
 using UnityEngine;
 
 public class TweenColor : UITweener
 {
-	public Color from;
-	public Color to;
+	public Color from = Color.white;
+	public Color to = Color.white;
+
+	protected override void OnUpdate(float factor)
+	{
+		UIWidget widget = GetComponent<UIWidget>();
+		if (widget != null)
+		{
+			widget.color = new Color(from.r + (to.r - from.r) * factor, from.g + (to.g - from.g) * factor, from.b + (to.b - from.b) * factor, from.a + (to.a - from.a) * factor);
+		}
+	}
 }

@@ -1,10 +1,13 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's TweenScale: tweens its object's local scale.
 using UnityEngine;
 
 public class TweenScale : UITweener
 {
-	public Vector3 from;
-	public Vector3 to;
+	public Vector3 from = Vector3.one;
+	public Vector3 to = Vector3.one;
+
+	protected override void OnUpdate(float factor)
+	{
+		transform.localScale = from * (1f - factor) + to * factor;
+	}
 }

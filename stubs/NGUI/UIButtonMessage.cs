@@ -1,9 +1,16 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's UIButtonMessage: when clicked (OnClick) while enabled, sends functionName to target, or to its own object when none.
 using UnityEngine;
 
-public class UIButtonMessage : UnityEngine.MonoBehaviour
+public class UIButtonMessage : MonoBehaviour
 {
 	public GameObject target;
+	public string functionName;
+
+	void OnClick()
+	{
+		if (enabled && !string.IsNullOrEmpty(functionName))
+		{
+			(target != null ? target : gameObject).SendMessage(functionName);
+		}
+	}
 }

@@ -1,9 +1,15 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's UIDraggablePanel: a scrolled panel; ResetPosition scrolls it back to the top.
 using UnityEngine;
 
-public class UIDraggablePanel : UnityEngine.MonoBehaviour
+public class UIDraggablePanel : MonoBehaviour
 {
-	public void ResetPosition() { throw new System.NotImplementedException(); }
+	public UIScrollBar verticalScrollBar;
+
+	public void ResetPosition()
+	{
+		if (verticalScrollBar != null)
+		{
+			verticalScrollBar.scrollValue = 0f;
+		}
+	}
 }

@@ -1,9 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's UIFilledSprite: a sprite that keeps how much of it is filled (0 to 1).
 using UnityEngine;
 
 public class UIFilledSprite : UISprite
 {
-	public float fillAmount { get; set; }
+	public float fillAmount = 1f;
 }

@@ -1,8 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's UIFont: a font asset that labels refer to; no glyphs are kept.
 using UnityEngine;
 
-public class UIFont : UnityEngine.MonoBehaviour
+public class UIFont : MonoBehaviour
 {
 }

@@ -1,10 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's UILabel: keeps its text and font (and, as a widget, its colour); nothing is drawn.
 using UnityEngine;
 
 public class UILabel : UIWidget
 {
-	public string text { get; set; }
-	public UIFont font { get; set; }
+	public string text = "";
+	public UIFont font;
 }

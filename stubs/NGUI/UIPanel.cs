@@ -1,9 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's UIPanel: keeps the alpha that its widgets would be drawn with; nothing is drawn.
 using UnityEngine;
 
-public class UIPanel : UnityEngine.MonoBehaviour
+public class UIPanel : MonoBehaviour
 {
-	public float alpha { get; set; }
+	public float alpha = 1f;
 }

@@ -1,8 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's UIRoot: marks the root of the NGUI hierarchy; there is no screen to scale to.
 using UnityEngine;
 
-public class UIRoot : UnityEngine.MonoBehaviour
+public class UIRoot : MonoBehaviour
 {
 }

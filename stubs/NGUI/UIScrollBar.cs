@@ -1,12 +1,21 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's UIScrollBar: keeps its scroll value and bar size; its alpha is its foreground widget's.
 using UnityEngine;
 
-public class UIScrollBar : UnityEngine.MonoBehaviour
+public class UIScrollBar : MonoBehaviour
 {
-	public float alpha { get; set; }
-	public float barSize { get; set; }
-	public float scrollValue { get; set; }
-	public UIWidget foreground { get; set; }
+	public UIWidget foreground;
+	public float scrollValue;
+	public float barSize = 1f;
+
+	public float alpha
+	{
+		get { return foreground != null ? foreground.alpha : 1f; }
+		set
+		{
+			if (foreground != null)
+			{
+				foreground.alpha = value;
+			}
+		}
+	}
 }

@@ -1,10 +1,13 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's UIWidget: keeps its colour, whose alpha is the widget's alpha; nothing is drawn.
 using UnityEngine;
 
-public abstract class UIWidget : UnityEngine.MonoBehaviour
+public abstract class UIWidget : MonoBehaviour
 {
-	public Color color { get; set; }
-	public float alpha { get; set; }
+	public Color color = Color.white;
+
+	public float alpha
+	{
+		get { return color.a; }
+		set { color.a = value; }
+	}
 }

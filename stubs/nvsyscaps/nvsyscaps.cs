@@ -1,11 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+// Stand-in for NVIDIA's Tegra capability plugin (nvsyscaps): this machine has no Tegra GPU, so the family is unknown.
 public static class nvsyscaps
 {
-	public static Nv_TegraGpuFamily GpuFamily { get; set; }
 	public enum Nv_TegraGpuFamily
 	{
 		NT_Unknown,
@@ -13,5 +8,10 @@ public static class nvsyscaps
 		NT_Tegra3,
 		NT_Wayne,
 		NT_Logan,
+	}
+
+	public static Nv_TegraGpuFamily GpuFamily
+	{
+		get { return Nv_TegraGpuFamily.NT_Unknown; }
 	}
 }
