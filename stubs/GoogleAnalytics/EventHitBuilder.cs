@@ -1,5 +1,5 @@
 // Stand-in for the Google Analytics v3 plugin's EventHitBuilder: keeps an event's category, action, label and value
-// (the setters chain, as the plugin's do) for Analytics to read back with the getters.
+// (the setters chain, as the plugin's do); it reads as "category/action/label/value", which Analytics logs.
 public class EventHitBuilder
 {
 	string m_category;
@@ -31,23 +31,9 @@ public class EventHitBuilder
 		return this;
 	}
 
-	public string GetEventCategory()
+	// The event as Analytics logs it: category/action/label/value.
+	public override string ToString()
 	{
-		return m_category;
-	}
-
-	public string GetEventAction()
-	{
-		return m_action;
-	}
-
-	public string GetEventLabel()
-	{
-		return m_label;
-	}
-
-	public long GetEventValue()
-	{
-		return m_value;
+		return m_category + "/" + m_action + "/" + m_label + "/" + m_value;
 	}
 }

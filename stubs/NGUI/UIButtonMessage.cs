@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UIButtonMessage: when clicked (OnClick) while enabled, sends functionName to target, or to its own object when none.
+// Stand-in for NGUI's UIButtonMessage: when clicked (OnClick) while enabled, sends functionName with the button's object
+// to target, or to its own object when none (handlers may take the button or nothing).
 using UnityEngine;
 
 public class UIButtonMessage : MonoBehaviour
@@ -10,7 +11,7 @@ public class UIButtonMessage : MonoBehaviour
 	{
 		if (enabled && !string.IsNullOrEmpty(functionName))
 		{
-			(target != null ? target : gameObject).SendMessage(functionName);
+			(target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

@@ -27,7 +27,7 @@ public class UICheckbox : MonoBehaviour
 				mChecked = value;
 				if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
 				{
-					eventReceiver.SendMessage(functionName, mChecked);
+					eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
 				}
 			}
 		}
