@@ -18,6 +18,17 @@ public static class Commands
 			case "send":
 				Send(words, output);
 				break;
+			case "tap":
+				Tap(words[1], output);
+				break;
+			case "drag":
+				FingerGestures.SimulateDrag(new Vector2(Number(words[1]), Number(words[2])));
+				EngineHost.Step();
+				break;
+			case "pinch":
+				FingerGestures.SimulatePinch(Number(words[1]));
+				EngineHost.Step();
+				break;
 			case "key":
 				Key(line.Trim().Substring(4).Trim());
 				break;
@@ -50,6 +61,25 @@ public static class Commands
 		{
 			target.SendMessage(words[2]);
 		}
+		EngineHost.Step();
+	}
+
+	// A tap on a map tile, by index in the map or by name, where the main camera shows it.
+	static void Tap(string tile, TextWriter output)
+	{
+		int index;
+		TileNode node = null;
+		if (MapNav.Instance != null)
+		{
+			node = int.TryParse(tile, out index) ? MapNav.Instance[index] : Array.Find(MapNav.Instance.nodes, n => n.name == tile);
+		}
+		if (node == null || Camera.main == null)
+		{
+			output.WriteLine("No tile " + tile);
+			return;
+		}
+		Vector3 point = Camera.main.WorldToScreenPoint(node.transform.position);
+		FingerGestures.SimulateTap(new Vector2(point.x, point.y));
 		EngineHost.Step();
 	}
 

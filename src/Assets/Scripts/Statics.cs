@@ -104,13 +104,6 @@ public static class Statics
 
 	public enum Techs
 	{
-		Farming,
-		Forestry,
-		Mining,
-		Ballistics,
-		Forging,
-		Husbandry,
-		Engineering,
-		TOTAL,
+		TOTAL = Tech.Engineering + 1,
 	}
 }
