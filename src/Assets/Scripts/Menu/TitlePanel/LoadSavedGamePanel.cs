@@ -36,7 +36,6 @@ public class LoadSavedGamePanel : UI
 	public void NoCallback()
 	{
 		PlayerPrefs.SetString("Data", string.Empty);
-		PlayerPrefs.SetInt("GameClosedCorrectly", 1);
 		PlayerPrefs.Save();
 		Close();
 	}
