@@ -53,7 +53,8 @@ public class Unit : NaviUnit
 		set
 		{
 			m_isTurnComplete = value;
-			if(Banner)
+			// not while a battle scene hides the banners (CommandQueue ends the AI attacker's turn after DoBattle)
+			if(Banner && Banner.gameObject.activeInHierarchy)
 			{
 				Banner.UpdateBanner();
 			}
