@@ -10,6 +10,7 @@ public class LoadSavedGamePanel : UI
 		SavedGame saved = SaveSystem.gameData[0];
 		Statics.SetGameType(saved.gameType);
 		TitleUI.comeFromLoad = true;
+		TitleUI.weathercomeFromLoad = true;
 
 		if (saved.gameType == GameType.Campaign)
 		{
