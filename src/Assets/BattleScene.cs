@@ -8,8 +8,6 @@ using UnityEngine;
 // Skipped battles resolve at once; a click (SkipBattleUI) ends the cut-scene early.
 public class BattleScene : MonoBehaviour
 {
-	public delegate void BattleCompleteDelegate(Unit attacker, Unit defender);
-
 	public static event Action BattleSceneOverEvent;
 
 	public float m_attackerFreezeTime = 2f;
@@ -21,10 +19,10 @@ public class BattleScene : MonoBehaviour
 
 	private Troop m_attacker;
 	private Unit m_victim;
-	private BattleCompleteDelegate m_onComplete;
+	private Action<Unit, Unit> m_onComplete;
 	private int m_strikes;
 
-	public void DoBattle(Troop attacker, Unit victim, BattleCompleteDelegate onComplete)
+	public void DoBattle(Troop attacker, Unit victim, Action<Unit, Unit> onComplete)
 	{
 		m_attacker = attacker;
 		m_victim = victim;
@@ -70,7 +68,7 @@ public class BattleScene : MonoBehaviour
 		}
 		m_doneCharging = true;
 
-		BattleCompleteDelegate onComplete = m_onComplete;
+		Action<Unit, Unit> onComplete = m_onComplete;
 		m_onComplete = null;
 		if (BattleSceneOverEvent != null)
 		{

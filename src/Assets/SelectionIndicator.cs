@@ -2,12 +2,10 @@ using UnityEngine;
 
 public class SelectionIndicator : MonoBehaviour
 {
-	public Transform m_target;
 	public int m_layer;
 
 	public void Show(Transform p_target)
 	{
-		m_target = p_target;
 		transform.position = p_target.position;
 	}
 

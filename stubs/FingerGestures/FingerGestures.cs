@@ -6,9 +6,7 @@ using UnityEngine;
 
 public class FingerGestures : MonoBehaviour
 {
-	public delegate bool GlobalTouchFilterDelegate(int fingerIndex, Vector2 position);
-
-	public static GlobalTouchFilterDelegate GlobalTouchFilter { get; set; }
+	public static System.Func<int, Vector2, bool> GlobalTouchFilter;
 
 	public static void SimulateTap(Vector2 screenPos)
 	{

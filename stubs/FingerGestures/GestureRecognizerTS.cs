@@ -3,11 +3,9 @@
 // ScreenRaycaster (on the recognizer's object, or else the scene's) finds under the touch.
 using UnityEngine;
 
-public abstract class GestureRecognizerTS<T> : GestureRecognizer where T : Gesture
+public abstract class GestureRecognizerTS<T> : MonoBehaviour where T : Gesture
 {
-	public delegate void GestureEventHandler(T gesture);
-
-	public event GestureEventHandler OnGesture;
+	public event System.Action<T> OnGesture;
 
 	internal void Raise(T gesture, Vector2 position)
 	{

@@ -15,11 +15,7 @@ public abstract class TMNController : MonoBehaviour
 		}
 	}
 
-	// A click that hit no unit clears the selection.
-	public virtual void OnClick()
-	{
-		OnClearNaviUnitSelection(null);
-	}
+	public abstract void OnClick();
 
 	protected virtual void OnNaviUnitClick(GameObject unitGo)
 	{
@@ -30,8 +26,5 @@ public abstract class TMNController : MonoBehaviour
 		mSelectedGameObject = unitGo;
 	}
 
-	protected virtual void OnClearNaviUnitSelection(GameObject clickedAnotherUnit)
-	{
-		mSelectedGameObject = null;
-	}
+	protected abstract void OnClearNaviUnitSelection(GameObject clickedAnotherUnit);
 }

@@ -10,12 +10,5 @@ public class UIScrollBar : MonoBehaviour
 	public float alpha
 	{
 		get { return foreground != null ? foreground.alpha : 1f; }
-		set
-		{
-			if (foreground != null)
-			{
-				foreground.alpha = value;
-			}
-		}
 	}
 }

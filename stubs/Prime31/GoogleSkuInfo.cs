@@ -1,8 +1,8 @@
 // Stand-in for Prime31's GoogleSkuInfo: a product's store listing. The billing stand-in serves no listings.
 public class GoogleSkuInfo
 {
-	public string title { get; set; }
-	public string price { get; set; }
-	public string description { get; set; }
-	public string productId { get; set; }
+	public string title { get; }
+	public string price { get; }
+	public string description { get; }
+	public string productId { get; }
 }

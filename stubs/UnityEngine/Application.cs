@@ -4,15 +4,13 @@ namespace UnityEngine
 {
 	public static class Application
 	{
-		public delegate void LogCallback(string condition, string stackTrace, LogType type);
-
-		internal static LogCallback s_logCallback;
+		internal static System.Action<string, string, LogType> s_logCallback;
 		internal static string s_levelToLoad;
 
 		public static string loadedLevelName { get; internal set; } = "";
 
 		public static void LoadLevel(string name) { s_levelToLoad = name; }
 		public static void Quit() { EngineHost.QuitRequested = true; }
-		public static void RegisterLogCallback(LogCallback handler) { s_logCallback = handler; }
+		public static void RegisterLogCallback(System.Action<string, string, LogType> handler) { s_logCallback = handler; }
 	}
 }

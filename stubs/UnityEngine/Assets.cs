@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	public enum WrapMode
 	{
-		Default = 0,
 		Once = 1,
 		Loop = 2,
 	}
@@ -19,14 +18,10 @@ namespace UnityEngine
 
 	public sealed class AnimationClip : Object
 	{
-		public float length { get; set; }
+		public float length;
 	}
 
-	public class Texture : Object
-	{
-	}
-
-	public sealed class Texture2D : Texture
+	public sealed class Texture2D : Object
 	{
 	}
 
@@ -59,7 +54,7 @@ namespace UnityEngine
 		}
 
 		public void SetColor(string propertyName, Color color) { m_properties[propertyName] = color; }
-		public void SetVector(string propertyName, Vector4 vector) { m_properties[propertyName] = vector; }
+		public void SetVector(string propertyName, Vector4 vector) { }
 	}
 
 	public class Renderer : Component
@@ -107,7 +102,7 @@ namespace UnityEngine
 
 	public sealed class ParticleSystem : Component
 	{
-		public Color startColor = Color.white;
+		public Color startColor;
 		public int maxParticles = 1000;
 		public float emissionRate = 10f;
 	}
@@ -136,8 +131,8 @@ namespace UnityEngine
 	{
 		internal AnimationState() { }
 
-		public float speed { get; set; } = 1f;
-		public int layer { get; set; }
+		public float speed;
+		public int layer;
 	}
 
 	// Its states are made as they are asked for by clip name; enumerating gives them.
@@ -146,8 +141,6 @@ namespace UnityEngine
 		[NonSerialized] readonly Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
 
 		public WrapMode wrapMode;
-
-		public bool isPlaying { get; private set; }
 
 		public AnimationState this[string name]
 		{
@@ -162,27 +155,20 @@ namespace UnityEngine
 			}
 		}
 
-		public bool Play()
-		{
-			isPlaying = true;
-			return true;
-		}
+		public bool Play() { return true; }
 
 		public void CrossFade(string animation, float fadeLength)
 		{
 			AnimationState state = this[animation];
-			isPlaying = true;
 		}
 
-		public void Stop() { isPlaying = false; }
+		public void Stop() { }
 
 		public IEnumerator GetEnumerator() { return new List<AnimationState>(m_states.Values).GetEnumerator(); }
 	}
 
 	public sealed class Animator : Behaviour
 	{
-		[NonSerialized] readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
-
-		public void SetBool(string name, bool value) { m_bools[name] = value; }
+		public void SetBool(string name, bool value) { }
 	}
 }

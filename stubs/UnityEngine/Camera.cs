@@ -1,13 +1,13 @@
 // Stand-in for Unity's Camera and Screen. Nothing is drawn: every camera projects orthographically along its
 // transform's forward, orthographicSize being half the view's height in world units, onto a screen of Screen.width x
-// Screen.height pixels (the host may set them). Screen and viewport points have z = distance in front of the camera.
+// Screen.height pixels. Screen and viewport points have z = distance in front of the camera.
 namespace UnityEngine
 {
 	public static class Screen
 	{
-		public static int width { get; set; } = 1280;
-		public static int height { get; set; } = 720;
-		public static int sleepTimeout { get; set; }
+		public static int width { get; } = 1280;
+		public static int height { get; } = 720;
+		public static int sleepTimeout;
 	}
 
 	public sealed class Camera : Behaviour

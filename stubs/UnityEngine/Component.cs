@@ -38,8 +38,6 @@ namespace UnityEngine
 
 		public bool CompareTag(string tag) { return m_gameObject.tag == tag; }
 		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
 
 		// The lifecycle, which only MonoBehaviour fills: catch up with the object's active state, then leave the object.
 		internal virtual void Refresh() { }

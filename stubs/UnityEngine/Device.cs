@@ -7,16 +7,11 @@ namespace UnityEngine
 {
 	public enum DeviceType
 	{
-		Unknown,
 		Handheld,
-		Console,
-		Desktop,
 	}
 
 	public enum NPOTSupport
 	{
-		None,
-		Restricted,
 		Full,
 	}
 
@@ -57,14 +52,14 @@ namespace UnityEngine
 	{
 		static int s_level;
 
-		public static float shadowDistance { get; set; }
+		public static float shadowDistance;
 		public static int GetQualityLevel() { return s_level; }
 		public static void SetQualityLevel(int index) { s_level = index; }
 	}
 
 	public static class RenderSettings
 	{
-		public static bool fog { get; set; }
+		public static bool fog;
 	}
 
 	public struct Rect
@@ -90,7 +85,7 @@ namespace UnityEngine
 
 	public static class GUI
 	{
-		public static Color color { get; set; }
+		public static Color color;
 		public static void Label(Rect position, string text) { }
 		public static bool Button(Rect position, string text) { return false; }
 		public static void Box(Rect position, string text) { }
@@ -100,7 +95,7 @@ namespace UnityEngine
 
 	public static class Gizmos
 	{
-		public static Color color { get; set; }
+		public static Color color;
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawIcon(Vector3 center, string name) { }
 	}

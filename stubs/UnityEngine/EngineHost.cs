@@ -129,7 +129,7 @@ namespace UnityEngine
 			if (behaviour.m_live && !behaviour.m_started)
 			{
 				behaviour.m_started = true;
-				System.Collections.IEnumerator routine = Messages.Invoke(behaviour, "Start", null, false) as System.Collections.IEnumerator;
+				System.Collections.IEnumerator routine = Messages.Invoke(behaviour, "Start") as System.Collections.IEnumerator;
 				if (routine != null)
 				{
 					behaviour.StartCoroutine(routine);

@@ -1,5 +1,4 @@
-// Stand-in for Unity's Mathf, Random (System.Random underneath, reseeded by Random.seed) and AnimationCurve with its
-// Keyframes.
+// Stand-in for Unity's Mathf, Random (System.Random underneath) and AnimationCurve with its Keyframes.
 using System;
 using System.Collections.Generic;
 
@@ -31,17 +30,6 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random s_random = new System.Random();
-		static int s_seed;
-
-		public static int seed
-		{
-			get { return s_seed; }
-			set
-			{
-				s_seed = value;
-				s_random = new System.Random(value);
-			}
-		}
 
 		public static float value { get { return (float)s_random.NextDouble(); } }
 		public static float Range(float min, float max) { return min + (max - min) * value; }
@@ -76,11 +64,7 @@ namespace UnityEngine
 			m_keys = new List<Keyframe>(keys);
 		}
 
-		public Keyframe[] keys
-		{
-			get { return m_keys.ToArray(); }
-			set { m_keys = new List<Keyframe>(value); }
-		}
+		public Keyframe[] keys { get { return m_keys.ToArray(); } }
 
 		// A straight line: both keys' tangents are its slope.
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)

@@ -76,11 +76,11 @@ namespace UnityEngine
 			return method != null;
 		}
 
-		// Calls the message and hands back what it returns (null if it has no such method).
-		internal static object Invoke(MonoBehaviour target, string name, object value, bool hasValue)
+		// Calls the message (without an argument) and hands back what it returns (null if it has no such method).
+		internal static object Invoke(MonoBehaviour target, string name)
 		{
-			Method? method = Find(target.GetType(), name, value, hasValue);
-			return method == null ? null : Run(target, method.Value, value);
+			Method? method = Find(target.GetType(), name, null, false);
+			return method == null ? null : Run(target, method.Value, null);
 		}
 
 		static object Run(MonoBehaviour target, Method method, object value)

@@ -6,24 +6,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float m_seconds;
 
 		public WaitForSeconds(float seconds) { m_seconds = seconds; }
 	}
 
-	// Loads here finish at once.
-	public class AsyncOperation : YieldInstruction
-	{
-	}
-
 	// A running coroutine: a stack of enumerators (a yielded IEnumerator runs on top of its caller) and what it waits for.
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour m_owner;
 		internal string m_name;
@@ -109,7 +100,7 @@ namespace UnityEngine
 		internal bool m_live;
 		internal bool m_started;
 
-		public bool useGUILayout { get; set; }
+		public bool useGUILayout;
 
 		public static void print(object message) { Debug.Log(message); }
 
@@ -166,12 +157,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName)
 		{
-			return Begin(Messages.Invoke(this, methodName, null, false) as IEnumerator, methodName);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			return Begin(Messages.Invoke(this, methodName, value, true) as IEnumerator, methodName);
+			return Begin(Messages.Invoke(this, methodName) as IEnumerator, methodName);
 		}
 
 		Coroutine Begin(IEnumerator routine, string name)
@@ -230,11 +216,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			s_invokes.Add(new Pending { m_owner = this, m_name = methodName, m_time = Time.time + time, m_rate = repeatRate });
-		}
-
-		public void CancelInvoke()
-		{
-			s_invokes.RemoveAll(p => p.m_owner == this);
 		}
 
 		public void CancelInvoke(string methodName)

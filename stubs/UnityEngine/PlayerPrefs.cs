@@ -68,8 +68,6 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out value) && value is string ? (string)value : defaultValue;
 		}
 
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value); }
 

@@ -52,9 +52,9 @@ namespace UnityEngine
 			return prefab == null || !typeof(Component).IsAssignableFrom(type) ? prefab : prefab.GetComponent(type);
 		}
 
-		public static AsyncOperation UnloadUnusedAssets()
+		// Assets here take no memory to free.
+		public static void UnloadUnusedAssets()
 		{
-			return new AsyncOperation();
 		}
 
 		internal static void Clear()

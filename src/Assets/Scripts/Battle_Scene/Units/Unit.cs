@@ -119,7 +119,6 @@ public class Unit : NaviUnit
 	{
 		IsTurnComplete = false;
 		isBeingBuilded = false;
-		hasUndo = false;
 		FogMaker.CalcFog(this, VisionRange, Team);
 	}
 

@@ -1,7 +1,3 @@
 public enum BuildingState
 {
-	Constructing,
-	Built,
-	Damaged,
-	Destroyed,
 }

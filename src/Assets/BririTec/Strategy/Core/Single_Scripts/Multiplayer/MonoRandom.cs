@@ -8,7 +8,6 @@ public static class MonoRandom
 
 	public static int seed
 	{
-		get { return randomSeed; }
 		set { randomSeed = value; }
 	}
 
