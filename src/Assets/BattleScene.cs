@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Prime31;
 using UnityEngine;
 
 // The close-up battle between two units: the attacker strikes (after the charge, or the siege engine's shot), then the
@@ -70,10 +71,7 @@ public class BattleScene : MonoBehaviour
 
 		Action<Unit, Unit> onComplete = m_onComplete;
 		m_onComplete = null;
-		if (BattleSceneOverEvent != null)
-		{
-			BattleSceneOverEvent();
-		}
+		BattleSceneOverEvent.fire();
 		onComplete(m_attacker, m_victim);
 	}
 

@@ -3,6 +3,7 @@
 // plugin's messages arrive in Unity. The component is created on demand ("GPGManager", DontDestroyOnLoad).
 using System;
 using System.Collections.Generic;
+using Prime31;
 using UnityEngine;
 
 public class GPGManager : MonoBehaviour
@@ -34,11 +35,7 @@ public class GPGManager : MonoBehaviour
 	internal static void PostAuthenticationSucceeded(string playerId)
 	{
 		EnsurePump();
-		Post(delegate
-		{
-			if (authenticationSucceededEvent != null)
-				authenticationSucceededEvent(playerId);
-		});
+		Post(delegate { authenticationSucceededEvent.fire(playerId); });
 	}
 
 	void Update()

@@ -12,6 +12,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using Prime31;
 using UnityEngine;
 
 public class GPGMultiplayerManager : MonoBehaviour
@@ -58,23 +59,13 @@ public class GPGMultiplayerManager : MonoBehaviour
 
 	internal static void InvitePlayers()
 	{
-		GPGManager.EnsurePump();
-		GPGManager.Post(delegate
-		{
-			if (onInvitePlayersCompletedEvent != null)
-				onInvitePlayersCompletedEvent(true);
-		});
+		GPGManager.Post(delegate { onInvitePlayersCompletedEvent.fire(true); });
 		OpenRoom(true);
 	}
 
 	internal static void OpenInvitationInbox()
 	{
-		GPGManager.EnsurePump();
-		GPGManager.Post(delegate
-		{
-			if (onInvitationInboxCompletedEvent != null)
-				onInvitationInboxCompletedEvent(true);
-		});
+		GPGManager.Post(delegate { onInvitationInboxCompletedEvent.fire(true); });
 		OpenRoom(false);
 	}
 
@@ -119,11 +110,7 @@ public class GPGMultiplayerManager : MonoBehaviour
 	{
 		GPGManager.EnsurePump();
 		CloseRoom();
-		GPGManager.Post(delegate
-		{
-			if (onLeftRoomEvent != null)
-				onLeftRoomEvent();
-		});
+		GPGManager.Post(delegate { onLeftRoomEvent.fire(); });
 	}
 
 	internal static void SendToAll(byte[] p_message)
@@ -169,7 +156,7 @@ public class GPGMultiplayerManager : MonoBehaviour
 		}
 		catch (Exception)
 		{
-			Raise(room, delegate { if (onDisconnectedFromRoomEvent != null) onDisconnectedFromRoomEvent(); });
+			Raise(room, delegate { onDisconnectedFromRoomEvent.fire(); });
 			return;
 		}
 
@@ -188,11 +175,11 @@ public class GPGMultiplayerManager : MonoBehaviour
 					break;
 				Raise(room, delegate { if (onRealTimeMessageReceivedEvent != null) onRealTimeMessageReceivedEvent(room.peerId, message); });
 			}
-			Raise(room, delegate { if (onPeerLeftEvent != null) onPeerLeftEvent(room.peerId); });
+			Raise(room, delegate { onPeerLeftEvent.fire(room.peerId); });
 		}
 		catch (Exception)
 		{
-			Raise(room, delegate { if (onPeerDisconnectedEvent != null) onPeerDisconnectedEvent(room.peerId); });
+			Raise(room, delegate { onPeerDisconnectedEvent.fire(room.peerId); });
 		}
 	}
 

@@ -2,6 +2,7 @@
 // while it handles a call; billingNotSupportedEvent and queryInventoryFailedEvent are never raised.
 using System;
 using System.Collections.Generic;
+using Prime31;
 using UnityEngine;
 
 public class GoogleIABManager : MonoBehaviour
@@ -15,11 +16,7 @@ public class GoogleIABManager : MonoBehaviour
 	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
 	public static event Action<string> consumePurchaseFailedEvent;
 
-	internal static void RaiseBillingSupported()
-	{
-		if (billingSupportedEvent != null)
-			billingSupportedEvent();
-	}
+	internal static void RaiseBillingSupported() { billingSupportedEvent.fire(); }
 
 	internal static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
 	{
@@ -27,27 +24,8 @@ public class GoogleIABManager : MonoBehaviour
 			queryInventorySucceededEvent(purchases, skus);
 	}
 
-	internal static void RaisePurchaseSucceeded(GooglePurchase purchase)
-	{
-		if (purchaseSucceededEvent != null)
-			purchaseSucceededEvent(purchase);
-	}
-
-	internal static void RaisePurchaseFailed(string error)
-	{
-		if (purchaseFailedEvent != null)
-			purchaseFailedEvent(error);
-	}
-
-	internal static void RaiseConsumePurchaseSucceeded(GooglePurchase purchase)
-	{
-		if (consumePurchaseSucceededEvent != null)
-			consumePurchaseSucceededEvent(purchase);
-	}
-
-	internal static void RaiseConsumePurchaseFailed(string error)
-	{
-		if (consumePurchaseFailedEvent != null)
-			consumePurchaseFailedEvent(error);
-	}
+	internal static void RaisePurchaseSucceeded(GooglePurchase purchase) { purchaseSucceededEvent.fire(purchase); }
+	internal static void RaisePurchaseFailed(string error) { purchaseFailedEvent.fire(error); }
+	internal static void RaiseConsumePurchaseSucceeded(GooglePurchase purchase) { consumePurchaseSucceededEvent.fire(purchase); }
+	internal static void RaiseConsumePurchaseFailed(string error) { consumePurchaseFailedEvent.fire(error); }
 }

@@ -1,4 +1,5 @@
 using System;
+using Prime31;
 using UnityEngine;
 
 // The player's campaign progress (three campaigns of five quests) and settings, kept in PlayerPrefs. The "cloud" copy
@@ -34,10 +35,7 @@ public static class Profile
 		{
 			Unpack(cloud);
 			Save();
-			if (loadFromCloudAction != null)
-			{
-				loadFromCloudAction();
-			}
+			loadFromCloudAction.fire();
 		}
 	}
 

@@ -4,48 +4,36 @@ using UnityEngine;
 // (fractions: 0.25f is +25%, as InfoPanel shows them and Troop.GetDamageTo adds them to its tile modifier).
 public static class TileDataTable
 {
-	public static float getMoveCostFor(TileNode.TerrainType terrain)
+	// move cost, attack bonus, defense bonus
+	static float[] Rules(TileNode.TerrainType terrain)
 	{
 		switch(terrain)
 		{
 		case TileNode.TerrainType.Woods:
-			return 2f;
+			return new float[] { 2f, 0f, 0.25f };
 		case TileNode.TerrainType.Mountains:
-			return 3f;
+			return new float[] { 3f, 0.25f, 0.5f };
 		case TileNode.TerrainType.River:
-			return 4f;
+			return new float[] { 4f, -0.25f, -0.25f };
 		case TileNode.TerrainType.Border:
-			return 99f;
+			return new float[] { 99f, 0f, 0f };
 		default:
-			return 1f;
+			return new float[] { 1f, 0f, 0f };
 		}
+	}
+
+	public static float getMoveCostFor(TileNode.TerrainType terrain)
+	{
+		return Rules(terrain)[0];
 	}
 
 	public static float getAtkBonusFor(TileNode.TerrainType terrain)
 	{
-		switch(terrain)
-		{
-		case TileNode.TerrainType.Mountains:
-			return 0.25f;
-		case TileNode.TerrainType.River:
-			return -0.25f;
-		default:
-			return 0f;
-		}
+		return Rules(terrain)[1];
 	}
 
 	public static float getDefBonusFor(TileNode.TerrainType terrain)
 	{
-		switch(terrain)
-		{
-		case TileNode.TerrainType.Woods:
-			return 0.25f;
-		case TileNode.TerrainType.Mountains:
-			return 0.5f;
-		case TileNode.TerrainType.River:
-			return -0.25f;
-		default:
-			return 0f;
-		}
+		return Rules(terrain)[2];
 	}
 }
