@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public static class TestGameController
 {
 	public enum GameType

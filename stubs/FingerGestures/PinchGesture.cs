@@ -1,6 +1,4 @@
 // Stand-in for FingerGestures' PinchGesture: a two-finger pinch; Delta is how much the fingers' distance changed.
-using UnityEngine;
-
 public class PinchGesture : Gesture
 {
 	public float Delta { get; set; }

@@ -1,6 +1,4 @@
 // Stand-in for NGUI's UIFilledSprite: a sprite that keeps how much of it is filled (0 to 1).
-using UnityEngine;
-
 public class UIFilledSprite : UISprite
 {
 	public float fillAmount = 1f;

@@ -1,6 +1,4 @@
 // Stand-in for NGUI's UILabel: keeps its text and font (and, as a widget, its colour); nothing is drawn.
-using UnityEngine;
-
 public class UILabel : UIWidget
 {
 	public string text = "";

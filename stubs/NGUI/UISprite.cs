@@ -1,6 +1,4 @@
 // Stand-in for NGUI's UISprite: keeps the name of the atlas sprite it shows (and, as a widget, its colour); nothing is drawn.
-using UnityEngine;
-
 public class UISprite : UIWidget
 {
 	public string spriteName;

@@ -1,8 +1,6 @@
 // Stand-ins for what Unity reads off the device and draws directly: Android's Java bridge (no Java here: calls give
 // default values), SystemInfo (a generic Android handset, no NVIDIA Tegra), quality and render settings that keep what is
 // set, and immediate-mode GUI and Gizmos, which draw nothing.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public enum DeviceType

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // The game-type codes of Statics.GetGameType(): 0 campaign, 1 hot-seat, 2 online, 3 champion (hot-seat maps against the AI).
 public static class GameType
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Text.Json;
-using UnityEngine;
 
 // The autosave of the running match: Game.saveAction fills it and keeps it as JSON in PlayerPrefs "Data"; TitleUI reads
 // it back for Game.loadSavedGame. gameData[0] is the match, playerData[team - 1] each player, unitData every unit.

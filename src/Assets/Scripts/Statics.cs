@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // The settings that one menu hands to the next scene: game type, factions, map spawn points, campaign and quest.
 public static class Statics
 {

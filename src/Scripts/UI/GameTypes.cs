@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public static class GameTypes
 {
 	public const int Campaign = 0;

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // Teams as Game numbers them: 1 the first (blue) player, 2 the second (red).
 public static class TEAM
 {

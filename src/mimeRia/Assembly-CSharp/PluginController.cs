@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // Stand-in for the Android side of the achievements plugin (the twin of IOSAchievementPlugin's levelOfPlayerAccordingAchievements
 // and loadPlayerLevel): there is no device plugin here, so load() finds no achievement count and playerLevel() reports
 // the count loaded, none.

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // Blocks the screen with a message while something is loading or connecting.
 public class LoadingOverlayPanel : UI
 {

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // Hot-seat with two gamepads: player 1, then player 2, press A on their own pad; each player's turn then
 // takes input only from that pad (Controller.Restrict, lifted again by MultiplayerMatchSettingsUI.OnBackCallback).
 public class MultiplayerControllerUI : UI

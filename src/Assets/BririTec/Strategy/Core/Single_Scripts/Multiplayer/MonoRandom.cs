@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // The random numbers that both online peers must draw alike: a small linear congruential generator whose whole state
 // is randomSeed, so a peer that takes the seed sent with a message ("Start", "Attack") draws the same sequence.
 public static class MonoRandom
