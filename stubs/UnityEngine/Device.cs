@@ -3,16 +3,6 @@
 // set, and immediate-mode GUI and Gizmos, which draw nothing.
 namespace UnityEngine
 {
-	public enum DeviceType
-	{
-		Handheld,
-	}
-
-	public enum NPOTSupport
-	{
-		Full,
-	}
-
 	public class AndroidJavaObject
 	{
 		public T Call<T>(string methodName, params object[] args) { return default(T); }
@@ -32,7 +22,7 @@ namespace UnityEngine
 		public static string processorType { get { return "ARMv7 VFPv3 NEON"; } }
 		public static int processorCount { get { return 4; } }
 		public static string operatingSystem { get { return "Android OS 4.4.2 / API-19"; } }
-		public static NPOTSupport npotSupport { get { return NPOTSupport.Full; } }
+		public static string npotSupport { get { return "Full"; } }
 		public static int graphicsShaderLevel { get { return 30; } }
 		public static int graphicsPixelFillrate { get { return -1; } }
 		public static int graphicsMemorySize { get { return 256; } }
@@ -41,7 +31,7 @@ namespace UnityEngine
 		public static string graphicsDeviceVendor { get { return "Generic"; } }
 		public static string graphicsDeviceName { get { return "Generic GPU"; } }
 		public static int graphicsDeviceID { get { return 0; } }
-		public static DeviceType deviceType { get { return DeviceType.Handheld; } }
+		public static string deviceType { get { return "Handheld"; } }
 		public static string deviceName { get { return "Android"; } }
 		public static string deviceModel { get { return "Generic Android"; } }
 	}
