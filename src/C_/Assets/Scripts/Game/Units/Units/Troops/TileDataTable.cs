@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // The rules of each terrain: what a step onto it costs and the attack and defense bonuses it gives
 // (fractions: 0.25f is +25%, as InfoPanel shows them and Troop.GetDamageTo adds them to its tile modifier).
 public static class TileDataTable
