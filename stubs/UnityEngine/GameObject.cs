@@ -178,7 +178,8 @@ namespace UnityEngine
 			return (T)AddComponent(typeof(T));
 		}
 
-		// Adds the components it requires ([RequireComponent]) first; Awake and OnEnable run now if the object is active.
+		// Adds the components it requires ([RequireComponent]) first, its serialized fields as Unity's serializer leaves them
+		// (Serialized.FillDefaults); Awake and OnEnable run now if the object is active.
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
@@ -189,6 +190,7 @@ namespace UnityEngine
 				}
 			}
 			Component component = Attach((Component)Activator.CreateInstance(componentType, true));
+			Serialized.FillDefaults(component);
 			component.Refresh();
 			return component;
 		}

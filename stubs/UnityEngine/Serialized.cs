@@ -106,6 +106,25 @@ namespace UnityEngine
 			return copy;
 		}
 
+		// As Unity's serializer leaves a new component: null strings, arrays, lists and [Serializable] objects made empty.
+		internal static void FillDefaults(object target)
+		{
+			foreach (FieldInfo f in Fields(target.GetType()))
+			{
+				Type type = f.FieldType;
+				if (f.GetValue(target) != null || typeof(Object).IsAssignableFrom(type) || f.DeclaringType.Assembly == typeof(Object).Assembly)
+				{
+					continue;
+				}
+				object value = type == typeof(string) ? "" : type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : type.IsValueType ? null : New(type);
+				if (value != null && !(value is string) && !(value is Array) && !(value is IList))
+				{
+					FillDefaults(value);
+				}
+				f.SetValue(target, value);
+			}
+		}
+
 		// An instance made by its parameterless constructor, or a blank one if it has none.
 		internal static object New(Type type)
 		{
