@@ -53,6 +53,11 @@ public static class Commands
 			output.WriteLine("No object " + words[1]);
 			return;
 		}
+		if (!target.activeInHierarchy || (words[2] == "OnClick" && target.collider != null && !target.collider.enabled))
+		{
+			output.WriteLine(words[1] + (target.activeInHierarchy ? " is disabled" : " is not on screen"));
+			return;
+		}
 		if (words.Length > 3)
 		{
 			target.SendMessage(words[2], Argument(words[3]));

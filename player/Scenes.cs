@@ -9,11 +9,20 @@ public static class Scenes
 	public static void Register()
 	{
 		EngineHost.RegisterScene(Boot, BuildBoot);
+		EngineHost.RegisterScene("TitleAndroid", TitleScene.Build);
+		EngineHost.RegisterScene("Title", TitleScene.Build);
+		EngineHost.RegisterScene("Loader", BuildLoader);
 	}
 
 	// The first scene: ChoosePlatform goes on to the title screen (or the OBB downloader when its flag asks).
 	static void BuildBoot()
 	{
 		new GameObject("ChoosePlatform").AddComponent<ChoosePlatform>();
+	}
+
+	// Between scenes: LevelLoader goes on to SceneControl.toLoad ("Title" is the title scene).
+	static void BuildLoader()
+	{
+		new GameObject("LevelLoader").AddComponent<LevelLoader>();
 	}
 }

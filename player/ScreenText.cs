@@ -11,18 +11,10 @@ public static class ScreenText
 		output.WriteLine("Scene: " + Application.loadedLevelName);
 		foreach (UI panel in Object.FindObjectsOfType(typeof(UI)))
 		{
-			output.WriteLine("Panel " + panel.name + (panel.m_isOpen ? " (open)" : ""));
-			foreach (Transform child in Descendants(panel.transform))
+			if (panel.m_isOpen)
 			{
-				UILabel label = child.GetComponent<UILabel>();
-				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
-				{
-					output.WriteLine("  label " + child.name + ": " + label.text);
-				}
-				if (child.GetComponent<UIButtonMessage>() != null || child.GetComponent<UIImageButton>() != null || child.GetComponent<UICheckbox>() != null)
-				{
-					output.WriteLine("  button " + child.name);
-				}
+				output.WriteLine("Panel " + panel.name + " (open)");
+				Widgets(panel.transform, "", output);
 			}
 		}
 		if (Game.Instance == null || Game.Instance.Players == null)
@@ -44,39 +36,74 @@ public static class ScreenText
 		}
 	}
 
-	// The named object of the scene, active or not; a path ("Panel/Button") finds a child.
-	public static GameObject FindObject(string name)
-	{
-		foreach (GameObject root in EngineHost.Roots)
-		{
-			if (root.name == name)
-			{
-				return root;
-			}
-			foreach (Transform child in Descendants(root.transform))
-			{
-				if (child.name == name)
-				{
-					return child.gameObject;
-				}
-			}
-			Transform found = root.transform.Find(name);
-			if (found != null)
-			{
-				return found.gameObject;
-			}
-		}
-		return null;
-	}
-
-	static IEnumerable<Transform> Descendants(Transform parent)
+	// What is on screen below a panel, by the path that send takes from the panel: buttons and checkboxes (with their
+	// "Lbl" text; "disabled" when their collider, NGUI's touch area, is off) and the other labels that hold text.
+	static void Widgets(Transform parent, string path, TextWriter output)
 	{
 		foreach (Transform child in parent)
 		{
-			yield return child;
-			foreach (Transform grandchild in Descendants(child))
+			string name = path + child.name;
+			Collider touch = child.GetComponent<Collider>();
+			string state = touch != null && !touch.enabled ? " (disabled)" : "";
+			UICheckbox checkbox = child.GetComponent<UICheckbox>();
+			UILabel label = child.GetComponent<UILabel>();
+			Transform caption = child.Find("Lbl");
+			if (!child.gameObject.activeSelf || child.GetComponent<UI>() != null)
 			{
-				yield return grandchild;
+				continue;
+			}
+			if (checkbox != null)
+			{
+				output.WriteLine("  checkbox " + name + ": " + (checkbox.isChecked ? "on" : "off") + state);
+			}
+			else if (child.GetComponent<UIButtonMessage>() != null || child.GetComponent<UIImageButton>() != null)
+			{
+				string text = caption != null ? caption.GetComponent<UILabel>().text : "";
+				output.WriteLine("  button " + name + (text != "" ? ": " + text : "") + state);
+			}
+			else
+			{
+				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
+				{
+					output.WriteLine("  label " + name + ": " + label.text);
+				}
+				Widgets(child, name + "/", output);
+			}
+		}
+	}
+
+	// The named object of the scene, an active one before an inactive one; "Name/Child/..." finds a child of it.
+	public static GameObject FindObject(string name)
+	{
+		int slash = name.IndexOf('/');
+		GameObject found = null;
+		foreach (GameObject root in EngineHost.Roots)
+		{
+			foreach (Transform t in Descendants(root.transform))
+			{
+				if (t.name == (slash < 0 ? name : name.Substring(0, slash)) && (found == null || !found.activeInHierarchy))
+				{
+					found = t.gameObject;
+				}
+			}
+		}
+		if (found == null || slash < 0)
+		{
+			return found;
+		}
+		Transform child = found.transform.Find(name.Substring(slash + 1));
+		return child != null ? child.gameObject : null;
+	}
+
+	// The object and all below it.
+	static IEnumerable<Transform> Descendants(Transform parent)
+	{
+		yield return parent;
+		foreach (Transform child in parent)
+		{
+			foreach (Transform below in Descendants(child))
+			{
+				yield return below;
 			}
 		}
 	}

@@ -59,6 +59,10 @@ namespace UnityEngine
 	{
 		List<Keyframe> m_keys;
 
+		public AnimationCurve() : this(new Keyframe[0])
+		{
+		}
+
 		public AnimationCurve(params Keyframe[] keys)
 		{
 			m_keys = new List<Keyframe>(keys);
