@@ -4,11 +4,13 @@ using Xunit;
 public class BootTests : GameTest
 {
 	[Fact]
-	public void BootSceneGoesOnToTheTitleScreen()
+	public void BootSceneGoesOnToTheTitleScreenAndOpensIt()
 	{
 		EngineHost.LoadScene(Scenes.Boot);
 		EngineHost.Step();
 		Assert.Equal("TitleAndroid", Application.loadedLevelName);
+		EngineHost.Step();
+		Assert.True(ScreenText.FindObject("TitleUI").GetComponent<TitleUI>().m_isOpen);
 	}
 
 	[Fact]

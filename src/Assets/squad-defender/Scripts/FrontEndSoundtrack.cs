@@ -98,7 +98,7 @@ public class FrontEndSoundtrack : MonoBehaviour
 		audio.clip = p_clip;
 		
 		//Fade In
-		TweenVolume.Begin(audio.gameObject, 2, 1);
+		TweenVolume.Begin(audio.gameObject, 2, PlayerPrefs.GetInt("S.Music", 1));
 	}
 	
 	private void OnGUI()
