@@ -175,8 +175,9 @@ public class TitleScene
 		m_desc.m_scrollBar.foreground = SceneKit.Add<UISprite>(m_desc.m_scrollBar.transform, "Foreground");
 		m_desc.m_dragPanel = m_desc.gameObject.AddComponent<UIDraggablePanel>();
 		m_desc.m_dragPanel.verticalScrollBar = m_desc.m_scrollBar;
+		m_desc.m_widgets.Add(SceneKit.Button(t, "Play", m_desc.gameObject, "OnPlayButton"));
 		m_desc.m_backTrigger = SceneKit.Opens(SceneKit.Button(t, "Back", null, null), m_select, m_desc);
-		m_desc.m_widgets.AddRange(new GameObject[] { SceneKit.Button(t, "Play", m_desc.gameObject, "OnPlayButton"), m_desc.m_backTrigger });
+		m_desc.m_widgets.Add(m_desc.m_backTrigger);
 	}
 
 	// Widgets 0 to 3 the checkboxes, 4 the language, 5 to 7 the qualities, 8 back. The end-turn warning is an in-game
