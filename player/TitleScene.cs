@@ -34,12 +34,11 @@ public class TitleScene
 	void Make()
 	{
 		GamepadManager gamepads = new GameObject("GamepadManager").AddComponent<GamepadManager>();
-		MultiplayerMode mode = new GameObject("MultiplayerMode").AddComponent<MultiplayerMode>();
+		MultiplayerMode multiplayerMode = new GameObject("MultiplayerMode").AddComponent<MultiplayerMode>();
 		m_soundtrack = Soundtrack();
 		Transform menu = new GameObject("MainMenu").transform;
-		menu.gameObject.AddComponent<TitleStart>();
+		TitleStart start = menu.gameObject.AddComponent<TitleStart>();
 		m_title = SceneKit.Panel<TitleUI>(menu, "TitleUI");
-		menu.GetComponent<TitleStart>().m_title = m_title;
 		m_mode = SceneKit.Panel<CampaignModeUI>(menu, "CampaignModeUI");
 		m_warning = SceneKit.Panel<NewCampaignWarningUI>(menu, "NewCampaignWarningUI");
 		m_select = SceneKit.Panel<CampaignSelectUI>(menu, "CampaignSelectUI");
@@ -48,7 +47,6 @@ public class TitleScene
 		m_desc = SceneKit.Panel<CampaignDescUI>(menu, "CampaignDescUI");
 		m_settings = SceneKit.Panel<SettingsUI>(menu, "SettingsUI");
 		m_shop = SceneKit.Add<ShopUI>(menu, "ShopUI");
-		menu.GetComponent<TitleStart>().m_shop = m_shop;
 		m_credits = SceneKit.Panel<UI>(menu, "CreditsUI");
 		m_multiplayer = SceneKit.Panel<MultiplayerModeUINew>(menu, "MultiplayerModeUINew");
 		m_online = SceneKit.Panel<OnlineMultiplayerUI>(menu, "OnlineMultiplayerUI");
@@ -59,12 +57,14 @@ public class TitleScene
 		m_confirmation = SceneKit.Panel<GenericConfirmationPanel>(menu, "ConfirmationPanel");
 		m_message = SceneKit.Panel<GenericMessagePanel>(menu, "MessagePanel");
 		m_loading = SceneKit.Panel<LoadingOverlayPanel>(menu, "LoadingPanel");
+		start.m_title = m_title;
+		start.m_shop = m_shop;
 
 		TegraDetectLabel tegra = SceneKit.Add<TegraDetectLabel>(menu, "TegraDetectLabel");
 		SceneKit.Set(tegra, "m_label", tegra.gameObject.AddComponent<UILabel>());
 		ConnectionUtility connection = new GameObject("ConnectionUtility").AddComponent<ConnectionUtility>();
 		SceneKit.Set(connection, "m_messagePanel", m_message, "m_loadingPanel", m_loading);
-		SceneKit.Set(mode, "m_uiMatchSettings", m_matchSettings);
+		SceneKit.Set(multiplayerMode, "m_uiMatchSettings", m_matchSettings);
 
 		Title(tegra, gamepads);
 		Campaign();
