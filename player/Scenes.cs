@@ -9,6 +9,7 @@ public static class Scenes
 	public static void Register()
 	{
 		EngineHost.RegisterScene(Boot, BuildBoot);
+		MapScene.Register();
 	}
 
 	// The first scene: ChoosePlatform goes on to the title screen (or the OBB downloader when its flag asks).

@@ -14,6 +14,10 @@ public static class ScreenText
 			output.WriteLine("Panel " + panel.name + (panel.m_isOpen ? " (open)" : ""));
 			foreach (Transform child in Descendants(panel.transform))
 			{
+				if (!child.gameObject.activeInHierarchy)
+				{
+					continue;
+				}
 				UILabel label = child.GetComponent<UILabel>();
 				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
 				{
@@ -21,7 +25,7 @@ public static class ScreenText
 				}
 				if (child.GetComponent<UIButtonMessage>() != null || child.GetComponent<UIImageButton>() != null || child.GetComponent<UICheckbox>() != null)
 				{
-					output.WriteLine("  button " + child.name);
+					output.WriteLine("  button " + child.name + (child.collider != null && !child.collider.enabled ? " (disabled)" : ""));
 				}
 			}
 		}
@@ -29,6 +33,9 @@ public static class ScreenText
 		{
 			return;
 		}
+		Camera camera = Game.Instance.m_mainCamera;
+		output.WriteLine("Camera over " + camera.transform.position.x.ToString("0.#") + ", " + camera.transform.position.z.ToString("0.#")
+			+ " size " + camera.orthographicSize.ToString("0.##") + (Game.Instance.TileInCursor != null ? ", cursor on " + Game.Instance.TileInCursor.name : ""));
 		foreach (BattlePlayer player in Game.Instance.Players)
 		{
 			if (player != null)
@@ -44,26 +51,20 @@ public static class ScreenText
 		}
 	}
 
-	// The named object of the scene, active or not; a path ("Panel/Button") finds a child.
+	// The named object of the scene, active or not; a path ("Panel/Button") finds a child of an object of that name.
 	public static GameObject FindObject(string name)
 	{
 		foreach (GameObject root in EngineHost.Roots)
 		{
-			if (root.name == name)
+			List<Transform> all = new List<Transform>(Descendants(root.transform));
+			all.Insert(0, root.transform);
+			foreach (Transform candidate in all)
 			{
-				return root;
-			}
-			foreach (Transform child in Descendants(root.transform))
-			{
-				if (child.name == name)
+				Transform found = name.Contains("/") ? candidate.Find(name) : (candidate.name == name ? candidate : null);
+				if (found != null)
 				{
-					return child.gameObject;
+					return found.gameObject;
 				}
-			}
-			Transform found = root.transform.Find(name);
-			if (found != null)
-			{
-				return found.gameObject;
 			}
 		}
 		return null;

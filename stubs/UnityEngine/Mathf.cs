@@ -59,6 +59,11 @@ namespace UnityEngine
 	{
 		List<Keyframe> m_keys;
 
+		// Empty, as Unity's serializer leaves a curve field.
+		public AnimationCurve() : this(new Keyframe[0])
+		{
+		}
+
 		public AnimationCurve(params Keyframe[] keys)
 		{
 			m_keys = new List<Keyframe>(keys);
