@@ -276,7 +276,7 @@ public static class InGameUIBuilder
 		return panel;
 	}
 
-	// The actions of the selected unit, in the order ActionPanel indexes them.
+	// The actions of the selected unit, in the order ActionPanel indexes them; closing it undoes the selection.
 	static ActionPanel ActionPanel(Transform parent, GameObject game, InGameUI ui)
 	{
 		ActionPanel panel = SceneKit.Add<ActionPanel>(parent, "ActionPanel");
@@ -290,6 +290,7 @@ public static class InGameUIBuilder
 		Button(panel, "Btn6-Salvage", game, "ActionPromptShowSalvage");
 		panel.m_upgradeCost = SceneKit.Label(Button(panel, "Btn7-Upgrade", game, "OnBuildingUpgrade").transform, "Cost");
 		Button(panel, "Btn8-Undo", game, "ActionPromptUndo");
+		panel.m_backTrigger = SceneKit.Button(panel.transform, "Btn-Close", game, "ActionPromptUndo");
 		return panel;
 	}
 

@@ -135,6 +135,7 @@ public static class MapScene
 		camera.transform.position = new Vector3(21f, 30f, 12f);
 		camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
 		GameCamera gameCamera = camera.gameObject.AddComponent<GameCamera>();
+		SceneKit.Add<Camera>(camera.transform, "Secondary Camera").gameObject.AddComponent<SecondaryCam>();
 
 		BattleScene battle = SceneKit.Add<BattleScene>(null, "BattleScene");
 		SceneKit.Add<Camera>(battle.transform, "Attacker Cam").enabled = false;
@@ -154,6 +155,7 @@ public static class MapScene
 		soundbank.m_battleSounds = Clips("Battle");
 		soundbank.m_moveSounds = Clips("Move");
 		SceneKit.Add<GamepadManager>(null, "GamepadManager");
+		SceneKit.Add<FontManager>(null, "FontManager");
 
 		CommandQueue commands = SceneKit.Add<CommandQueue>(null, "CommandQueue");
 		CameraMove cameraMove = camera.gameObject.AddComponent<CameraMove>();
