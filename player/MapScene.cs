@@ -1,8 +1,8 @@
 // The map scenes that the code loads: the fifteen campaign quests (C-<c>-<q>) and the multiplayer and champion maps
 // (MultiplayerMode's MP_* and CH_*). One plain layout serves them all, built as a map's scene file held it: a hex grid
-// of TileNodes under MapNav (20 x 14, numbered row by row from the first row, as Statics' spawn points assume), the
-// players, for a campaign quest each side's premade units, the Game object with every mode's subclass (each keeps
-// itself only in its own mode), InGameUI, the cameras, the battle scene, weather, fog, lighting and sound.
+// of TileNodes under MapNav (20 x 14, "Tile0" to "Tile279" row by row from the first row, as Statics' spawn points
+// assume), the players, for a campaign quest each side's premade units, the Game object with every mode's subclass
+// (each keeps itself only in its own mode), InGameUI, the cameras, the battle scene, weather, fog, lighting and sound.
 using System;
 using UnityEngine;
 
