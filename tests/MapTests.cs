@@ -115,15 +115,16 @@ public class MapTests : GameTest
 		Assert.Empty(m_errors);
 	}
 
-	// Out of reach, the own pikeman's tile, the enemy's capital, the impassable peak.
+	// With an enemy pikeman beside the hero on 45: out of reach, the own pikeman's tile, the enemy's, the impassable peak.
 	[Theory]
 	[InlineData(100)]
 	[InlineData(64)]
-	[InlineData(276)]
+	[InlineData(45)]
 	[InlineData(70)]
 	public void ATileOutOfReachOrTakenIsRefused(int target)
 	{
 		LoadQuest("C-0-2");
+		TroopOn(255).LinkWith(Tile(45));
 		Troop hero = TroopOn(44);
 
 		Do("tap 44");
