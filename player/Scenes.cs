@@ -12,6 +12,7 @@ public static class Scenes
 		EngineHost.RegisterScene("TitleAndroid", TitleScene.Build);
 		EngineHost.RegisterScene("Title", TitleScene.Build);
 		EngineHost.RegisterScene("Loader", BuildLoader);
+		MapScene.Register();
 	}
 
 	// The first scene: ChoosePlatform goes on to the title screen (or the OBB downloader when its flag asks).

@@ -1,5 +1,5 @@
 // What the screen would show, as text: the scene, the open panels with their labels and buttons, and on a map
-// each player's resources and every unit with its team, tile and health.
+// the camera and the tile in the cursor, each player's resources and every unit with its team, tile and health.
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -21,6 +21,9 @@ public static class ScreenText
 		{
 			return;
 		}
+		Camera camera = Game.Instance.m_mainCamera;
+		output.WriteLine("Camera over " + camera.transform.position.x.ToString("0.#") + ", " + camera.transform.position.z.ToString("0.#")
+			+ " size " + camera.orthographicSize.ToString("0.##") + (Game.Instance.TileInCursor != null ? ", cursor on " + Game.Instance.TileInCursor.name : ""));
 		foreach (BattlePlayer player in Game.Instance.Players)
 		{
 			if (player != null)

@@ -59,6 +59,7 @@ namespace UnityEngine
 	{
 		List<Keyframe> m_keys;
 
+		// Empty, as Unity's serializer leaves a curve field.
 		public AnimationCurve() : this(new Keyframe[0])
 		{
 		}
