@@ -71,6 +71,13 @@ public static class MapScene
 		}
 	}
 
+	// France's second quest runs on to the south, as far as the tiles 1069, 1276 and 1520 that its tutorial shows
+	// (CampaignGame.Mission02Tutorial05part01..03): plains beyond the common rows.
+	static int RowsOf(string level)
+	{
+		return level == "C-0-1" ? 77 : Rows;
+	}
+
 	// Where a tile of the grid stands.
 	public static Vector3 TilePosition(int index)
 	{
@@ -98,11 +105,11 @@ public static class MapScene
 		AIPlayer champion = Player<AIPlayer>("ChampionPlayer", 2);
 		FogMaker fog = SceneKit.Add<FogMaker>(null, "FogMaker");
 		fog.m_width = Columns;
-		fog.m_length = Rows;
+		fog.m_length = RowsOf(level);
 		fog.m_fogTiles = SceneKit.Child(fog.transform, "FogTile");
 		fog.m_fogTiles.AddComponent<Animator>();
 		fog.m_fogTiles.SetActive(false);
-		MapNav map = Map();
+		MapNav map = Map(RowsOf(level));
 		if (campaign)
 		{
 			PlaceUnits(CampaignFactions[level[2] - '0']);
@@ -215,14 +222,14 @@ public static class MapScene
 
 	// The tiles (on layer "tile", each with its collider and a renderer that shows it when it is highlighted), a
 	// resource's tile with its Food, Gold or Wood child, linked by MapNav when it wakes.
-	static MapNav Map()
+	static MapNav Map(int rows)
 	{
 		MapNav map = SceneKit.Add<MapNav>(null, "MapNav");
 		int layer = LayerMask.NameToLayer("tile");
-		map.nodes = new TileNode[Columns * Rows];
+		map.nodes = new TileNode[Columns * rows];
 		for (int i = 0; i < map.nodes.Length; i++)
 		{
-			char cell = Terrain[i / Columns][i % Columns];
+			char cell = i / Columns < Rows ? Terrain[i / Columns][i % Columns] : '.';
 			TileNode tile = SceneKit.Add<TileNode>(map.transform, "Tile" + i);
 			tile.gameObject.layer = layer;
 			tile.transform.position = TilePosition(i);

@@ -5,8 +5,8 @@ using UnityEngine;
 
 // The close-up battle between two units: the attacker strikes (after the charge, or the siege engine's shot), then the
 // defender strikes back if it is a troop still standing and the attacker is no archer (as BattlePrompt predicts). Damage
-// is each unit's own GetDamageTo, taken from Health; a unit brought to 0 dies (OnDeath) and counts as its slayer's kill.
-// Skipped battles resolve at once; a click (SkipBattleUI) ends the cut-scene early.
+// is each unit's own GetDamageTo, taken from Health; a unit brought to 0 dies (OnDeath) and counts as its slayer's kill,
+// a building as its capture. Skipped battles resolve at once; a click (SkipBattleUI) ends the cut-scene early.
 public class BattleScene : MonoBehaviour
 {
 	public static event Action BattleSceneOverEvent;
@@ -108,7 +108,14 @@ public class BattleScene : MonoBehaviour
 		{
 			target.OnDeath();
 			striker.killCount++;
-			striker.Owner.Kills++;
+			if (target is Building)
+			{
+				striker.Owner.Captures++;
+			}
+			else
+			{
+				striker.Owner.Kills++;
+			}
 		}
 	}
 

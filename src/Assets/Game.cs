@@ -1056,6 +1056,41 @@ public class Game : TMNController
 		{
 			saveAction(null);
 		}
+		CheckGoal();
+	}
+	
+	// The match's goal, one of MultiplayerMode's goal names (the lobby's win condition); CampaignGame gives its quest's.
+	protected virtual string WinCondition
+	{
+		get
+		{
+			Lobby lobby = (Lobby)FindObjectOfType(typeof(Lobby));
+			return lobby != null ? lobby.m_winCondition : string.Empty;
+		}
+	}
+	
+	// After a battle, the side that has lost its hero (capture the hero), all its troops (annihilate all enemies) or
+	// else its capital has lost the level: the other side wins.
+	protected void CheckGoal()
+	{
+		for(int team = 1; team <= 2 && !m_bGameIsDone; team++)
+		{
+			BattlePlayer player = Players[team];
+			bool lost = player.Capital == null;
+			if(WinCondition == "title_button_captureTheHero")
+			{
+				lost = !player.Troops.Exists(troop => troop.isHero);
+			}
+			else if(WinCondition == "title_button_annihilateAllEnemies")
+			{
+				lost = player.Troops.Count == 0;
+			}
+			if(lost)
+			{
+				m_bGameIsDone = true;
+				Complete(Players[3 - team]);
+			}
+		}
 	}
 	
 	private IEnumerator endTurnAfterDelay()

@@ -396,6 +396,12 @@ public class CampaignGame : Game
         }
     }
 
+    // The quest's goal as its goal text says it: kill all enemies, or else hold and take the capitals.
+    protected override string WinCondition
+    {
+        get { return GoalsTexts[m_level] == Localization.Localize("game_label_killAllEnemies") ? "title_button_annihilateAllEnemies" : "title_button_captureTheTown"; }
+    }
+
     void increaseAliveTrurn()
     {
         if(endureTurnsMode && CurrentPlayer.IsMe)
