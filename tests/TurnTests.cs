@@ -118,7 +118,7 @@ public class TurnTests : GameTest
 		Assert.Equal(2, Game.NumTurns);
 		Assert.Equal(8, France.Gold);
 		Assert.Contains(Enemy.Troops, troop => troop.IsTurnComplete && troop.actualNode != string.Empty);
-		Assert.True(Enemy.Buildings.Count > 1);
+		Assert.True(Enemy.Buildings.Count > 1 && Enemy.Troops.Count > 6);
 		Assert.True(Game.allowInput);
 		Assert.DoesNotContain(m_log, line => line.StartsWith("Error"));
 	}
@@ -381,7 +381,7 @@ public class TurnTests : GameTest
 		LoadQuest("C-0-0");
 		Assert.Contains("label Message: game_label_mission01line01", Do("show"));
 		Do("send Btn2-Continue OnClick", "wait 4", "tap 64");
-		Assert.Null(Game.SelectedUnit);
+		Assert.IsNotType<ShowingMoveTiles>(Game.GetControllerState());
 		for (int step = 2; step <= 7; step++)
 		{
 			Do("send Btn2-Continue OnClick", "wait 4");
