@@ -166,6 +166,8 @@ public static class MapScene
 		AudioSource[] sources = Array.ConvertAll(new string[] { "BattleMusic", "ExtraMusic", "Clanging", "SoundSource" },
 			name => SceneKit.Add<AudioSource>(gameObject.transform, name));
 		AchievementManager achievements = SceneKit.Add<AchievementManager>(null, "AchievementManager");
+		SceneKit.Set(SceneKit.Add<ConnectionUtility>(null, "ConnectionUtility"), "m_messagePanel", ui.gameObject.GetComponentInChildren<GenericMessagePanel>(),
+			"m_loadingPanel", ui.gameObject.GetComponentInChildren<LoadingOverlayPanel>());
 		foreach (Game game in games)
 		{
 			game.map = map;

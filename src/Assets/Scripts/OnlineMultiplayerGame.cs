@@ -145,6 +145,7 @@ public class OnlineMultiplayerGame : Game
 			MultiplayerMode.Instance.SendMessageToQueue(connectMessage);
 			MPMessageQueue.didSentAck = true;
 		}
+		MPMessageQueue.PlayCurrent(this);
 
         base.Update();
     }

@@ -447,6 +447,7 @@ public class MultiplayerMode : MonoBehaviour {
 			
 			m_lobby.m_myIndex = ( m_myIndex + 1 );
 			m_lobby.m_enemyIndex = ( m_enemyIndex + 1 );
+			m_isPlayingOnline = true;
 		}	
 		
 		SceneControl.toLoad = m_lobby.m_levelId;
