@@ -82,6 +82,7 @@ public static class MPMessageQueue
 				return;
 			game.StateToRunning();
 			game.CurrentPlayer.StartTurn();
+			game.CenterOnUnit();
 		}
 
 		Message message = Peek();
