@@ -22,11 +22,22 @@ public static class MPMessageQueue
 	{
 		Message message = JsonSerializer.Deserialize<Message>(json, m_jsonOptions);
 
+		if (message.m_type == "ConnectAck")
+		{
+			didReceiveAck = true;
+		}
+		else if (!ApplyLobbyMessage(message))
+		{
+			m_messageQueue.Enqueue(message);
+		}
+	}
+
+	// A lobby's message takes effect at once; a match is being set up, so neither side's map has sent its ack yet (the
+	// last match's, left at the end of a frame, may have sent one again). False for the game's messages.
+	private static bool ApplyLobbyMessage(Message message)
+	{
 		switch (message.m_type)
 		{
-			case "ConnectAck":
-				didReceiveAck = true;
-				return;
 			case "UpdateMatch":
 				// The host's map, goal and fog; either side's faction. A change asks both to get ready again.
 				if (MultiplayerMode.currentPlayerType != MultiplayerMode.playerType.Host)
@@ -38,15 +49,15 @@ public static class MPMessageQueue
 				MultiplayerMode.secondPlayerIndex = message.m_factionIndex;
 				MultiplayerMode.m_isReady = false;
 				MultiplayerMode.m_isOppReady = false;
-				return;
+				break;
 			case "ReadyAck":
 				MultiplayerMode.secondPlayerIndex = message.m_factionIndex;
 				MultiplayerMode.m_isOppReady = message.m_isRdy;
-				return;
+				break;
 			case "Start":
 				MonoRandom.randomSeed = message.m_randSeed;
 				MultiplayerMode.Instance.InitializeGame("online");
-				return;
+				break;
 			case "InitializeQuickAck":
 				// The seed of the first side to be ready; of the first participant if both were at once.
 				MultiplayerMode.secondPlayerIndex = message.m_factionIndex;
@@ -55,10 +66,13 @@ public static class MPMessageQueue
 				MultiplayerMode.m_isOppReady = true;
 				if (MultiplayerMode.m_isReady)
 					MultiplayerMode.Instance.InitializeGame("online");
-				return;
+				break;
+			default:
+				return false;
 		}
-
-		m_messageQueue.Enqueue(message);
+		didSentAck = false;
+		didReceiveAck = false;
+		return true;
 	}
 
 	public static Message Peek()
