@@ -22,6 +22,13 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("BROADSWORD_PREFS", m_prefsFile);
+		NewRun();
+	}
+
+	// What a new run of the program starts from: a fresh engine (PlayerPrefs read again from the file), the game's
+	// statics at their first values, the player's scene builders.
+	protected static void NewRun()
+	{
 		EngineHost.Reset();
 		if (s_statics.Count == 0)
 		{

@@ -89,7 +89,7 @@ public static class Statics
 	{
 		public const int CAMPAIGN = 0;
 		public const int SinglePlayer = 0;
-		public const int LocalCoop = 1;
+		public const int LocalCoop = 3;	// champion: with the campaign, the mode that autosaves and that TitleUI offers to resume
 		public const int MultiPlayerOnline = 2;
 		public const int SKIRMISH = 3;	// champion: a map against the AI, laid out as the campaign's
 	}
