@@ -468,7 +468,7 @@ public static class InGameUIBuilder
 		Opener(panel, "Btn4-Scores", ui.m_scoringPanel);
 		Opener(panel, "Btn3-Review", ui.m_reviewPanel);
 		Opener(panel, "Btn5-Settings", ui.m_settingsPanel);
-		Opener(panel, "Btn6-Quit", ui.m_quitPanel);
+		Opener(panel, "Btn6-Quit", ui.m_quitPanel, panel);
 		Opener(panel, "Btn7-Resume", null, panel);
 		CloseButton(panel);
 		return panel;

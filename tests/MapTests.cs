@@ -271,6 +271,7 @@ public class MapTests : GameTest
 		LoadQuest("C-1-3");
 		Do("send Btn-Strategy OnClick");
 		Do("send Btn6-Quit OnClick");
+		EngineHost.Run(1f);
 
 		Do("send " + button + " OnClick");
 
@@ -283,6 +284,7 @@ public class MapTests : GameTest
 		{
 			Assert.Equal("Loader", Application.loadedLevelName);
 			Assert.Equal("TitleAndroid", SceneControl.toLoad);
+			Assert.Equal(1f, Time.timeScale);	// the title's menus run
 		}
 	}
 }
