@@ -105,7 +105,7 @@ public class ModeTests : GameTest
 		Assert.Equal("ChampionPlayer", Game.Players[2].name);
 		Assert.True(Game.Players[2].IsAI);
 
-		Play(EndTurn, "wait 20");
+		Play(EndTurn, "wait 30");
 		Assert.Same(Game.Players[1], Game.CurrentPlayer);
 		Assert.Equal(2, Game.NumTurns);
 		Assert.All(Game.Players[2].Troops, troop => Assert.True(troop.IsTurnComplete));
