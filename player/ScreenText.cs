@@ -62,7 +62,7 @@ public static class ScreenText
 			else if (child.GetComponent<UIButtonMessage>() != null || child.GetComponent<UIImageButton>() != null)
 			{
 				string text = caption != null ? caption.GetComponent<UILabel>().text : "";
-				output.WriteLine("  button " + name + (text != "" ? ": " + text : "") + state);
+				output.WriteLine("  button " + name + (text != "" ? ": " + text : "") + Parts(child) + state);
 			}
 			else
 			{
@@ -73,6 +73,23 @@ public static class ScreenText
 				Widgets(child, name + "/", output);
 			}
 		}
+	}
+
+	// The other labels and sprites of a button that show something (the name and costs of a create panel's entry).
+	static string Parts(Transform button)
+	{
+		string parts = "";
+		foreach (Transform part in button)
+		{
+			UILabel label = part.GetComponent<UILabel>();
+			UISprite sprite = part.GetComponent<UISprite>();
+			string shown = label != null ? label.text : sprite != null ? sprite.spriteName : null;
+			if (part.name != "Lbl" && part.name != "BG" && part.gameObject.activeSelf && !string.IsNullOrEmpty(shown))
+			{
+				parts += " [" + part.name + " " + shown + "]";
+			}
+		}
+		return parts;
 	}
 
 	// The named object of the scene, an active one before an inactive one; "Name/Child/..." finds a child of it.
