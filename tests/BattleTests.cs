@@ -225,7 +225,8 @@ public class BattleTests : GameTest
 		Assert.Equal(merges ? 6 : 7, France.Supply);
 	}
 
-	// A gold mine on 25 and a farm on 46, finished at the next turn: a gold and a food more.
+	// A gold mine on 25 and a farm on 46, both finished at the next turn: the mine yields a gold from then on, the farm's
+	// food counts from its placing (as its death takes it back).
 	[Fact]
 	public void PeasantsBuildAGoldMineAndAFarmThatYieldFromTheNextTurn()
 	{
@@ -243,7 +244,7 @@ public class BattleTests : GameTest
 		Assert.Equal(UnitType.Mill, farm.Type);
 		Assert.True(mine.Level == 0 && mine.isBeingBuilded && TroopOn(25).IsTurnComplete);
 		Assert.Equal(0, France.Wood);
-		Assert.Equal(7, France.MaxSupply);
+		Assert.Equal(8, France.MaxSupply);
 		Assert.Contains("\"unitType\":\"GoldMine\"", PlayerPrefs.GetString("Data"));
 		EndTurn();
 		Assert.True(mine.Level == 1 && farm.Level == 1);
@@ -347,10 +348,12 @@ public class BattleTests : GameTest
 		Assert.Equal(mercenaries, France.MercenaryPoints);
 	}
 
-	// The engineers' shop built beside the capital (once Engineering is at 2) trains a catapult, but the battering ram
-	// needs its purchase: unpaid, the buy-full-version prompt opens, and the shop's buy fails.
-	[Fact]
-	public void AUnitThatNeedsAPurchaseIsRefusedUnpaid()
+	// The engineers' shop built beside the capital (once Engineering is at 2) trains a battering ram only once its product
+	// is bought: unpaid, the buy-full-version prompt opens, the shop's purchase fails and the ram stays refused.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void AUnitThatNeedsAPurchaseIsTrainedOnlyOnceBought(bool approved)
 	{
 		France.TechTree[(int)Tech.Engineering].level = 2;
 		France.Wood = 10;
@@ -369,13 +372,16 @@ public class BattleTests : GameTest
 		Assert.True(prompt.m_isOpen);
 		Assert.Equal("game_label_batteringramPromptPurchase", prompt.transform.Find("Message").GetComponent<UILabel>().text);
 		Assert.Null(TroopOn(42));
-		Assert.Equal(40, France.Gold);
-		Do("send Btn-Buy OnClick", "send Btn-BuyBatteringRam OnClick", "send Btn-Yes OnClick");
-		Assert.False(Store.OwnsProduct("batteringram"));
-		Do("send ShopPanel/Btn-Back OnClick", "send BuyFullVersionPanel/Btn-Close OnClick");
-		Create("Catapult");
-		Assert.Equal(UnitType.Catapult, TroopOn(42).Type);
-		Assert.Equal(40 - TroopOn(42).GoldCost, France.Gold);
+		Do("send Btn-Buy OnClick", "send Btn-BuyBatteringRam OnClick");
+		if (approved)
+		{
+			GoogleIAB.TestApproveNextPurchase();
+		}
+		Do("send Btn-Yes OnClick", "send ShopPanel/Btn-Back OnClick", "send BuyFullVersionPanel/Btn-Close OnClick");
+		Assert.Equal(approved, Store.OwnsProduct("batteringram"));
+		Create("Covered battering ram");
+		Assert.Equal(approved, TroopOn(42) != null);
+		Assert.Equal(approved ? 40 - 18 : 40, France.Gold);
 	}
 
 	[Fact]
