@@ -3,11 +3,11 @@ using System.Text.Json;
 using UnityEngine;
 
 // The messages received from the online opponent, in order. The lobby's ("UpdateMatch", "ReadyAck", "Start",
-// "InitializeQuickAck") take effect as they arrive, before MultiplayerMode tells the lobby's screen; "ConnectAck" tells
-// that the opponent's map has started (didReceiveAck; didSentAck tells that ours was sent). The game's wait in the queue:
-// each frame the online game plays the one at the head through the game's own methods, once its first turn has begun
-// and no move or end of turn is under way, and ResolveCurrent moves on when that action has completed (a move when the
-// unit arrives, a battle when it is over, the others at once).
+// "InitializeQuickAck") take effect as they arrive, before MultiplayerMode tells the lobby's screen. "ConnectAck" tells
+// that the opponent's map has started (didReceiveAck; didSentAck tells that ours was sent). The game's messages wait in
+// the queue: each frame the online game plays the one at the head through the game's own methods, once its first turn
+// has begun and no move or end of turn is under way, and ResolveCurrent moves on when that action has completed (a move
+// when the unit arrives, a battle when it is over, the others at once).
 public static class MPMessageQueue
 {
 	public static Queue<Message> m_messageQueue = new Queue<Message>();
@@ -121,7 +121,9 @@ public static class MPMessageQueue
 			case "Move":
 				return troop is Troop && game.MoveTroop((Troop)troop, game.map[message.m_destinationTile]);
 			case "Attack":
-				Unit victim = UnitAt(game, message.m_targetTroopTile, TileNode.TileType.LandUnit) ?? UnitAt(game, message.m_targetTroopTile, TileNode.TileType.Building);
+				Unit victim = UnitAt(game, message.m_targetTroopTile, TileNode.TileType.LandUnit);
+				if (victim == null)
+					victim = UnitAt(game, message.m_targetTroopTile, TileNode.TileType.Building);
 				if (!(troop is Troop) || victim == null)
 					return false;
 				MonoRandom.seed = message.m_randSeed;
