@@ -236,7 +236,7 @@ public class TurnTests : GameTest
 		near.Health = far.Health = 5f;
 
 		Do("tap 44", "tap 44", "send Btn2-Ability OnClick", "wait 1");
-		Assert.Contains("button Ability1\n", Do("show"));
+		Assert.Contains("button Ability1 [Name game_label_AbiFranceTitleDivineCause]", Do("show"));
 		Assert.DoesNotContain("button Ability2", Do("show"));
 		Do("send Ability1 OnClick");
 
@@ -258,7 +258,7 @@ public class TurnTests : GameTest
 
 		hero.LinkWith(Tile(44));
 		Do("tap 44", "tap 44", "send Btn2-Ability OnClick", "wait 1");
-		Assert.Contains("button Ability4 (disabled)", Do("show"));
+		Assert.Matches("button Ability4 .* \\(disabled\\)\n", Do("show"));
 	}
 
 	[Fact]
