@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -7,35 +6,9 @@ using Xunit;
 // around its capital on 43, England around 276), driven by the player's taps and button messages.
 public class BattleTests : GameTest
 {
-	readonly List<string> m_errors = new List<string>();
-
 	public BattleTests()
 	{
-		EngineHost.LogHandler = line =>
-		{
-			if (line.StartsWith("Error"))
-			{
-				m_errors.Add(line);
-			}
-		};
-		Statics.SetGameType(GameType.Campaign);
-		Statics.SetCampaignSettings(0, 2);
-		Statics.SetCurrentCameraIndex(2);
-		EngineHost.LoadScene("C-0-2");
-		EngineHost.Run(1f);
-	}
-
-	static void Do(params string[] commands)
-	{
-		foreach (string command in commands)
-		{
-			Commands.Execute(command, TextWriter.Null);
-		}
-	}
-
-	static TileNode Tile(int index)
-	{
-		return MapNav.Instance[index];
+		LoadQuest("C-0-2");
 	}
 
 	static Troop TroopOn(int tile)
@@ -61,13 +34,13 @@ public class BattleTests : GameTest
 	// The troop on the tile picked (a second tap on it brings its actions), then the action's button.
 	static void Act(int tile, string button)
 	{
-		Do("tap " + tile, "tap " + tile, "send " + button + " OnClick");
+		Play("tap " + tile, "tap " + tile, "send " + button + " OnClick");
 	}
 
 	static void Attack(int from, int target)
 	{
 		Act(from, "Btn1-Attack");
-		Do("tap " + target, "send Btn4-Fight OnClick");
+		Play("tap " + target, "send Btn4-Fight OnClick");
 	}
 
 	// Presses the create panel's entry of that unit or building.
@@ -77,14 +50,14 @@ public class BattleTests : GameTest
 		{
 			if (widget.activeSelf && widget.GetComponent<CreateUnitEntry>().m_name.text == Localization.Localize("game_label_" + name))
 			{
-				Do("send " + widget.name + " OnClick");
+				Play("send " + widget.name + " OnClick");
 			}
 		}
 	}
 
 	static void EndTurn()
 	{
-		Do("send Btn-Strategy OnClick", "send Btn0-EndTurn OnClick", "send EndTurnPanel/Btn0-EndTurn OnClick", "wait 40");
+		Play("send Btn-Strategy OnClick", "send Btn0-EndTurn OnClick", "send EndTurnPanel/Btn0-EndTurn OnClick", "wait 40");
 		Assert.Equal(1, Game.Instance.CurrentTeam);
 	}
 
@@ -97,16 +70,16 @@ public class BattleTests : GameTest
 		Act(44, "Btn1-Attack");
 		Assert.True(Tile(45).IsVisible);
 		Assert.False(Tile(46).IsVisible);
-		Do("tap 45");
+		Play("tap 45");
 		Assert.True(UI.m_battlePrompt.m_isOpen);
 		Assert.Equal("game_label_theOddsFavorUsSire", UI.m_battlePrompt.m_descPrediction.text);
-		Do("send Btn5-Fight OnClick");
+		Play("send Btn5-Fight OnClick");
 		Assert.False(UI.m_battlePrompt.m_isOpen);
 		Assert.True(Tile(45).IsVisible);
-		Do("tap 45", "send Btn4-Fight OnClick", "wait 1");
+		Play("tap 45", "send Btn4-Fight OnClick", "wait 1");
 		Assert.True(UI.m_healthPanel2.m_isOpen && UI.m_skipBattle.m_isOpen);
 		Assert.False(UI.m_topPanel.m_isOpen);
-		Do("wait 10");
+		Play("wait 10");
 
 		Assert.True(pikeman.Health < 20f && hero.Health < 30f);
 		Assert.True(hero.IsTurnComplete);
@@ -114,7 +87,7 @@ public class BattleTests : GameTest
 		Assert.False(UI.m_healthPanel2.m_isOpen || UI.m_skipBattle.m_isOpen);
 		Assert.IsType<SelectingUnit>(Game.Instance.GetControllerState());
 		Assert.Contains("\"health\":\"" + pikeman.Health, PlayerPrefs.GetString("Data"));
-		Assert.Empty(m_errors);
+		Assert.Empty(Errors);
 	}
 
 	// The hero strikes the pikeman on 45 (which replies, or falls), our pikeman on 64 strikes it and falls to its reply,
@@ -137,7 +110,7 @@ public class BattleTests : GameTest
 		float before = defender.Health;
 
 		Attack(from, target);
-		Do("wait 12");
+		Play("wait 12");
 
 		Assert.Equal(replies, attacker.Health < health);
 		Assert.True(defender.Health < before);
@@ -179,7 +152,7 @@ public class BattleTests : GameTest
 		pikeman.LinkWith(Tile(45));
 		Attack(44, 45);
 
-		Do("wait 1", "send Btn-Skip OnClick");
+		Play("wait 1", "send Btn-Skip OnClick");
 
 		Assert.False(Game.Instance.IsBattling);
 		Assert.True(pikeman.Health < 20f && hero.Health < 30f);
@@ -192,7 +165,7 @@ public class BattleTests : GameTest
 	{
 		Troop pikeman = TroopOn(255);
 		pikeman.LinkWith(Tile(45));
-		Do("send Btn-Strategy OnClick", "send Btn5-Settings OnClick", "send Chk-BattleScene OnClick", "send Btn-Back OnClick",
+		Play("send Btn-Strategy OnClick", "send Btn5-Settings OnClick", "send Chk-BattleScene OnClick", "send Btn-Back OnClick",
 			"send StrategyPanel/Btn-Close OnClick");
 		Assert.Equal(0, PlayerPrefs.GetInt("S.ShowBattle"));
 
@@ -211,14 +184,14 @@ public class BattleTests : GameTest
 	public void TwoTroopsOfAKindMergeWhileTheHealthFits(float health, bool merges)
 	{
 		France.Gold = 10;
-		Do("tap 43", "send Btn4-Train OnClick");
+		Play("tap 43", "send Btn4-Train OnClick");
 		Create("Pikeman");
 		Troop trained = TroopOn(43), pikeman = TroopOn(64);
 		pikeman.Health = health;
-		Do("tap 64", "tap 62", "wait 2");
+		Play("tap 64", "tap 62", "wait 2");
 		Assert.Equal(merges, UI.m_actionPrompt.m_widgets[3].GetComponent<Collider>().enabled);
 
-		Do("send Btn3-Merge OnClick", "tap 43");
+		Play("send Btn3-Merge OnClick", "tap 43");
 
 		Assert.Equal(merges, pikeman == null);
 		Assert.Equal(merges ? 18f : 10f, trained.Health);
@@ -250,7 +223,7 @@ public class BattleTests : GameTest
 		Assert.True(mine.Level == 1 && farm.Level == 1);
 		Assert.Equal(4 + 4 + 1, France.Gold);
 		Assert.Equal(8, France.MaxSupply);
-		Assert.Empty(m_errors);
+		Assert.Empty(Errors);
 	}
 
 	// What a peasant may put on food (46), gold (25) and wood (68), beside its capital (42), and on the river (140).
@@ -306,7 +279,7 @@ public class BattleTests : GameTest
 		France.Gold = 10;
 		France.MercenaryPoints = 10;
 
-		Do("tap 43", "send Btn4-Train OnClick");
+		Play("tap 43", "send Btn4-Train OnClick");
 		Create(troop);
 
 		Troop trained = TroopOn(43);
@@ -316,7 +289,7 @@ public class BattleTests : GameTest
 		Assert.Equal(gold, France.Gold);
 		Assert.Equal(mercenaries, France.MercenaryPoints);
 		Assert.Equal(7, France.Supply);
-		Assert.Empty(m_errors);
+		Assert.Empty(Errors);
 	}
 
 	[Theory]
@@ -332,14 +305,14 @@ public class BattleTests : GameTest
 		if (blocked)
 		{
 			TroopOn(44).LinkWith(Tile(43));
-			Do("tap 43", "send Btn-Building OnClick");
+			Play("tap 43", "send Btn-Building OnClick");
 		}
 		else
 		{
-			Do("tap 43");
+			Play("tap 43");
 		}
 
-		Do("send Btn4-Train OnClick");
+		Play("send Btn4-Train OnClick");
 		Create(troop);
 
 		Assert.Equal(refusal, UI.m_errorPanel.m_title.text);
@@ -363,21 +336,21 @@ public class BattleTests : GameTest
 		EndTurn();
 		France.Gold = 40;
 		France.MaxSupply = 8;
-		Do("tap 42", "send Btn-Troop OnClick", "tap 41", "wait 2", "send Btn0-Done OnClick");
+		Play("tap 42", "send Btn-Troop OnClick", "tap 41", "wait 2", "send Btn0-Done OnClick");
 
-		Do("tap 42", "send Btn4-Train OnClick");
+		Play("tap 42", "send Btn4-Train OnClick");
 		Create("Covered battering ram");
 
 		BuyFullVersionPanel prompt = UI.m_createUnitPrompt.m_buyFullVersionPanel;
 		Assert.True(prompt.m_isOpen);
 		Assert.Equal("game_label_batteringramPromptPurchase", prompt.transform.Find("Message").GetComponent<UILabel>().text);
 		Assert.Null(TroopOn(42));
-		Do("send Btn-Buy OnClick", "send Btn-BuyBatteringRam OnClick");
+		Play("send Btn-Buy OnClick", "send Btn-BuyBatteringRam OnClick");
 		if (approved)
 		{
 			GoogleIAB.TestApproveNextPurchase();
 		}
-		Do("send Btn-Yes OnClick", "send ShopPanel/Btn-Back OnClick", "send BuyFullVersionPanel/Btn-Close OnClick");
+		Play("send Btn-Yes OnClick", "send ShopPanel/Btn-Back OnClick", "send BuyFullVersionPanel/Btn-Close OnClick");
 		Assert.Equal(approved, Store.OwnsProduct("batteringram"));
 		Create("Covered battering ram");
 		Assert.Equal(approved, TroopOn(42) != null);
@@ -389,9 +362,9 @@ public class BattleTests : GameTest
 	{
 		France.Wood = 20;
 
-		Do("tap 43");
+		Play("tap 43");
 		Assert.Equal("15", UI.m_actionPrompt.m_upgradeCost.text);
-		Do("send Btn7-Upgrade OnClick");
+		Play("send Btn7-Upgrade OnClick");
 
 		CapitalBuilding capital = (CapitalBuilding)France.Capital;
 		Assert.Equal(2, capital.Level);
@@ -415,7 +388,7 @@ public class BattleTests : GameTest
 		France.Wood = wood;
 		France.TechTree[(int)Tech.Engineering].level = engineering;
 
-		Do("tap 43", "send Btn7-Upgrade OnClick");
+		Play("tap 43", "send Btn7-Upgrade OnClick");
 
 		Assert.Equal(upgraded, capital.Level);
 		Assert.Equal(refusal != null, UI.m_errorPanel.m_isOpen);
@@ -441,15 +414,15 @@ public class BattleTests : GameTest
 		EndTurn();
 		int wood = France.Wood, gold = France.Gold;
 
-		Do("tap 42", "send Btn-Troop OnClick", "tap 42", "send Btn6-Salvage OnClick");
+		Play("tap 42", "send Btn-Troop OnClick", "tap 42", "send Btn6-Salvage OnClick");
 		Assert.Equal("7", UI.m_salvageInfos.woodAmount.text);
 		Assert.Equal("3", UI.m_salvageInfos.goldAmount.text);
-		Do("send SalvageConfirm OnClick");
+		Play("send SalvageConfirm OnClick");
 
 		Assert.Null(BuildingOn(42));
 		Assert.Equal(wood + 7, France.Wood);
 		Assert.Equal(gold + 3, France.Gold);
 		Assert.True(TroopOn(42).IsTurnComplete);
-		Assert.Empty(m_errors);
+		Assert.Empty(Errors);
 	}
 }

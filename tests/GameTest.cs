@@ -19,10 +19,64 @@ public abstract class GameTest : IDisposable
 
 	readonly string m_prefsFile = Path.Combine(Path.GetTempPath(), "broadsword-test-" + Guid.NewGuid() + ".json");
 
+	// The lines the game logs during the test.
+	protected readonly List<string> m_log = new List<string>();
+
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("BROADSWORD_PREFS", m_prefsFile);
+		EngineHost.LogHandler = m_log.Add;
 		NewRun();
+	}
+
+	protected List<string> Errors
+	{
+		get { return m_log.FindAll(line => line.StartsWith("Error")); }
+	}
+
+	// The player's commands, one a line or several split by '|'; what they print.
+	protected static string Play(params string[] lines)
+	{
+		StringWriter output = new StringWriter();
+		foreach (string line in string.Join("|", lines).Split('|'))
+		{
+			Commands.Execute(line, output);
+		}
+		return output.ToString();
+	}
+
+	// The title as the program opens it; the season's one-time message already seen unless asked.
+	protected static void OpenTitle(bool seasonMessageSeen = true)
+	{
+		if (seasonMessageSeen)
+		{
+			PlayerPrefs.SetInt("SeasonPassTimeExtended", 1);
+		}
+		EngineHost.LoadScene("TitleAndroid");
+		EngineHost.Run(1f);
+	}
+
+	// A campaign quest ("C-0-2") as the menus start it (the profile loaded, then what CampaignDescUI.OnPlayButton
+	// sets), and its first second.
+	protected static void LoadQuest(string level)
+	{
+		int campaign = level[2] - '0', quest = level[4] - '0';
+		Profile.Initialize();
+		Statics.SetGameType(GameType.Campaign);
+		Statics.SetCampaignSettings(campaign, quest);
+		Statics.SetCurrentCameraIndex(5 * campaign + quest);
+		EngineHost.LoadScene(level);
+		EngineHost.Run(1f);
+	}
+
+	protected static TileNode Tile(int index)
+	{
+		return MapNav.Instance[index];
+	}
+
+	protected static bool IsOpen(string panel)
+	{
+		return ScreenText.FindObject(panel).GetComponent<UI>().m_isOpen;
 	}
 
 	// What a new run of the program starts from: a fresh engine (PlayerPrefs read again from the file), the game's

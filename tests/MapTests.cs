@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -7,40 +5,6 @@ using Xunit;
 // driven by the player's taps and button messages.
 public class MapTests : GameTest
 {
-	readonly List<string> m_errors = new List<string>();
-
-	public MapTests()
-	{
-		EngineHost.LogHandler = line =>
-		{
-			if (line.StartsWith("Error"))
-			{
-				m_errors.Add(line);
-			}
-		};
-	}
-
-	// What the menus set before loading the quest (CampaignDescUI.OnPlayButton), then its first second.
-	void LoadQuest(string level)
-	{
-		int campaign = level[2] - '0', quest = level[4] - '0';
-		Statics.SetGameType(GameType.Campaign);
-		Statics.SetCampaignSettings(campaign, quest);
-		Statics.SetCurrentCameraIndex(5 * campaign + quest);
-		EngineHost.LoadScene(level);
-		EngineHost.Run(1f);
-	}
-
-	static void Do(string command)
-	{
-		Commands.Execute(command, TextWriter.Null);
-	}
-
-	static TileNode Tile(int index)
-	{
-		return MapNav.Instance[index];
-	}
-
 	static Troop TroopOn(int tile)
 	{
 		return Tile(tile).GetUnitInLevel(TileNode.TileType.LandUnit) as Troop;
@@ -55,8 +19,8 @@ public class MapTests : GameTest
 	Troop MoveHero()
 	{
 		Troop hero = TroopOn(44);
-		Do("tap 44");
-		Do("tap 46");
+		Play("tap 44");
+		Play("tap 46");
 		EngineHost.Run(2f);
 		return hero;
 	}
@@ -78,7 +42,7 @@ public class MapTests : GameTest
 		Assert.True(UI.m_turnPanel.gameObject.activeSelf);
 		Vector3 camera = game.m_mainCamera.transform.position, hero = Tile(44).transform.position;
 		Assert.True(Mathf.Abs(camera.x - hero.x) < 0.5f && Mathf.Abs(camera.z - hero.z) < 0.5f);
-		Assert.Empty(m_errors);
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -86,10 +50,10 @@ public class MapTests : GameTest
 	{
 		LoadQuest("C-0-2");
 
-		Do("tap 24");
+		Play("tap 24");
 		Assert.Equal(TroopOn(24), UI.m_infoPanel.m_unit);
 		Assert.Equal("game_label_Archer", UI.m_infoPanel.m_name.text);
-		Do("tap 68");
+		Play("tap 68");
 		Assert.Null(UI.m_infoPanel.m_unit);
 		Assert.Equal("game_label_Woods", UI.m_infoPanel.m_name.text);
 		Assert.True(UI.m_infoPanel.m_isOpen);
@@ -101,9 +65,9 @@ public class MapTests : GameTest
 		LoadQuest("C-0-2");
 		Troop hero = TroopOn(44);
 
-		Do("tap 44");
+		Play("tap 44");
 		Assert.True(Tile(46).IsVisible);
-		Do("tap 46");
+		Play("tap 46");
 		Assert.Equal(Tile(46), hero.node);
 		Assert.NotEqual(Tile(46).transform.position, hero.transform.position);
 		EngineHost.Run(2f);
@@ -112,7 +76,7 @@ public class MapTests : GameTest
 		Assert.Equal("Tile46", hero.actualNode);
 		Assert.NotEqual(hero.MaxMoves, hero.MovesLeft);
 		Assert.True(UI.m_actionPrompt.m_isOpen);
-		Assert.Empty(m_errors);
+		Assert.Empty(Errors);
 	}
 
 	// With an enemy pikeman beside the hero on 45: out of reach, the own pikeman's tile, the enemy's, the impassable peak.
@@ -127,8 +91,8 @@ public class MapTests : GameTest
 		TroopOn(255).LinkWith(Tile(45));
 		Troop hero = TroopOn(44);
 
-		Do("tap 44");
-		Do("tap " + target);
+		Play("tap 44");
+		Play("tap " + target);
 		EngineHost.Run(2f);
 
 		Assert.Equal(Tile(44), hero.node);
@@ -145,8 +109,8 @@ public class MapTests : GameTest
 		TroopOn(blocker).LinkWith(Tile(41));
 		Troop peasant = TroopOn(42);
 
-		Do("tap 42");
-		Do("tap 40");
+		Play("tap 42");
+		Play("tap 40");
 		EngineHost.Run(2f);
 
 		Assert.Equal(passes ? Tile(40) : Tile(42), peasant.node);
@@ -190,14 +154,14 @@ public class MapTests : GameTest
 		LoadQuest("C-0-2");
 		Troop hero = MoveHero();
 
-		Do("send Btn0-Done OnClick");
+		Play("send Btn0-Done OnClick");
 
 		Assert.True(hero.IsTurnComplete);
 		Assert.False(UI.m_actionPrompt.m_isOpen);
 		string save = PlayerPrefs.GetString("Data");
 		Assert.Contains("\"savedMap\":\"C-0-2\"", save);
 		Assert.Contains("\"node\":\"Tile46\"", save);
-		Assert.Empty(m_errors);
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -206,7 +170,7 @@ public class MapTests : GameTest
 		LoadQuest("C-0-2");
 		Troop hero = MoveHero();
 
-		Do("send Btn8-Undo OnClick");
+		Play("send Btn8-Undo OnClick");
 
 		Assert.Equal(Tile(44), hero.node);
 		Assert.Equal(Tile(44).transform.position, hero.transform.position);
@@ -220,19 +184,19 @@ public class MapTests : GameTest
 	{
 		LoadQuest("C-0-2");
 		MoveHero();
-		Do("send Btn0-Done OnClick");
+		Play("send Btn0-Done OnClick");
 		Camera camera = Game.Instance.m_mainCamera;
 
-		Do("send Btn-NextUnit OnClick");
+		Play("send Btn-NextUnit OnClick");
 		Assert.Equal(Tile(42), Game.Instance.TileInCursor);
 		Assert.Equal(TroopOn(42), UI.m_infoPanel.m_unit);
-		Do("send Btn-InfoLayer OnClick");
+		Play("send Btn-InfoLayer OnClick");
 		Assert.Null(UI.m_infoPanel.m_unit);
 		Assert.Equal(Tile(42), UI.m_infoPanel.m_tile);
 		EngineHost.Run(1f);
 		float x = camera.transform.position.x;
-		Do("drag 100 0");
-		Do("pinch 200");
+		Play("drag 100 0");
+		Play("pinch 200");
 		EngineHost.Run(1f);
 		Assert.True(camera.transform.position.x < x - 1f);
 		Assert.True(camera.orthographicSize < 5f);
@@ -243,24 +207,24 @@ public class MapTests : GameTest
 	{
 		LoadQuest("C-0-2");
 
-		Do("send Btn-Strategy OnClick");
+		Play("send Btn-Strategy OnClick");
 		Assert.True(Game.IsPaused);
-		Do("send Btn2-Goal OnClick");
-		Do("send Btn4-Scores OnClick");
-		Do("send Btn3-Review OnClick");
+		Play("send Btn2-Goal OnClick");
+		Play("send Btn4-Scores OnClick");
+		Play("send Btn3-Review OnClick");
 		Assert.Equal("game_label_captureTheEnemyCapital", UI.m_goalPanel.m_message.text);
 		Assert.Equal("0", UI.m_scoringPanel.m_kills1.text);
 		Assert.Equal("game_label_France", UI.m_reviewPanel.m_factionLabel.text);
-		Do("send StrategyPanel/Btn-Close OnClick");
+		Play("send StrategyPanel/Btn-Close OnClick");
 		Assert.False(Game.IsPaused);
 
-		Do("send InGameUI OnApplicationPause true");
-		Do("send Btn2-Help OnClick");
+		Play("send InGameUI OnApplicationPause true");
+		Play("send Btn2-Help OnClick");
 		Assert.True(Game.IsPaused && UI.m_helpUI.m_isOpen);
-		Do("send Btn0-Resume OnClick");
+		Play("send Btn0-Resume OnClick");
 		Assert.False(Game.IsPaused);
 		Assert.Equal(1f, Time.timeScale);
-		Assert.Empty(m_errors);
+		Assert.Empty(Errors);
 	}
 
 	[Theory]
@@ -269,11 +233,11 @@ public class MapTests : GameTest
 	public void LeavingAQuestMarksTheGameClosedCorrectly(string button)
 	{
 		LoadQuest("C-1-3");
-		Do("send Btn-Strategy OnClick");
-		Do("send Btn6-Quit OnClick");
+		Play("send Btn-Strategy OnClick");
+		Play("send Btn6-Quit OnClick");
 		EngineHost.Run(1f);
 
-		Do("send " + button + " OnClick");
+		Play("send " + button + " OnClick");
 
 		Assert.Equal(1, PlayerPrefs.GetInt("GameClosedCorrectly"));
 		if (button == "Btn1-Quit")

@@ -2,7 +2,6 @@
 // player's commands, and the rules they rest on: the start positions, the faction and map locks, the save's round trip.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -11,29 +10,6 @@ public class ModeTests : GameTest
 	const string ToHotSeat = "send Multiplayer OnClick|wait 1|send Hotseat OnClick|wait 1";
 	const string ToChampion = "send Multiplayer OnClick|wait 1|send MultiplayerModeUINew/Champion OnClick|wait 1";
 	const string EndTurn = "send Btn-Strategy OnClick|send Btn0-EndTurn OnClick|send EndTurnPanel/Btn0-EndTurn OnClick";
-
-	static void OpenTitle()
-	{
-		PlayerPrefs.SetInt("SeasonPassTimeExtended", 1);
-		EngineHost.LoadScene("TitleAndroid");
-		EngineHost.Run(1f);
-	}
-
-	// The player's commands, one a line or several split by '|'; what they print.
-	static string Play(params string[] lines)
-	{
-		StringWriter output = new StringWriter();
-		foreach (string line in string.Join("|", lines).Split('|'))
-		{
-			Commands.Execute(line, output);
-		}
-		return output.ToString();
-	}
-
-	static bool IsOpen(string panel)
-	{
-		return ScreenText.FindObject(panel).GetComponent<UI>().m_isOpen;
-	}
 
 	static Game Game
 	{

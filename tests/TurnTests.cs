@@ -2,40 +2,15 @@
 // (J28), research and hero skills behind the "tech" product (J26, J27), hero abilities (J25), winning and losing (J31),
 // the tutorial (J33), the in-game shop (J34) and achievements (J35); and the rules they rest on.
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class TurnTests : GameTest
 {
-	readonly List<string> m_log = new List<string>();
-
+	// Battles without their cut-scene.
 	public TurnTests()
 	{
-		EngineHost.LogHandler = m_log.Add;
-	}
-
-	// What the menus set before loading the quest, then its first second; battles without their cut-scene.
-	static void LoadQuest(string level)
-	{
-		int campaign = level[2] - '0', quest = level[4] - '0';
 		PlayerPrefs.SetInt("S.ShowBattle", 0);
-		Profile.Initialize();
-		Statics.SetGameType(GameType.Campaign);
-		Statics.SetCampaignSettings(campaign, quest);
-		Statics.SetCurrentCameraIndex(5 * campaign + quest);
-		EngineHost.LoadScene(level);
-		EngineHost.Run(1f);
-	}
-
-	static string Do(params string[] commands)
-	{
-		StringWriter output = new StringWriter();
-		foreach (string command in commands)
-		{
-			Commands.Execute(command, output);
-		}
-		return output.ToString();
 	}
 
 	static Game Game
@@ -58,11 +33,6 @@ public class TurnTests : GameTest
 		get { return Game.InGameUI; }
 	}
 
-	static TileNode Tile(int index)
-	{
-		return MapNav.Instance[index];
-	}
-
 	static Unit UnitOn(int tile)
 	{
 		Unit unit = Tile(tile).GetUnitInLevel(TileNode.TileType.LandUnit) as Unit;
@@ -72,47 +42,42 @@ public class TurnTests : GameTest
 	// The strategy menu's end turn, through its warning unless it is turned off.
 	static void EndTurn()
 	{
-		Do("send Btn-Strategy OnClick", "send Btn0-EndTurn OnClick");
+		Play("send Btn-Strategy OnClick", "send Btn0-EndTurn OnClick");
 		if (IsOpen("EndTurnPanel"))
 		{
-			Do("send EndTurnPanel/Btn0-EndTurn OnClick");
+			Play("send EndTurnPanel/Btn0-EndTurn OnClick");
 		}
 	}
 
 	// The player's unit on the tile selected, its actions opened and the attack aimed at the target.
 	static void Attack(int from, int target)
 	{
-		Do("tap " + from, "tap " + from, "send Btn1-Attack OnClick", "tap " + target, "send Btn4-Fight OnClick", "wait 1");
+		Play("tap " + from, "tap " + from, "send Btn1-Attack OnClick", "tap " + target, "send Btn4-Fight OnClick", "wait 1");
 	}
 
 	// The tech product bought as a test may: approved, then bought in the in-game shop the game opens.
 	static void BuyTech()
 	{
 		GoogleIAB.TestApproveNextPurchase();
-		Do("send BuyFullVersionPanel/Btn-Buy OnClick", "wait 1", "send Btn-UnlockTech OnClick", "send Btn-Yes OnClick", "wait 1");
-	}
-
-	static bool IsOpen(string panel)
-	{
-		return ScreenText.FindObject(panel).GetComponent<UI>().m_isOpen;
+		Play("send BuyFullVersionPanel/Btn-Buy OnClick", "wait 1", "send Btn-UnlockTech OnClick", "send Btn-Yes OnClick", "wait 1");
 	}
 
 	static void OpenResearch()
 	{
-		Do("send Btn-Strategy OnClick", "send Btn1-Research OnClick", "wait 1");
+		Play("send Btn-Strategy OnClick", "send Btn1-Research OnClick", "wait 1");
 	}
 
 	[Fact]
 	public void EndingTheTurnPlaysTheAIsTurnAndGivesTheTurnBack()
 	{
 		LoadQuest("C-0-2");
-		Do("send Btn-Strategy OnClick", "send Btn0-EndTurn OnClick");
-		Assert.Contains("label Message: title_label_areYouSureEndTurn", Do("show"));
+		Play("send Btn-Strategy OnClick", "send Btn0-EndTurn OnClick");
+		Assert.Contains("label Message: title_label_areYouSureEndTurn", Play("show"));
 
-		Do("send EndTurnPanel/Btn0-EndTurn OnClick");
+		Play("send EndTurnPanel/Btn0-EndTurn OnClick");
 		Assert.Equal(2, Game.CurrentTeam);
 		Assert.Equal(7, France.TechPoints);
-		Do("wait 60");
+		Play("wait 60");
 
 		Assert.Equal(1, Game.CurrentTeam);
 		Assert.Equal(2, Game.NumTurns);
@@ -120,7 +85,7 @@ public class TurnTests : GameTest
 		Assert.Contains(Enemy.Troops, troop => troop.IsTurnComplete && troop.actualNode != string.Empty);
 		Assert.True(Enemy.Buildings.Count > 1 && Enemy.Troops.Count > 6);
 		Assert.True(Game.allowInput);
-		Assert.DoesNotContain(m_log, line => line.StartsWith("Error"));
+		Assert.Empty(Errors);
 	}
 
 	// The warning's "don't show again" stores the choice and the next end of turn goes without it; cancel ends nothing.
@@ -128,12 +93,12 @@ public class TurnTests : GameTest
 	public void TheEndTurnWarningCanBeCancelledOrTurnedOff()
 	{
 		LoadQuest("C-0-2");
-		Do("send Btn-Strategy OnClick", "send Btn0-EndTurn OnClick", "send EndTurnPanel/Btn2-DontShowAgain OnClick",
+		Play("send Btn-Strategy OnClick", "send Btn0-EndTurn OnClick", "send EndTurnPanel/Btn2-DontShowAgain OnClick",
 			"send EndTurnPanel/Btn1-Cancel OnClick", "wait 1");
 		Assert.Equal(0, PlayerPrefs.GetInt("endTurnPanel"));
 		Assert.Equal(1, Game.CurrentTeam);
 
-		Do("send Btn-Strategy OnClick", "send Btn0-EndTurn OnClick");
+		Play("send Btn-Strategy OnClick", "send Btn0-EndTurn OnClick");
 		Assert.False(IsOpen("EndTurnPanel"));
 		Assert.Equal(2, Game.CurrentTeam);
 	}
@@ -175,7 +140,7 @@ public class TurnTests : GameTest
 		Troop hero = (Troop)UnitOn(275);
 
 		EndTurn();
-		Do("wait 60");
+		Play("wait 60");
 
 		if (aggressive)
 		{
@@ -194,13 +159,13 @@ public class TurnTests : GameTest
 		France.TechPoints = 30;
 		OpenResearch();
 
-		Do("send Btn-Level2 OnClick", "send Btn-Research OnClick");
-		Assert.Contains("label Message: game_label_techPromptPurchase", Do("show"));
+		Play("send Btn-Level2 OnClick", "send Btn-Research OnClick");
+		Assert.Contains("label Message: game_label_techPromptPurchase", Play("show"));
 		Assert.Equal(1, France.TechTree[0].level);
 		Assert.Equal(30, France.TechPoints);
 
 		BuyTech();
-		Do("send Btn-Level2 OnClick", "send Btn-Research OnClick");
+		Play("send Btn-Level2 OnClick", "send Btn-Research OnClick");
 		Assert.Equal(2, France.TechTree[0].level);
 		Assert.Equal(15, France.TechPoints);
 		Assert.Equal(1, France.Researches);
@@ -213,16 +178,16 @@ public class TurnTests : GameTest
 		France.TechPoints = 15;
 		OpenResearch();
 
-		Do("send Btn-SkillResearch OnClick");
-		Assert.Contains("label Message: game_label_abilityPromptPurchase", Do("show"));
+		Play("send Btn-SkillResearch OnClick");
+		Assert.Contains("label Message: game_label_abilityPromptPurchase", Play("show"));
 		Assert.False(France.isAbilityUnlock[0]);
 
 		BuyTech();
-		Do("send Btn-SkillResearch OnClick", "send Btn-SkillRight OnClick", "send Btn-SkillResearch OnClick");
+		Play("send Btn-SkillResearch OnClick", "send Btn-SkillRight OnClick", "send Btn-SkillResearch OnClick");
 		Assert.True(France.isAbilityUnlock[0] && France.hasAbility);
 		Assert.False(France.isAbilityUnlock[1]);
 		Assert.Equal(5, France.TechPoints);
-		Assert.Contains("label Message: game_label_need10points", Do("show"));
+		Assert.Contains("label Message: game_label_need10points", Play("show"));
 	}
 
 	// Divine Cause heals the hero's friends within two tiles, not one farther off.
@@ -235,10 +200,10 @@ public class TurnTests : GameTest
 		far.LinkWith(Tile(69));
 		near.Health = far.Health = 5f;
 
-		Do("tap 44", "tap 44", "send Btn2-Ability OnClick", "wait 1");
-		Assert.Contains("button Ability1 [Name game_label_AbiFranceTitleDivineCause]", Do("show"));
-		Assert.DoesNotContain("button Ability2", Do("show"));
-		Do("send Ability1 OnClick");
+		Play("tap 44", "tap 44", "send Btn2-Ability OnClick", "wait 1");
+		Assert.Contains("button Ability1 [Name game_label_AbiFranceTitleDivineCause]", Play("show"));
+		Assert.DoesNotContain("button Ability2", Play("show"));
+		Play("send Ability1 OnClick");
 
 		Assert.Equal(10f, near.Health);
 		Assert.Equal(5f, far.Health);
@@ -257,8 +222,8 @@ public class TurnTests : GameTest
 		Assert.Equal(Mathf.CeilToInt(first.GoldCost * 0.75f), first.CurGoldCost);
 
 		hero.LinkWith(Tile(44));
-		Do("tap 44", "tap 44", "send Btn2-Ability OnClick", "wait 1");
-		Assert.Matches("button Ability4 .* \\(disabled\\)\n", Do("show"));
+		Play("tap 44", "tap 44", "send Btn2-Ability OnClick", "wait 1");
+		Assert.Matches("button Ability4 .* \\(disabled\\)\n", Play("show"));
 	}
 
 	[Fact]
@@ -276,9 +241,9 @@ public class TurnTests : GameTest
 		Assert.Equal(Profile.DONE, Profile.GetCampaign(0).quests[2]);
 		Assert.Equal(Profile.NORMAL, Profile.GetCampaign(0).quests[3]);
 		Assert.Equal(string.Empty, PlayerPrefs.GetString("Data"));
-		Do("wait 3", "send Btn0-ShowScores OnClick", "wait 1");
+		Play("wait 3", "send Btn0-ShowScores OnClick", "wait 1");
 		Assert.Equal("1", UI.m_scoringPanel.m_captures1.text);
-		Do("send Btn1-Continue OnClick", "wait 2");
+		Play("send Btn1-Continue OnClick", "wait 2");
 		Assert.Equal("TitleAndroid", Application.loadedLevelName);
 	}
 
@@ -294,7 +259,7 @@ public class TurnTests : GameTest
 		UnitOn(275).LinkWith(Tile(62));
 
 		EndTurn();
-		Do("wait 30");
+		Play("wait 30");
 
 		Assert.True(UI.m_resultsPanel.m_isOpen);
 		Assert.Equal(Enemy, UI.m_resultsPanel.m_gameResults.winner);
@@ -340,7 +305,7 @@ public class TurnTests : GameTest
 		{
 			Assert.False(UI.m_resultsPanel.m_isOpen);
 			EndTurn();
-			Do("wait 8");
+			Play("wait 8");
 		}
 
 		Assert.True(UI.m_resultsPanel.m_isOpen);
@@ -370,7 +335,7 @@ public class TurnTests : GameTest
 		EngineHost.Run(12f);
 
 		Assert.True(UI.m_resultsPanel.m_isOpen);
-		Assert.Contains("label Player: Player 1", Do("show"));
+		Assert.Contains("label Player: Player 1", Play("show"));
 	}
 
 	// Before its eighth step the tutorial lets no tap through; then only the player's own unit, then its moves; the
@@ -379,24 +344,24 @@ public class TurnTests : GameTest
 	public void TheTutorialGuidesTheFirstQuestStepByStep()
 	{
 		LoadQuest("C-0-0");
-		Assert.Contains("label Message: game_label_mission01line01", Do("show"));
-		Do("send Btn2-Continue OnClick", "wait 4", "tap 64");
+		Assert.Contains("label Message: game_label_mission01line01", Play("show"));
+		Play("send Btn2-Continue OnClick", "wait 4", "tap 64");
 		Assert.IsNotType<ShowingMoveTiles>(Game.GetControllerState());
 		for (int step = 2; step <= 7; step++)
 		{
-			Do("send Btn2-Continue OnClick", "wait 4");
+			Play("send Btn2-Continue OnClick", "wait 4");
 		}
-		Do("tap 276");
-		Assert.Contains("label Message: game_label_chooseUnitFromYourFaction", Do("show"));
-		Do("send Btn-OK OnClick", "tap 44", "wait 1");
-		Assert.Contains("label Message: game_label_mission01line08", Do("show"));
-		Do("send Btn2-Continue OnClick", "wait 1", "tap 46", "wait 3");
+		Play("tap 276");
+		Assert.Contains("label Message: game_label_chooseUnitFromYourFaction", Play("show"));
+		Play("send Btn-OK OnClick", "tap 44", "wait 1");
+		Assert.Contains("label Message: game_label_mission01line08", Play("show"));
+		Play("send Btn2-Continue OnClick", "wait 1", "tap 46", "wait 3");
 		Assert.Equal(Tile(46), UnitOn(46).node);
-		Assert.Contains("label Message: game_label_mission01line09", Do("show"));
+		Assert.Contains("label Message: game_label_mission01line09", Play("show"));
 
-		Do("send Btn2-Continue OnClick", "wait 1", "send Btn0-Done OnClick");
+		Play("send Btn2-Continue OnClick", "wait 1", "send Btn0-Done OnClick");
 		EndTurn();
-		Assert.Contains("label Message: game_label_finishTutorial", Do("show"));
+		Assert.Contains("label Message: game_label_finishTutorial", Play("show"));
 		Assert.Equal(1, Game.CurrentTeam);
 	}
 
@@ -404,10 +369,10 @@ public class TurnTests : GameTest
 	public void SkippingTheTutorialFreesTheInputAndTheTurn()
 	{
 		LoadQuest("C-0-0");
-		Do("send Btn1-Skip OnClick", "wait 1", "tap 44", "tap 46", "wait 3");
+		Play("send Btn1-Skip OnClick", "wait 1", "tap 44", "tap 46", "wait 3");
 		Assert.Equal(Tile(46), UnitOn(46).node);
 
-		Do("send Btn0-Done OnClick");
+		Play("send Btn0-Done OnClick");
 		EndTurn();
 		Assert.Equal(2, Game.CurrentTeam);
 	}
@@ -420,12 +385,12 @@ public class TurnTests : GameTest
 		LoadQuest("C-0-1");
 		for (int step = 1; step <= 4; step++)
 		{
-			Do("send Btn2-Continue OnClick", "wait 6");
+			Play("send Btn2-Continue OnClick", "wait 6");
 		}
-		Do("wait 10");
+		Play("wait 10");
 
-		Assert.Contains("label Message: game_label_mission02line05", Do("show"));
-		Assert.DoesNotContain(m_log, line => line.StartsWith("Error"));
+		Assert.Contains("label Message: game_label_mission02line05", Play("show"));
+		Assert.Empty(Errors);
 	}
 
 	// The prompt's buy opens the in-game shop; unpaid, a purchase there ends with nothing owned and nothing researched.
@@ -435,13 +400,13 @@ public class TurnTests : GameTest
 		LoadQuest("C-0-2");
 		France.TechPoints = 30;
 		OpenResearch();
-		Do("send Btn-Level2 OnClick", "send Btn-Research OnClick", "send BuyFullVersionPanel/Btn-Buy OnClick", "wait 1");
+		Play("send Btn-Level2 OnClick", "send Btn-Research OnClick", "send BuyFullVersionPanel/Btn-Buy OnClick", "wait 1");
 		Assert.True(UI.m_shop.m_isOpen);
 
-		Do("send Btn-UnlockTech OnClick", "send Btn-Yes OnClick", "wait 1");
+		Play("send Btn-UnlockTech OnClick", "send Btn-Yes OnClick", "wait 1");
 		Assert.False(Store.OwnsProduct("tech"));
 		Assert.True(UI.m_shop.m_isOpen);
-		Do("send ShopPanel/Btn-Back OnClick", "wait 1", "send Btn-Level2 OnClick", "send Btn-Research OnClick");
+		Play("send ShopPanel/Btn-Back OnClick", "wait 1", "send Btn-Level2 OnClick", "send Btn-Research OnClick");
 		Assert.Equal(1, France.TechTree[0].level);
 	}
 
