@@ -79,11 +79,7 @@ public static class InGameUIBuilder
 	// A widget of the panel that opens one panel and closes others (NGUI's UIController on the button).
 	static GameObject Opener(UI panel, string name, UI toOpen, params UI[] toClose)
 	{
-		GameObject button = Button(panel, name, null, null);
-		UIController controller = button.AddComponent<UIController>();
-		controller.m_toOpen = toOpen;
-		controller.m_toClose = toClose;
-		return button;
+		return SceneKit.Opens(Button(panel, name, null, null), toOpen, toClose);
 	}
 
 	// The button that closes the panel (Escape and the gamepad's B press it too); not one of its widgets.
@@ -507,10 +503,8 @@ public static class InGameUIBuilder
 		ShopUI panel = SceneKit.Add<ShopUI>(parent, "ShopPanel");
 		panel.tag = "in-gameShop";
 		panel.m_backTrigger = Button(panel, "Btn-Back", null, "OnBackCallback");
-		string[] products = { "UnlockTech", "UnlockSpain", "UnlockHapsburg", "BuyFullVersion", "BuyHeavyInfantry", "BuyMoorArcher",
-			"BuyBatteringRam", "BuyFacingHills", "BuyAmbush", "BuyLightInfantry", "BuyCrossbowman", "BuyMountedArcher" };
 		List<UILabel> names = new List<UILabel>();
-		foreach (string product in products)
+		foreach (string product in SceneKit.ShopProducts)
 		{
 			names.Add(SceneKit.Label(Button(panel, "Btn-" + product, null, product + "Callback").transform, "Name"));
 		}

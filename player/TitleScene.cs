@@ -211,14 +211,11 @@ public class TitleScene
 		GameObject go = m_shop.gameObject;
 		string[] products = { "Tech", "Spain", "Hapsburgs", "FullVersion", "HeavyInfantry", "MoorArcher", "BatteringRam", "FacingHills", "Ambush",
 			"LightInfantry", "Crossbowman", "MountedArcher" };
-		string[] callbacks = { "UnlockTechCallback", "UnlockSpainCallback", "UnlockHapsburgCallback", "BuyFullVersionCallback", "BuyHeavyInfantryCallback",
-			"BuyMoorArcherCallback", "BuyBatteringRamCallback", "BuyFacingHillsCallback", "BuyAmbushCallback", "BuyLightInfantryCallback",
-			"BuyCrossbowmanCallback", "BuyMountedArcherCallback" };
 		m_shop.m_widgets.Add(SceneKit.Button(t, "Restore", go, "RestoreCallback"));
 		System.Collections.Generic.List<UILabel> names = new System.Collections.Generic.List<UILabel>();
 		for (int i = 0; i < products.Length; i++)
 		{
-			GameObject product = SceneKit.Button(t, products[i], go, callbacks[i]);
+			GameObject product = SceneKit.Button(t, products[i], go, SceneKit.ShopProducts[i] + "Callback");
 			names.Add(SceneKit.Label(product.transform, "Name"));
 			m_shop.m_widgets.Add(product);
 		}

@@ -116,8 +116,8 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				object value = type == typeof(string) ? "" : type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : type.IsValueType ? null : New(type);
-				if (value != null && !(value is string) && !(value is Array) && !(value is IList))
+				object value = type == typeof(string) ? "" : type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : New(type);
+				if (!(value is string) && !(value is Array) && !(value is IList))
 				{
 					FillDefaults(value);
 				}
