@@ -45,6 +45,12 @@ public static class PlayGameServices
 		m_steps[achievementId] = steps + numSteps;
 	}
 
+	// The achievements unlocked so far, which the achievements plugin's stand-in (PluginController) counts.
+	internal static int unlockedCount()
+	{
+		return m_unlocked.Count;
+	}
+
 	public static void showAchievements()
 	{
 		string text = "Achievements unlocked: " + string.Join(", ", m_unlocked.ToArray());
