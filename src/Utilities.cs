@@ -1,11 +1,13 @@
 using System;
+using System.IO;
 
 public static class Utilities
 {
-	// The network counts as reachable unless the setting BROADSWORD_OFFLINE=1 says it is down.
+	// The network counts as reachable unless the setting BROADSWORD_OFFLINE names a file that exists: while it does, the
+	// network is down, so it can be lost and found again while the game runs.
 	public static bool CheckForInternet()
 	{
-		return Environment.GetEnvironmentVariable("BROADSWORD_OFFLINE") != "1";
+		return !File.Exists(Environment.GetEnvironmentVariable("BROADSWORD_OFFLINE"));
 	}
 
 	// No NVIDIA Shield here.

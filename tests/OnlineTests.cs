@@ -247,7 +247,8 @@ public class OnlineTests : GameTest
 	{
 		LoadOnlineMap(0);
 		PlayGameServices.authenticate();
-		Environment.SetEnvironmentVariable("BROADSWORD_OFFLINE", "1");
+		string offline = Path.GetTempFileName();
+		Environment.SetEnvironmentVariable("BROADSWORD_OFFLINE", offline);
 		try
 		{
 			EngineHost.Run(4f);
@@ -259,6 +260,7 @@ public class OnlineTests : GameTest
 		finally
 		{
 			Environment.SetEnvironmentVariable("BROADSWORD_OFFLINE", null);
+			File.Delete(offline);
 		}
 		Assert.Equal("Title", Application.loadedLevelName);
 	}
