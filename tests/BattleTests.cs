@@ -270,7 +270,7 @@ public class BattleTests : GameTest
 		Assert.Equal(!built, UI.m_errorPanel.m_isOpen);
 	}
 
-	// A pikeman for 10 gold, a pikeman mercenary for 10 mercenary points.
+	// A pikeman for 10 gold, a pikeman mercenary for 10 mercenary points; the panel leaves the research as it is.
 	[Theory]
 	[InlineData("Pikeman", 0, 10)]
 	[InlineData("Pikeman mercenary", 10, 0)]
@@ -278,8 +278,10 @@ public class BattleTests : GameTest
 	{
 		France.Gold = 10;
 		France.MercenaryPoints = 10;
+		int engineering = France.TechTree[(int)Tech.Engineering].level;
 
 		Play("tap 43", "send Btn4-Train OnClick");
+		Assert.Equal(engineering, France.TechTree[(int)Tech.Engineering].level);
 		Create(troop);
 
 		Troop trained = TroopOn(43);
@@ -290,6 +292,24 @@ public class BattleTests : GameTest
 		Assert.Equal(mercenaries, France.MercenaryPoints);
 		Assert.Equal(7, France.Supply);
 		Assert.Empty(Errors);
+	}
+
+	// Spain's capital, with Engineering past 1, shows in its last entry the troop that the entry trains, once.
+	[Fact]
+	public void SpainsCapitalTrainsTheTroopOfItsLastEntryOnce()
+	{
+		NewRun();
+		LoadQuest("C-2-1");
+		France.TechTree[(int)Tech.Engineering].level = 2;
+
+		Play("tap 43", "send Btn4-Train OnClick");
+		GameObject last = UI.m_createUnitPrompt.m_widgets[5];
+		string shown = last.GetComponent<CreateUnitEntry>().m_name.text;
+		Play("send " + last.name + " OnClick");
+
+		Assert.Equal(shown, Localization.Localize("game_label_" + TroopOn(43).Name));
+		Assert.False(UI.m_errorPanel.m_isOpen);
+		Assert.Equal(8, France.AllUnits.Count);
 	}
 
 	[Theory]

@@ -64,10 +64,9 @@ public class CapitalBuilding : Building
 
 	public override bool FillCreateUnitPanel(CreateUnitEntry entry, int index)
 	{
-        Owner.TechTree[6].level = 3;
         if (Level > 0 && Owner.Faction == Faction.Spain && Owner.TechTree[6].level > 1 && index == CanTrainList.Count - 1)
         {
-            entry.Init(CanTrainList[1]);
+            entry.Init(CanTrainList[index]);
             return true;
         }
         if(Level > 0 && index == 0)
@@ -107,7 +106,11 @@ public class CapitalBuilding : Building
     {
         if (Level > 0 && Owner.Faction == Faction.Spain && Owner.TechTree[6].level > 1 && index == CanTrainList.Count - 1)
         {
-            Train(CanTrainList[index]);
+            if (CanTrain(CanTrainList[index]))
+            {
+                Train(CanTrainList[index]);
+            }
+            return;
         }
         if (Level > 0 && index == 0 && CanTrain(CanTrainList[index]))
         {
