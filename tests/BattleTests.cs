@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -421,6 +422,39 @@ public class BattleTests : GameTest
 			Assert.Equal("Castle", capital.Name);
 			Assert.Equal(0, France.Wood);
 		}
+	}
+
+	// No handler of the game's static events is left on a destroyed building: a gold mine salvaged, then the saw mill, its
+	// lumber camp and the capitals as the quest is left.
+	[Fact]
+	public void ADestroyedBuildingLeavesTheStaticEvents()
+	{
+		TroopOn(42).LinkWith(Tile(25));
+		TroopOn(63).LinkWith(Tile(68));
+		France.Wood = 10;
+		France.Gold = 10;
+		Act(25, "Btn5-Build");
+		Create("Gold Mine");
+		Act(68, "Btn5-Build");
+		Create("Saw Mill");
+		EndTurn();
+		TroopOn(68).LinkWith(Tile(69));
+		Act(69, "Btn5-Build");
+		Create("Lumber Camp");
+		Assert.Equal(UnitType.LumberCamp, BuildingOn(69).Type);
+
+		Play("tap 25", "send Btn-Troop OnClick", "tap 25", "send Btn6-Salvage OnClick", "send SalvageConfirm OnClick", "wait 1");
+		Assert.Null(BuildingOn(25));
+		Assert.True(CallsOnlyLiveObjects(typeof(BattlePlayer), "OnResourcesIncreased"));
+		Assert.True(CallsOnlyLiveObjects(typeof(WeatherController), "changeBuildTheme"));
+		Play("send Btn-Strategy OnClick", "send Btn6-Quit OnClick", "wait 1", "send Btn0-MainMenu OnClick", "wait 1");
+		Assert.True(CallsOnlyLiveObjects(typeof(BattlePlayer), "OnResourcesIncreased"));
+	}
+
+	static bool CallsOnlyLiveObjects(System.Type type, string staticEvent)
+	{
+		System.Delegate handlers = (System.Delegate)type.GetField(staticEvent, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+		return handlers == null || System.Array.TrueForAll(handlers.GetInvocationList(), handler => (Object)handler.Target != null);
 	}
 
 	// The blacksmith (10 wood, 5 gold) built on 42 gives back 7 wood and 3 gold.

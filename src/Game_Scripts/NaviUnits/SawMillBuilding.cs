@@ -6,6 +6,12 @@ public class SawMillBuilding : ResourcesBuilding
         BattlePlayer.OnResourcesIncreased += IncreaseWood;
     }
 
+    protected override void OnDestroy()
+    {
+        BattlePlayer.OnResourcesIncreased -= IncreaseWood;
+        base.OnDestroy();
+    }
+
     public override void OnStartTurn()
     {
         Owner.Wood++;

@@ -113,6 +113,13 @@ public class Village : Building
         }
     }
 
+    protected override void OnDestroy()
+    {
+        BattlePlayer.OnResourcesIncreased -= IncreaseGold;
+        BattlePlayer.OnResourcesIncreased -= IncreaseWood;
+        base.OnDestroy();
+    }
+
     public override void OnStartTurn()
     {
         if (Owner.IsMe)

@@ -33,12 +33,13 @@ public class ResourcesBuilding : Building
         }
     }
 
-    protected void OnDestroy()
+    protected override void OnDestroy()
     {
         if (node && node.ResourceIcon)
         {
             node.ResourceIcon.gameObject.SetActive(true);
         }
+        base.OnDestroy();
     }
 
     protected override void Reset()

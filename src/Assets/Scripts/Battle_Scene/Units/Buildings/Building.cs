@@ -55,6 +55,11 @@ public class Building : Unit
         WeatherController.changeBuildTheme += new WeatherController.ChangeThemeAction(this.changeBuildTheme);
     }
 
+    protected virtual void OnDestroy()
+    {
+        WeatherController.changeBuildTheme -= new WeatherController.ChangeThemeAction(this.changeBuildTheme);
+    }
+
 	protected override void Start ()
 	{
 		GarrisonedTroops = new List<Troop>();

@@ -44,6 +44,13 @@ public class CapitalBuilding : Building
            
         base.Awake();
     }
+
+    protected override void OnDestroy()
+    {
+        BattlePlayer.OnResourcesIncreased -= this.IncreaseGold;
+        BattlePlayer.OnResourcesIncreased -= this.IncreaseWood;
+        base.OnDestroy();
+    }
 	
     protected override void Start()
 	{

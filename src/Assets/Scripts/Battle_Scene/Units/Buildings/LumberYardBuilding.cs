@@ -6,6 +6,12 @@ public class LumberYardBuilding : ResourceAttachmentBuilding
 		BattlePlayer.OnResourcesIncreased += this.IncreaseWood;
 	}
 
+	protected override void OnDestroy()
+	{
+		BattlePlayer.OnResourcesIncreased -= this.IncreaseWood;
+		base.OnDestroy();
+	}
+
 	public override void OnStartTurn()
 	{
 		Owner.Wood += 1;

@@ -6,6 +6,12 @@ public class MineBuilding : ResourcesBuilding
 		BattlePlayer.OnResourcesIncreased += this.IncreaseGold;
 	}
 
+	protected override void OnDestroy()
+	{
+		BattlePlayer.OnResourcesIncreased -= this.IncreaseGold;
+		base.OnDestroy();
+	}
+
 	public override void OnStartTurn()
 	{
 		Owner.Gold += 1;
