@@ -9,7 +9,7 @@ public class ResourcesBuilding : Building
     {
         foreach(TileNode tile in node.nodeLinks)
         {
-            Building building = tile.GetUnitInLevel(TileNode.TileType.Building) as Building;
+            Building building = tile ? tile.GetUnitInLevel(TileNode.TileType.Building) as Building : null;
             ResourceAttachmentBuilding attachment = building as ResourceAttachmentBuilding;
             WatchTowerBuilding watchTower = building as WatchTowerBuilding;
             if(building && building.Team == Team && Attachments.Contains(building) == false)

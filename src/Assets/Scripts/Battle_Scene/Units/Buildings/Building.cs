@@ -82,7 +82,8 @@ public class Building : Unit
             if(i != theTheme)
             {
                 Destroy(Themes[i]);
-                Destroy(ThemesDestroyed[i]);
+                if (i < ThemesDestroyed.Length)
+                    Destroy(ThemesDestroyed[i]);
             }
         }
 
@@ -102,7 +103,7 @@ public class Building : Unit
             themeDest.SetActive(false);
         }
         TierObjectsDestroyed = new List<GameObject>();
-        if (ThemesDestroyed.Length > 0)
+        if (ThemesDestroyed.Length > theTheme)
         {
             GameObject aTierDestroyed = ThemesDestroyed[theLevel.getTheme()];
 

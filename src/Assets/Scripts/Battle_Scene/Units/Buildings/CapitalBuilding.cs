@@ -161,7 +161,7 @@ public class CapitalBuilding : Building
 	{
         foreach (TileNode node in node.nodeLinks)
         {
-            TownBuilding building = node.GetUnitInLevel(TileNode.TileType.Building) as TownBuilding;
+            TownBuilding building = node ? node.GetUnitInLevel(TileNode.TileType.Building) as TownBuilding : null;
             if (building && building.Team == Team && !BuildingsBuilt.Contains(building))
             {
                 building.AttachedBuilding = this;
