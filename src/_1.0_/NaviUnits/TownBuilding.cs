@@ -167,6 +167,7 @@ public class TownBuilding : Building
             }
         }
 
+        capital = null;
         return false;
     }
 

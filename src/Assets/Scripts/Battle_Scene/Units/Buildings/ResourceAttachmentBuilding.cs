@@ -68,6 +68,7 @@ public class ResourceAttachmentBuilding : Building
 			    }
 			}
 		}
+		building = null;
 		return false;
 	}
     
