@@ -41,10 +41,13 @@ public class Village : Building
     {
         if(upgrade == VillageUpgrade.None)
         {
-            Upgrade = upgrade;
 			if((int)Upgrade >= 0 && UpgradeObjects[(int)Upgrade]){
 				UpgradeObjects[(int)Upgrade].SetActive(false);
 			}
+			if(Upgrade == VillageUpgrade.Farm || Upgrade == VillageUpgrade.Keep){
+				Owner.MaxSupply -= Upgrade == VillageUpgrade.Farm ? 1 : 2;
+			}
+            Upgrade = upgrade;
         }
         else if(Upgrade != upgrade)
         {
@@ -75,6 +78,7 @@ public class Village : Building
                 {
                     UpgradeObjects[(int)Upgrade].SetActive(false);
                 }
+                Owner.MaxSupply -= Upgrade == VillageUpgrade.Farm ? 1 : Upgrade == VillageUpgrade.Keep ? 2 : 0;
 
                 Upgrade = upgrade;
 
