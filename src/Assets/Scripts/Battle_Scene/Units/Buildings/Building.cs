@@ -213,6 +213,7 @@ public class Building : Unit
         bool ncheck = node.GetUnitInLevel(p_troop.tileLevel) == null;
         if (!ncheck)
         {
+			if(!Game.Instance.CurrentPlayer.IsAI)
             Game.Instance.InGameUI.m_errorPanel.ShowMessage(Localization.Localize("game_label_mesTitleBlocked"),
             Localization.Localize("game_label_mesDescBlocked"));
             return false;
@@ -228,6 +229,7 @@ public class Building : Unit
 
         if (Owner.AvailableSupply < p_troop.Supply)
         {
+			if(!Game.Instance.CurrentPlayer.IsAI)
 			Game.Instance.InGameUI.m_errorPanel.ShowMessage(Localization.Localize("game_label_mesTitleInsufficientFood"), 
 			                                                Localization.Localize("game_label_mesDescInsufficientFood1") + " " + Owner.Supply + " " + Localization.Localize("game_label_mesDescInsufficientFood2") + " " + Owner.MaxSupply + " " + Localization.Localize("game_label_mesDescInsufficientFood3"));
             return false;
@@ -235,6 +237,7 @@ public class Building : Unit
 
         if (p_troop.veteranBonus == 0f && Owner.Gold < p_troop.CurGoldCost)
         {
+			if(!Game.Instance.CurrentPlayer.IsAI)
 			Game.Instance.InGameUI.m_errorPanel.ShowMessage(Localization.Localize("game_label_mesTitleInsufficientGold"), 
 			                                                Localization.Localize("game_label_mesDescInsufficientGold1") + " " +  Owner.Gold + " " + Localization.Localize("game_label_mesDescInsufficientGold2") + " " + p_troop.CurGoldCost);
             return false;
@@ -242,6 +245,7 @@ public class Building : Unit
         
         if (p_troop.veteranBonus > 0f && Owner.MercenaryPoints < p_troop.CurGoldCost)
         {
+			if(!Game.Instance.CurrentPlayer.IsAI)
 			Game.Instance.InGameUI.m_errorPanel.ShowMessage(Localization.Localize("game_label_mesTitleInsufficientMPoints"), 
 			                                                Localization.Localize("game_label_mesDescInsufficientMPoints"));
             return false;

@@ -17,7 +17,10 @@ public class FarmBuilding : ResourcesBuilding
 
     public override void OnDeath()
     {
-        Owner.MaxSupply--;
+        if (mAddedSupply)
+        {
+            Owner.MaxSupply--;
+        }
         base.OnDeath();
     }
 }
