@@ -44,6 +44,13 @@ public class CapitalBuilding : Building
            
         base.Awake();
     }
+
+    protected override void OnDestroy()
+    {
+        BattlePlayer.OnResourcesIncreased -= this.IncreaseGold;
+        BattlePlayer.OnResourcesIncreased -= this.IncreaseWood;
+        base.OnDestroy();
+    }
 	
     protected override void Start()
 	{
@@ -64,10 +71,9 @@ public class CapitalBuilding : Building
 
 	public override bool FillCreateUnitPanel(CreateUnitEntry entry, int index)
 	{
-        Owner.TechTree[6].level = 3;
         if (Level > 0 && Owner.Faction == Faction.Spain && Owner.TechTree[6].level > 1 && index == CanTrainList.Count - 1)
         {
-            entry.Init(CanTrainList[1]);
+            entry.Init(CanTrainList[index]);
             return true;
         }
         if(Level > 0 && index == 0)
@@ -107,7 +113,11 @@ public class CapitalBuilding : Building
     {
         if (Level > 0 && Owner.Faction == Faction.Spain && Owner.TechTree[6].level > 1 && index == CanTrainList.Count - 1)
         {
-            Train(CanTrainList[index]);
+            if (CanTrain(CanTrainList[index]))
+            {
+                Train(CanTrainList[index]);
+            }
+            return;
         }
         if (Level > 0 && index == 0 && CanTrain(CanTrainList[index]))
         {
@@ -151,7 +161,7 @@ public class CapitalBuilding : Building
 	{
         foreach (TileNode node in node.nodeLinks)
         {
-            TownBuilding building = node.GetUnitInLevel(TileNode.TileType.Building) as TownBuilding;
+            TownBuilding building = node ? node.GetUnitInLevel(TileNode.TileType.Building) as TownBuilding : null;
             if (building && building.Team == Team && !BuildingsBuilt.Contains(building))
             {
                 building.AttachedBuilding = this;
