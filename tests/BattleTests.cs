@@ -295,11 +295,14 @@ public class BattleTests : GameTest
 		Assert.Empty(Errors);
 	}
 
-	// Spain's capital, with Engineering past 1, shows in its last entry the troop that the entry trains, once.
+	// Spain's capital (its campaign bought), with Engineering past 1, shows in its last entry the troop that the entry
+	// trains, once.
 	[Fact]
 	public void SpainsCapitalTrainsTheTroopOfItsLastEntryOnce()
 	{
 		NewRun();
+		GoogleIAB.TestApproveNextPurchase();
+		Store.Purchase("spain");
 		LoadQuest("C-2-1");
 		France.TechTree[(int)Tech.Engineering].level = 2;
 
