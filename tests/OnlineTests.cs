@@ -98,7 +98,7 @@ public class OnlineTests : GameTest
 	}
 
 	// J13: this test's game invites, the other player takes the invitation from its inbox; the host's settings reach
-	// the other, it gets ready, the host starts, both play the same map, each side's moves and end of turn are played on
+	// the other, it gets ready (checked on the host), the host starts, both play the same map, each side's moves and end of turn are played on
 	// the other, and the other's leaving ends the game for this side.
 	[Fact]
 	public void TwoPlayersMeetInARoomAndPlayEachOthersMoves()
@@ -119,6 +119,7 @@ public class OnlineTests : GameTest
 			Until(other, () => { other.Do("show"); return other.Printed("label Map/Lbl: Heart of Winter"); }, "the host's map on the other side");
 			other.Do("send Start OnClick");
 			Until(other, () => MultiplayerMode.m_isOppReady, "the other ready");
+			Assert.Contains("checkbox Player2Ready: on", Play("show"));
 			Play("send Start OnClick");
 			Until(other, () => Game.Instance is OnlineMultiplayerGame && !Game.Instance.IsStateInit(), "both maps");
 			Assert.Equal("MP_heart_of_winter", Application.loadedLevelName);

@@ -223,9 +223,6 @@ public class MultiplayerMatchSettingsUI : UI
 		m_selectionFaction01.SetIndexAndRefresh( MultiplayerMode.firstPlayerIndex );
 		m_selectionFaction02.SetIndexAndRefresh( MultiplayerMode.secondPlayerIndex );
 		
-		m_cbP1.isChecked = MultiplayerMode.m_isReady;
-		m_cbP2.isChecked = MultiplayerMode.m_isOppReady;
-		
 		RefreshButtonFogOfWar();
 
 		if(MultiplayerMode.currentPlayerType == MultiplayerMode.playerType.Host)
@@ -236,6 +233,9 @@ public class MultiplayerMatchSettingsUI : UI
 		{
 			SetEnableStartButton( !MultiplayerMode.m_isReady );
 		}
+		
+		m_cbP1.isChecked = MultiplayerMode.m_isReady;
+		m_cbP2.isChecked = MultiplayerMode.m_isOppReady;
 	}
 
 	private void OnPeerDeclined(string p_id)
