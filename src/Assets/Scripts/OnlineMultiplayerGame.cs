@@ -355,7 +355,7 @@ public class OnlineMultiplayerGame : Game
         string type = p_winner.IsMe ? "Won" : "Lose";
         Analytics.Instance.LogEvent("Multiplayer", type, "Online", Convert.ToInt64(Time.timeSinceLevelLoad));
 
-        if (m_lobby.gameObject) {
+        if (m_lobby) {
             Destroy(m_lobby.gameObject);
         }
 
@@ -413,7 +413,9 @@ public class OnlineMultiplayerGame : Game
 		MPMessageQueue.didReceiveAck = false;
 		MPMessageQueue.didSentAck = false;
 		
-		Destroy(m_lobby.gameObject);
+		if (m_lobby) {
+			Destroy(m_lobby.gameObject);
+		}
         
         base.BackToMainMenu();
     }
