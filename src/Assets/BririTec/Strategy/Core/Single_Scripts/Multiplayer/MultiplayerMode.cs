@@ -473,7 +473,8 @@ public class MultiplayerMode : MonoBehaviour {
 	public void UpdateLobbyData()
 	{
 		List<GPGParticipant> participants = GPGMultiplayer.getParticipants();
-		string[] participantIds = {participants[0].participantId, GPGMultiplayer.getCurrentPlayerParticipantId()};
+		GPGParticipant peer = ( participants[0].participantId == m_myId ) ? participants[1] : participants[0];
+		string[] participantIds = {peer.participantId, GPGMultiplayer.getCurrentPlayerParticipantId()};
 		
 		Array.Sort(participantIds);	
 		
