@@ -181,6 +181,7 @@ public class MultiplayerModeUINew : UI
 	public void OnSignInFailedEvent( string p_error )
 	{
 		RefreshLogInButton(false);
+		m_bFromOnlineMatch = false;
 		GPGManager.authenticationSucceededEvent -= OnSignInSucceededEvent;
 		GPGManager.authenticationFailedEvent -= OnSignInFailedEvent;
 		m_loadingPanel.Close ();

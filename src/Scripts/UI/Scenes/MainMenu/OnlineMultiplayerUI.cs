@@ -115,6 +115,7 @@ public class OnlineMultiplayerUI : UI
 		if (!p_success)
 		{
 			m_loadingPanel.Close ();
+			MultiplayerMode.OnRoomCreatedEvent -= OnRoomCreatedEvent;
 		}
 		
 		MultiplayerMode.OnInvitePlayersCompletedEvent -= OnPlayerSelectorScreenComplete;
@@ -125,6 +126,7 @@ public class OnlineMultiplayerUI : UI
 		if (!p_success)
 		{
 			m_loadingPanel.Close ();
+			MultiplayerMode.OnRoomConnectedEvent -= OnRoomConnectedEvent;
 		}
 		
 		MultiplayerMode.OnInvitationInboxCompletedEvent -= OnInvitationBoxScreenComplete;
