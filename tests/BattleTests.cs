@@ -145,6 +145,17 @@ public class BattleTests : GameTest
 		Assert.Equal(damage, swordsman.GetDamageTo(pikeman), 3);
 	}
 
+	// A map whose weather is not set up (the game keeps no weather controller) is saved all the same.
+	[Fact]
+	public void AMapWithoutWeatherIsSavedAllTheSame()
+	{
+		Game.Instance.m_weather = null;
+
+		Play("tap 44", "tap 46", "wait 3", "send Btn0-Done OnClick");
+
+		Assert.Contains("\"node\":\"Tile46\"", PlayerPrefs.GetString("Data"));
+	}
+
 	[Fact]
 	public void TheSkipButtonEndsTheBattleAtOnce()
 	{

@@ -2113,8 +2113,11 @@ public void salvageInfosUndo()
 	
 	private void saveWeather()
 	{
-		SaveSystem.gameData[0].actualWeather = m_weather.actualWeather.ToString();
-		SaveSystem.gameData[0].selectTheme = m_weather.theme.selectTheme.ToString();
+		if(m_weather != null)
+		{
+			SaveSystem.gameData[0].actualWeather = m_weather.actualWeather.ToString();
+			SaveSystem.gameData[0].selectTheme = m_weather.theme.selectTheme.ToString();
+		}
 	}
 	
 	private void saveTurns()
