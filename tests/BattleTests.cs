@@ -145,6 +145,22 @@ public class BattleTests : GameTest
 		Assert.Equal(damage, swordsman.GetDamageTo(pikeman), 3);
 	}
 
+	// A defend buff guards the troop that has it when struck, not when it strikes: 8 less a defense of 3, or of 6 when
+	// doubled, a quarter more against the pikeman.
+	[Theory]
+	[InlineData(true, 6.25f)]
+	[InlineData(false, 2.5f)]
+	public void ADefendBuffGuardsOnlyTheDefender(bool attackerBuffed, float damage)
+	{
+		Troop swordsman = TroopOn(65), pikeman = TroopOn(255);
+		swordsman.LinkWith(Tile(100));
+		pikeman.LinkWith(Tile(101));
+		swordsman.CurAtkDmgMin = swordsman.CurAtkDmgMax = 8;
+		(attackerBuffed ? swordsman : pikeman).defendBuffBonus = 1f;
+
+		Assert.Equal(damage, swordsman.GetDamageTo(pikeman), 3);
+	}
+
 	// A map whose weather is not set up (the game keeps no weather controller) is saved all the same.
 	[Fact]
 	public void AMapWithoutWeatherIsSavedAllTheSame()

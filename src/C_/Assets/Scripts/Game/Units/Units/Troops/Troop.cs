@@ -316,10 +316,11 @@ public class Troop : Unit
 	public override float GetDamageTo(Unit defender)
 	{
 		float dmg = 0;
+		Troop defenderTroop = defender as Troop;
 		if (AttackRange > 1)
-			dmg = MonoRandom.fetchRandom(CurAtkDmgMin, CurAtkDmgMax) + AttackBonus + Mathf.Floor(killBonus) + abilityBonus - (defender.CurDefense + defender.CurDefense * secondDefendBuffBonus + defender.DefenseBonus);
+			dmg = MonoRandom.fetchRandom(CurAtkDmgMin, CurAtkDmgMax) + AttackBonus + Mathf.Floor(killBonus) + abilityBonus - (defender.CurDefense + defender.CurDefense * (defenderTroop ? defenderTroop.secondDefendBuffBonus : 0) + defender.DefenseBonus);
 		else
-			dmg = MonoRandom.fetchRandom(CurAtkDmgMin, CurAtkDmgMax) + AttackBonus + Mathf.Floor(killBonus) + abilityBonus - (defender.CurDefense + defender.CurDefense * defendBuffBonus + defender.DefenseBonus);
+			dmg = MonoRandom.fetchRandom(CurAtkDmgMin, CurAtkDmgMax) + AttackBonus + Mathf.Floor(killBonus) + abilityBonus - (defender.CurDefense + defender.CurDefense * (defenderTroop ? defenderTroop.defendBuffBonus : 0) + defender.DefenseBonus);
 		
 		float unitAdvantage = 0;
 		
