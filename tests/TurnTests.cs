@@ -226,6 +226,28 @@ public class TurnTests : GameTest
 		Assert.Matches("button Ability4 .* \\(disabled\\)\n", Play("show"));
 	}
 
+	// England's hero: Intimidation weakens the enemy in its reach and not the hero; The Giver on the capital gives five
+	// gold and five wood, a blacksmith beside it or not.
+	[Fact]
+	public void EnglandsHeroIntimidatesOnlyTheEnemyAndGivesOnItsCapital()
+	{
+		LoadQuest("C-1-0");
+		BattlePlayer england = Game.Players[1];
+		england.isAbilityUnlock[2] = england.hasAbility = true;
+		Troop hero = (Troop)UnitOn(44), pikeman = (Troop)UnitOn(255);
+		pikeman.LinkWith(Tile(46));
+
+		Play("tap 44", "tap 44", "send Btn2-Ability OnClick", "wait 1", "send Ability3 OnClick");
+		Assert.Equal(3, pikeman.CurAtkDmgMin);
+		Assert.Equal(6, hero.CurAtkDmgMin);
+
+		hero.LinkWith(Tile(43));
+		Game.SpawnUnit(england, (Unit)Resources.Load("Units/Buildings/Blacksmith/Blacksmith_England", typeof(Unit)), Tile(42));
+		int gold = england.Gold;
+		hero.DoAction(1);
+		Assert.Equal(gold + 5, england.Gold);
+	}
+
 	[Fact]
 	public void TakingTheEnemyCapitalWinsTheQuestAndContinueOpensTheNext()
 	{

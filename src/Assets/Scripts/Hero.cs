@@ -164,8 +164,9 @@ public class Hero : Troop
 			targets = GetAllNodesInRange(ability[index].m_Range);	
 		}
 		
-		// Add self to the list if this is skill is a self target.
-		targets.Add(node);
+		// Add self to the list unless this skill targets enemies.
+		if(ability[index].m_Target != Ability.Target.Enemies)
+			targets.Add(node);
 		
 		// Initialize the list of units.
 		List<Troop> units = new List<Troop>();
@@ -272,7 +273,7 @@ public class Hero : Troop
 				
 			case "The Giver":
 				
-				if(node == buildings[0].node && buildings[0].GetComponent<CapitalBuilding>())
+				if(node.GetUnitInLevel(TileNode.TileType.Building) as CapitalBuilding)
 				{
 					Game.Instance.CurrentPlayer.Gold += Mathf.CeilToInt(ability[index].m_Effect);
 					Game.Instance.CurrentPlayer.Wood += Mathf.CeilToInt(ability[index].m_Effect);
@@ -369,7 +370,7 @@ public class Hero : Troop
 				
 			case "Skill Marketer":
 				
-				if(node == buildings[0].node && buildings[0].GetComponent<CapitalBuilding>())
+				if(node.GetUnitInLevel(TileNode.TileType.Building) as CapitalBuilding)
 				{
 					for(int i = 0; i < (int) Statics.Techs.TOTAL; i++)
 					{
