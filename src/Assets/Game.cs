@@ -1567,7 +1567,7 @@ public void salvageInfosUndo()
 		for(int i = 0; i < SelectedTroop.node.nodeLinks.Length;++i)
 		{
 			nodeToCheck = SelectedTroop.node.nodeLinks[i];
-			Unit u = nodeToCheck.GetUnitInLevel(TileNode.TileType.LandUnit) as Unit;
+			Unit u = nodeToCheck != null ? nodeToCheck.GetUnitInLevel(TileNode.TileType.LandUnit) as Unit : null;
 			if(u == null)
 			{
 				continue;
@@ -1610,7 +1610,7 @@ public void salvageInfosUndo()
 			{
 				foreach(TileNode node in curNode.nodeLinks)
 				{
-					if(node.Terrain == TileNode.TerrainType.Normal || node.Terrain == TileNode.TerrainType.Woods)
+					if(node != null && (node.Terrain == TileNode.TerrainType.Normal || node.Terrain == TileNode.TerrainType.Woods))
 					{
 						++max;
 					}
