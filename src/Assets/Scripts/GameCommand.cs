@@ -68,9 +68,9 @@ public class GameCommand
 	public Troop GetTroop(string key)
 	{
 		string str = string.Empty;
-		if (parameters != null)
+		if (parameters != null && !parameters.TryGetValue(key, out str))
 		{
-			parameters.TryGetValue(key, out str);
+			str = string.Empty;
 		}
 		string path = "Units/Troops/" + str.Split(new char[]{'_'})[0] + "/" + str;
 		return (Troop) Resources.Load(path, typeof(Troop));
@@ -79,9 +79,9 @@ public class GameCommand
 	public Building GetBuilding(string key)
 	{
 		string str = string.Empty;
-		if (parameters != null)
+		if (parameters != null && !parameters.TryGetValue(key, out str))
 		{
-			parameters.TryGetValue(key, out str);
+			str = string.Empty;
 		}
 		string path = "Units/Buildings/" + str.Split(new char[]{'_'})[0] + "/" + str;
 		Building building = (Building) Resources.Load(path, typeof(Building));
