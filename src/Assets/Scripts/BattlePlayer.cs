@@ -504,7 +504,7 @@ public class BattlePlayer : MonoBehaviour
             data.Write((byte)tech.level);
         }
 
-        data.Write((Int16)AllUnits.Count);
+        data.Write((Int16)AllUnits.FindAll(unit => unit != null).Count);
 
         foreach (Unit unit in AllUnits)
         {
