@@ -482,11 +482,11 @@ public class Game : TMNController
 	{
 		building.OnDeath();
 		RemoveUnit(building); //destroy building
-		ActionPromptDone(); // all has to lose all move orders and turn back to Selecting Unit state
 		
 		//increase resources with 75 percent of the building price
 		Instance.CurrentPlayer.Wood += Mathf.FloorToInt(building.WoodCost * 0.75f);
 		Instance.CurrentPlayer.Gold += Mathf.FloorToInt(building.GoldCost * 0.75f);
+		ActionPromptDone(); // all has to lose all move orders and turn back to Selecting Unit state
 		
 		if(Statics.GetGameType() == Statics.GameType.MultiPlayerOnline && OnlineMultiplayerGame.Instance.CurrentPlayer.IsMe)
 		{

@@ -79,7 +79,7 @@ public class CommandQueue : MonoBehaviour
 				Game.Instance.m_gameCamera.FollowObject(cmd.troop.transform);
 				if (!cmd.troop.node.IsInRange(cmd.targetUnit.node, cmd.troop.AttackRange))
 				{
-					mEndTime = 0.1f;
+					mEndTime = Time.time + 0.1f;
 				}
 				else
 				{

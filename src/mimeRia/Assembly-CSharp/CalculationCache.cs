@@ -35,8 +35,8 @@ public class CalculationCache : MonoBehaviour {
 
 
 public struct ProjectilesCacheEntry {
-	public int startHash;
-	public int targetHash;
+	public Vector3 startPos;
+	public Vector3 targetPos;
 	private float[] cache;
 	
 	
@@ -45,8 +45,8 @@ public struct ProjectilesCacheEntry {
 	// cache[2] = vertical factor 1
 	// cache[3] = vertical factor 2
 	public ProjectilesCacheEntry(Vector3 start, Vector3 target, float firingTime, float height) {
-		startHash = start.GetHashCode();
-		targetHash = target.GetHashCode();
+		startPos = start;
+		targetPos = target;
 		cache = new float[4];
 		
 		float dist = Vector2.Distance(new Vector2(start.x, start.z), new Vector2(target.x, target.z));
@@ -80,6 +80,6 @@ public struct ProjectilesCacheEntry {
 	}
 	
 	public bool matches (Vector3 start, Vector3 target){
-		return startHash == start.GetHashCode() && targetHash == target.GetHashCode();
+		return startPos.Equals(start) && targetPos.Equals(target);
 	}
 }

@@ -533,6 +533,7 @@ public class CampaignGame : Game
     void OnSkipEvent(){
         m_isShowingTutorial = false;
         m_tutorialPanel.OnFunction1Event -= OnSkipEvent;
+        m_tutorialPanel.OnFunction2Event -= OnContinueEvent;
         SelectTile(TileInCursor,true);
         m_tutorialNumber = 143;
     }
@@ -540,6 +541,7 @@ public class CampaignGame : Game
     void OnContinueEvent(){
         m_isShowingTutorial = false;
         m_tutorialPanel.OnFunction2Event -= OnContinueEvent;
+        m_tutorialPanel.OnFunction1Event -= OnSkipEvent;
         if(m_level == 0)
         {
             if(SeenBattleScene == TutorialState.HasTriggered)
