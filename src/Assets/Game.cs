@@ -482,11 +482,11 @@ public class Game : TMNController
 	{
 		building.OnDeath();
 		RemoveUnit(building); //destroy building
-		ActionPromptDone(); // all has to lose all move orders and turn back to Selecting Unit state
 		
 		//increase resources with 75 percent of the building price
 		Instance.CurrentPlayer.Wood += Mathf.FloorToInt(building.WoodCost * 0.75f);
 		Instance.CurrentPlayer.Gold += Mathf.FloorToInt(building.GoldCost * 0.75f);
+		ActionPromptDone(); // all has to lose all move orders and turn back to Selecting Unit state
 		
 		if(Statics.GetGameType() == Statics.GameType.MultiPlayerOnline && OnlineMultiplayerGame.Instance.CurrentPlayer.IsMe)
 		{
@@ -1567,7 +1567,7 @@ public void salvageInfosUndo()
 		for(int i = 0; i < SelectedTroop.node.nodeLinks.Length;++i)
 		{
 			nodeToCheck = SelectedTroop.node.nodeLinks[i];
-			Unit u = nodeToCheck.GetUnitInLevel(TileNode.TileType.LandUnit) as Unit;
+			Unit u = nodeToCheck != null ? nodeToCheck.GetUnitInLevel(TileNode.TileType.LandUnit) as Unit : null;
 			if(u == null)
 			{
 				continue;
@@ -1610,7 +1610,7 @@ public void salvageInfosUndo()
 			{
 				foreach(TileNode node in curNode.nodeLinks)
 				{
-					if(node.Terrain == TileNode.TerrainType.Normal || node.Terrain == TileNode.TerrainType.Woods)
+					if(node != null && (node.Terrain == TileNode.TerrainType.Normal || node.Terrain == TileNode.TerrainType.Woods))
 					{
 						++max;
 					}
@@ -2113,8 +2113,11 @@ public void salvageInfosUndo()
 	
 	private void saveWeather()
 	{
-		SaveSystem.gameData[0].actualWeather = m_weather.actualWeather.ToString();
-		SaveSystem.gameData[0].selectTheme = m_weather.theme.selectTheme.ToString();
+		if(m_weather != null)
+		{
+			SaveSystem.gameData[0].actualWeather = m_weather.actualWeather.ToString();
+			SaveSystem.gameData[0].selectTheme = m_weather.theme.selectTheme.ToString();
+		}
 	}
 	
 	private void saveTurns()
