@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -131,6 +132,31 @@ public class MapTests : GameTest
 		hero.LinkWith(Tile(124));
 
 		Assert.Equal(reachable, hero.GetPathableNodes().Contains(Tile(target)));
+	}
+
+	// A range of three from the hero on 44 holds every tile three steps off (33 on the map, 47, 102 and 105 among
+	// them); asked for friends alone, the tiles beside it that hold one.
+	[Fact]
+	public void ARangeHoldsEveryTileWithinItsStepsAndWhatIsAskedFor()
+	{
+		LoadQuest("C-0-2");
+
+		List<TileNode> range = TroopOn(44).GetAllNodesInRange(3);
+		Assert.Equal(33, range.Count);
+		Assert.True(range.Contains(Tile(47)) && range.Contains(Tile(102)) && range.Contains(Tile(105)));
+		List<TileNode> friends = Tile(44).GetNodesInRange(1, TileNode.TileType.LandUnit, 1, true, false, false);
+		Assert.Equal("Tile44 Tile24 Tile43 Tile63 Tile64", string.Join(" ", friends.ConvertAll(tile => tile.name)));
+	}
+
+	// From the capital's tile, which holds no troop, the friends beside it are found, moving first or only reaching.
+	[Theory]
+	[InlineData(1)]
+	[InlineData(0)]
+	public void ASearchFromATileWithoutATroopFindsTheTroopsBesideIt(int moveRange)
+	{
+		LoadQuest("C-0-2");
+
+		Assert.Contains(Tile(44), Tile(43).GetUnitsInRange(moveRange, 1, TileNode.TileType.LandUnit, 1, true, true, false));
 	}
 
 	// An AI troop (two moves) spends the path's cost; a path beyond its moves is refused.

@@ -390,8 +390,10 @@ public class TileNode : MonoBehaviour
 			TileNode first = null; //This is like this for compiler
 			foreach(KeyValuePair<TileNode,float> ram in yeOldeQueue)
 			{
-				first = ram.Key;
-				break;
+				if(first == null || ram.Value > yeOldeQueue[first])
+				{
+					first = ram.Key;
+				}
 			}
 			
 			yeOldeQueue.Remove(first);
@@ -466,7 +468,7 @@ public class TileNode : MonoBehaviour
 				
 				if(!pathableNode.Contains(yey))
 				{
-					if(includeThisNode && includeOthers)
+					if(includeThisNode && (includeOthers || (bool)troop || (bool)building))
 					{
 						pathableNode.Add(yey);
 					}
@@ -588,7 +590,7 @@ public class TileNode : MonoBehaviour
 				Troop yeyTroop = yey.GetUnitInLevel(TileNode.TileType.LandUnit) as Troop;
 				Building yeyBuilding = yey.GetUnitInLevel(TileNode.TileType.Building) as Building;
 				bool addPathNode = true;
-				if(yeyTroop && !firstTroop.IsMachine)
+				if(yeyTroop && (!firstTroop || !firstTroop.IsMachine))
 				{
 					if(yeyTroop.Team != team)
 					{
@@ -713,7 +715,7 @@ public class TileNode : MonoBehaviour
 				Troop firstTroop = GetUnitInLevel(TileNode.TileType.LandUnit) as Troop;
 				Troop yeyTroop = neighborNode.GetUnitInLevel(TileNode.TileType.LandUnit) as Troop;
 				Building yeyBuilding = neighborNode.GetUnitInLevel(TileNode.TileType.Building) as Building;
-				if(yeyTroop && !firstTroop.IsMachine)
+				if(yeyTroop && (!firstTroop || !firstTroop.IsMachine))
 				{
 					if(yeyTroop.Team != team)
 					{
