@@ -174,6 +174,20 @@ public class MapTests : GameTest
 		Assert.Equal(movesLeft, pikeman.MovesLeft);
 	}
 
+	// A tapped tile above the middle of the screen (84, two rows above the hero's 44) brings the camera towards it.
+	[Fact]
+	public void TappingATileAboveTheScreensMiddleMovesTheCamera()
+	{
+		LoadQuest("C-0-2");
+		Camera camera = Game.Instance.m_mainCamera;
+		float z = camera.transform.position.z;
+
+		Play("tap 84");
+		EngineHost.Run(1f);
+
+		Assert.True(camera.transform.position.z > z + 0.5f);
+	}
+
 	[Fact]
 	public void DoneEndsTheUnitsActionAndSavesTheGame()
 	{

@@ -52,7 +52,7 @@ public class GameCamera : MonoBehaviour
 	{
 		if(m_isFollowingTarget)
 		{
-			transform.position = Vector3.Lerp(transform.position, m_targetPosition, m_speed*Time.fixedDeltaTime);
+			transform.position = Vector3.Lerp(transform.position, m_targetPosition, m_speed*Time.deltaTime);
 			
 			if((transform.position - m_targetPosition).magnitude <= 0.1f)
 			{
@@ -70,7 +70,7 @@ public class GameCamera : MonoBehaviour
 			{
 				Vector3 targetVec = p_targetObject.position - hit.point;
 				targetVec.y = 0;
-				transform.position = Vector3.Lerp(transform.position, transform.position + targetVec, m_speed*Time.fixedDeltaTime);
+				transform.position = Vector3.Lerp(transform.position, transform.position + targetVec, m_speed*Time.deltaTime);
 				m_targetPosition = transform.position + targetVec;
 			}
 		}
@@ -80,7 +80,7 @@ public class GameCamera : MonoBehaviour
 			OnMoveComplete.fire();
 		}
 		
-		camera.orthographicSize = Mathf.Lerp(camera.orthographicSize, targetSize, 10*Time.fixedDeltaTime);
+		camera.orthographicSize = Mathf.Lerp(camera.orthographicSize, targetSize, 10*Time.deltaTime);
 	}
 	
 	public void MoveBy(Vector3 p_moveBy)
@@ -168,7 +168,7 @@ public class GameCamera : MonoBehaviour
 				x2 = hit.point.x;
 			}
 			
-			Rect scrn = new Rect(x0, z2, Mathf.Abs(x2-x0), Mathf.Abs(z2-z0));
+			Rect scrn = new Rect(x0, z0, Mathf.Abs(x2-x0), Mathf.Abs(z2-z0));
 			Vector2 nodePos = new Vector2(p_tile.transform.position.x, p_tile.transform.position.z);
 			
 			if(!scrn.Contains(nodePos))
