@@ -103,7 +103,8 @@ public class TurnTests : GameTest
 		Assert.Equal(2, Game.CurrentTeam);
 	}
 
-	// The ending side gets its tech points and its units' end of turn at once, the next side its income at its start.
+	// The ending side gets its tech points and its units' end of turn at once, the next side its income at its start,
+	// and its units' sight clears the fog by its capital, up to the map's last fog tile.
 	[Fact]
 	public void TheEndOfTurnComesBeforeTheNextSidesStart()
 	{
@@ -120,6 +121,7 @@ public class TurnTests : GameTest
 		Assert.Equal(0, Enemy.Gold);
 		EngineHost.Run(1.7f);
 		Assert.True(Enemy.Gold > 0);
+		Assert.False(FogMaker.m_fogState2[FogMaker.m_fog.Length - 1]);
 	}
 
 	// An enemy within its reach is the AI's target; an aggressive AI marches on the capital.

@@ -49,7 +49,7 @@ public class FogMaker : MonoBehaviour
 	public static void CalcFog(Unit unit, int VisionRange, int player){
 		if (!m_isFogOn){ return; }
 		
-		for( int i = 0; i < m_fog.Length - 1; ++i )
+		for( int i = 0; i < m_fog.Length; ++i )
 		{
 			if(Vector3.Distance(unit.transform.position, m_fog[i].transform.position) < VisionRange) {
 				m_fog[i].gameObject.GetComponent<Animator>().SetBool("fog", false);
@@ -65,7 +65,7 @@ public class FogMaker : MonoBehaviour
 	public static void SaveFogState(int player){
 		if(!m_isFogOn){ return; }
 		
-		for( int i = 0; i < m_fog.Length - 1; ++i )
+		for( int i = 0; i < m_fog.Length; ++i )
 		{
 			if(player == 1 && !m_State1[i])
 			{
@@ -86,7 +86,7 @@ public class FogMaker : MonoBehaviour
 			m_State2[i] = true;
 		}
 		
-		for( int i = 0; i < m_fog.Length - 1; ++i )
+		for( int i = 0; i < m_fog.Length; ++i )
 		{
 			m_fog[i].gameObject.GetComponent<Animator>().SetBool("fog", true);
 			if(player == 1 && !m_fogState1[i])
