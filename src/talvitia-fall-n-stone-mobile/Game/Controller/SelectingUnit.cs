@@ -711,8 +711,11 @@ public class ShowingTargetTiles : ControllerState
 		if(Controller.IsButtonDown(Controller.A, false))
 		{
 			TileNode tappedNode = p_owner.TileInCursor;	
+			Unit newUnit = tappedNode.GetUnitInLevel(TileNode.TileType.LandUnit) as Unit;
+			if(!newUnit)
+				newUnit = tappedNode.GetUnitInLevel(TileNode.TileType.Building) as Unit;
 			
-			if(tappedNode.IsVisible)
+			if(tappedNode.IsVisible && newUnit && newUnit.Team != p_owner.CurrentPlayer.Team)
 			{				
 				p_owner.ChangeControllerState(ShowingBattlePrompt.Instance);
 			}
@@ -1001,7 +1004,7 @@ public class ShowingMergeTiles : ControllerState
 			TileNode tappedNode = p_owner.TileInCursor;	
 			Unit newUnit = tappedNode.GetUnitInLevel(TileNode.TileType.LandUnit) as Unit;
 			
-			if(tappedNode.IsVisible && newUnit)
+			if(tappedNode.IsVisible && newUnit && newUnit.Team == p_owner.CurrentPlayer.Team)
 			{	
 				Game.Instance.InGameUI.m_infoPanel.UpdateInfo();
 				Game.Instance.MergeUnit(newUnit, MergingUnit);
