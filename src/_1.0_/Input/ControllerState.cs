@@ -102,11 +102,6 @@ public abstract class ControllerState : State<Game>
         {
             return false;
         }
-        if (!p_owner.m_isZoomingEnabled)
-        {
-            return true;
-        }
-
         float camSpeed = 1.0f;
         float zoomIn = 0.0f;
         float zoomOut = 0.0f;
@@ -119,12 +114,12 @@ public abstract class ControllerState : State<Game>
         panB = -Controller.GetAxis(4);
 
 
-        if (zoomOut > 0.0f)
+        if (zoomOut > 0.0f && p_owner.m_isZoomingEnabled)
         {
             p_owner.m_gameCamera.targetSize -= zoomOut * camSpeed * 0.07f;
         }
 
-        if (zoomIn > 0.0f)
+        if (zoomIn > 0.0f && p_owner.m_isZoomingEnabled)
         {
             p_owner.m_gameCamera.targetSize += zoomIn * camSpeed * 0.07f;
         }
