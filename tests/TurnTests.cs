@@ -338,6 +338,32 @@ public class TurnTests : GameTest
 		Assert.Contains("label Player: Player 1", Play("show"));
 	}
 
+	// Champion mode's goal is at first the hero: the AI plays on without its town, with its peasants (one of them sent
+	// to build there) or alone, and gives the turn back.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void TheAIPlaysOnWithoutItsTown(bool alone)
+	{
+		OpenTitle();
+		Play("send Multiplayer OnClick", "wait 1", "send MultiplayerModeUINew/Champion OnClick", "wait 1", "send Start OnClick", "wait 2");
+		Enemy.Capital.Health = 0.1f;
+		Game.DoBattle(France.Troops.Find(troop => troop.isHero), Enemy.Capital);
+		EngineHost.Run(12f);
+		AIPlayer.PeasantTasks[(PeasantTroop)Enemy.Troops.Find(troop => troop.Type == UnitType.Peasant)] = AIPlayer.PeasantTask.BuildTownBuilding;
+		foreach (Troop troop in Enemy.Troops.FindAll(troop => alone && !troop.isHero))
+		{
+			Game.RemoveUnit(troop);
+		}
+
+		EndTurn();
+		Play("wait 30");
+
+		Assert.Same(France, Game.CurrentPlayer);
+		Assert.Equal(alone ? 1 : 3, Enemy.Troops.FindAll(troop => troop.IsTurnComplete).Count);
+		Assert.Empty(Errors);
+	}
+
 	// Before its eighth step the tutorial lets no tap through; then only the player's own unit, then its moves; the
 	// turn cannot end before the tenth.
 	[Fact]

@@ -582,7 +582,7 @@ public class AIPlayer : BattlePlayer
             return;
         }
 
-        if (Capital.Level < 3) {
+        if (Capital && Capital.Level < 3) {
             //Check for the requirements of upgrading and that there is enough tech points for the upgrade
             if (Capital.UpgradeCost <= Capital.Owner.Wood
                 && TechTree[6].level < 3 && TechTree[6].pointsReq[TechTree[6].level - 1] <= TechPoints) {
@@ -599,7 +599,7 @@ public class AIPlayer : BattlePlayer
             }
         }
         else {
-            //Capital is maxed out, so go upgrade resource tech instead.
+            //Capital is lost or maxed out, so go upgrade resource tech instead.
             UpgradeResourceTech(++currentLevel);
         }
     }
@@ -615,7 +615,7 @@ public class AIPlayer : BattlePlayer
     private bool ThinkForTraining()
     {
         //to add some element of randomness, create a new list and populate it with shuffled list elements of "Capital.CanTrainList" (the full list of trainable units)
-        List<Troop> trainOptions = this.Shuffle<Troop>(Capital.CanTrainList);
+        List<Troop> trainOptions = this.Shuffle<Troop>(Capital ? Capital.CanTrainList : new List<Troop>());
 
         //train units at Capital
         foreach (Troop type in trainOptions)
@@ -758,8 +758,11 @@ public class AIPlayer : BattlePlayer
             {
                 List<TileNode> nodesInRange = new List<TileNode>();
                 List<TileNode> nodesInCloserRange = new List<TileNode>();
-                nodesInRange = Capital.node.GetNodesInRange(meleeIndex, TileNode.TileType.LandUnit, Capital.Team, true, false, true);
-				nodesInCloserRange = Capital.node.GetNodesInRange(meleeIndex-1, TileNode.TileType.LandUnit, Capital.Team, true, false, true);
+                if(Capital != null)
+                {
+                	nodesInRange = Capital.node.GetNodesInRange(meleeIndex, TileNode.TileType.LandUnit, Capital.Team, true, false, true);
+                	nodesInCloserRange = Capital.node.GetNodesInRange(meleeIndex-1, TileNode.TileType.LandUnit, Capital.Team, true, false, true);
+                }
 				foreach(TileNode tileOut in nodesInCloserRange)   //remove closer range tiles from nodes in Range
 				{
 					if(nodesInRange.Contains(tileOut))
@@ -780,9 +783,9 @@ public class AIPlayer : BattlePlayer
                 }
                 else
                 {
-                    if ( AllUnits.Count > 1) {
-                        nodesInRange = AllUnits[0].node.GetNodesInRange(meleeIndex, TileNode.TileType.LandUnit, Capital.Team, false, false, true);
-                        nodesInCloserRange = AllUnits[0].node.GetNodesInRange(meleeIndex - 1, TileNode.TileType.LandUnit, Capital.Team, false, false, true);
+                    if ( AllUnits.Count > 0) {
+                        nodesInRange = AllUnits[0].node.GetNodesInRange(meleeIndex, TileNode.TileType.LandUnit, Team, false, false, true);
+                        nodesInCloserRange = AllUnits[0].node.GetNodesInRange(meleeIndex - 1, TileNode.TileType.LandUnit, Team, false, false, true);
                     }
                 }
                 foreach(TileNode tileOut in nodesInCloserRange)   //remove closer range tiles from nodes in Range
@@ -1411,7 +1414,7 @@ public class AIPlayer : BattlePlayer
 
 		if (task == PeasantTask.BuildTownBuilding)
 		{
-			targetNode = Capital.node;
+			targetNode = Capital ? Capital.node : null;
 		}
 		else
 		{
