@@ -152,6 +152,27 @@ public class TurnTests : GameTest
 		}
 	}
 
+	// Of two peasants in an archer's reach (its only targets), one with under 30% of its health is finished first.
+	[Fact]
+	public void TheAIFinishesAWeakenedEnemyFirst()
+	{
+		LoadQuest("C-0-2");
+		foreach (Troop troop in Enemy.Troops.FindAll(troop => troop.Type != UnitType.Archer))
+		{
+			Game.RemoveUnit(troop);
+		}
+		Troop healthy = (Troop)UnitOn(42), weak = (Troop)UnitOn(63);
+		healthy.LinkWith(Tile(216));
+		weak.LinkWith(Tile(217));
+		weak.Health = 2f;
+
+		EndTurn();
+		Play("wait 60");
+
+		Assert.Equal(10f, healthy.Health);
+		Assert.True(weak == null || weak.Health < 2f);
+	}
+
 	[Fact]
 	public void ResearchNeedsTheTechProductThenSpendsThePoints()
 	{

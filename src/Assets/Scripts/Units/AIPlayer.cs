@@ -1198,7 +1198,7 @@ public class AIPlayer : BattlePlayer
 				if (t2u == null)
 					t2u = t2.GetUnitInLevel(TileNode.TileType.Building) as Unit;
 
-				if (opuntunity == null && t2u.Health < 0.30f
+				if (opuntunity == null && t2u.Health / t2u.MaxHealth < 0.30f
 					&& (t2u.Type == UnitType.Peasant || t2u.Type == UnitType.Hermandad || t2u.Type == UnitType.PeasantSpecial
 						|| t2u.Type == UnitType.Catapult || t2u.Type == UnitType.Trebuchet || t2u.Type == UnitType.Archer
 				        || t2u.Type == UnitType.Crossbowman || t2u.Type == UnitType.MoorArcherSpecial || t2u.Type == UnitType.MoorArcherMercenary
