@@ -173,6 +173,21 @@ public class TurnTests : GameTest
 		Assert.True(weak == null || weak.Health < 2f);
 	}
 
+	// In a quest won by killing every troop, an aggressive AI charges what is left of a side without its town and hero.
+	[Fact]
+	public void TheAIChargesASideWithoutTownOrHero()
+	{
+		LoadQuest("C-1-0");
+		Game.RemoveUnit(France.Capital);
+		Game.RemoveUnit(UnitOn(44));
+
+		EndTurn();
+		Play("wait 60");
+
+		Assert.Equal(1, Game.CurrentTeam);
+		Assert.Empty(Errors);
+	}
+
 	[Fact]
 	public void ResearchNeedsTheTechProductThenSpendsThePoints()
 	{

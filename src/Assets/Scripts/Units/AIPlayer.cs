@@ -744,7 +744,7 @@ public class AIPlayer : BattlePlayer
 
             if (enemy.Capital == null)
             {
-                destSelect = enemy.AllUnits.Find(delegate(Unit hero) { return hero.Type == UnitType.Hero; }).node;
+                destSelect = (enemy.AllUnits.Find(delegate(Unit hero) { return hero.Type == UnitType.Hero; }) ?? enemy.AllUnits[0]).node;
             }
             else
             {
