@@ -1105,13 +1105,13 @@ public class AIPlayer : BattlePlayer
 	private TileNode getNearestNeighborNode(Troop t, TileNode target) {
 		TileNode[] nLinks = target.nodeLinks;
 		int i;
-		for (i = 0; i < nLinks.Length && (nLinks[i].tileTypeMask == TileNode.TileType.Impassible || !isNodeFree(nLinks[i])); ++i);
+		for (i = 0; i < nLinks.Length && (!nLinks[i] || nLinks[i].tileTypeMask == TileNode.TileType.Impassible || !isNodeFree(nLinks[i])); ++i);
 
 		if (i < nLinks.Length) {  // find the closest free neighbor for this troop
 			float neighborDist = UnityEngine.Vector3.Distance(t.node.transform.position, nLinks[i].transform.position);
 			TileNode ndest = nLinks[i];
 			while (++i < nLinks.Length) {
-				if (nLinks[i].tileTypeMask != TileNode.TileType.Impassible && isNodeFree(nLinks[i])) {
+				if (nLinks[i] && nLinks[i].tileTypeMask != TileNode.TileType.Impassible && isNodeFree(nLinks[i])) {
 					float temp = UnityEngine.Vector3.Distance(t.node.transform.position, nLinks[i].transform.position);
 					if (temp < neighborDist) {
 						neighborDist = temp;
@@ -1402,7 +1402,7 @@ public class AIPlayer : BattlePlayer
 		else if (availableTaskList.Contains(PeasantTask.BuildTownBuilding) && TownBuildings.Count < 6)
 			taskFound = PeasantTask.BuildTownBuilding;
 		else
-			taskFound = taskList[UnityEngine.Random.Range(0, taskList.Count - 2)];
+			taskFound = taskList[UnityEngine.Random.Range(0, taskList.Count - 1)];
 
 		PeasantTasks[peasant] = taskFound;
 	}
@@ -1590,7 +1590,7 @@ public class AIPlayer : BattlePlayer
 			}
 		}
 
-		return hasNoBuildableGoals ? shuffledGoals[0] : null;
+		return hasNoBuildableGoals && shuffledGoals.Count > 0 ? shuffledGoals[0] : null;
 	}
 	#endregion
 
