@@ -154,6 +154,42 @@ public class TurnTests : GameTest
 		}
 	}
 
+	// Of two peasants in an archer's reach (its only targets), one with under 30% of its health is finished first.
+	[Fact]
+	public void TheAIFinishesAWeakenedEnemyFirst()
+	{
+		LoadQuest("C-0-2");
+		foreach (Troop troop in Enemy.Troops.FindAll(troop => troop.Type != UnitType.Archer))
+		{
+			Game.RemoveUnit(troop);
+		}
+		Troop healthy = (Troop)UnitOn(42), weak = (Troop)UnitOn(63);
+		healthy.LinkWith(Tile(216));
+		weak.LinkWith(Tile(217));
+		weak.Health = 2f;
+
+		EndTurn();
+		Play("wait 60");
+
+		Assert.Equal(10f, healthy.Health);
+		Assert.True(weak == null || weak.Health < 2f);
+	}
+
+	// In a quest won by killing every troop, an aggressive AI charges what is left of a side without its town and hero.
+	[Fact]
+	public void TheAIChargesASideWithoutTownOrHero()
+	{
+		LoadQuest("C-1-0");
+		Game.RemoveUnit(France.Capital);
+		Game.RemoveUnit(UnitOn(44));
+
+		EndTurn();
+		Play("wait 60");
+
+		Assert.Equal(1, Game.CurrentTeam);
+		Assert.Empty(Errors);
+	}
+
 	[Fact]
 	public void ResearchNeedsTheTechProductThenSpendsThePoints()
 	{
@@ -360,6 +396,32 @@ public class TurnTests : GameTest
 
 		Assert.True(UI.m_resultsPanel.m_isOpen);
 		Assert.Contains("label Player: Player 1", Play("show"));
+	}
+
+	// Champion mode's goal is at first the hero: the AI plays on without its town, with its peasants (one of them sent
+	// to build there) or alone, and gives the turn back.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void TheAIPlaysOnWithoutItsTown(bool alone)
+	{
+		OpenTitle();
+		Play("send Multiplayer OnClick", "wait 1", "send MultiplayerModeUINew/Champion OnClick", "wait 1", "send Start OnClick", "wait 2");
+		Enemy.Capital.Health = 0.1f;
+		Game.DoBattle(France.Troops.Find(troop => troop.isHero), Enemy.Capital);
+		EngineHost.Run(12f);
+		AIPlayer.PeasantTasks[(PeasantTroop)Enemy.Troops.Find(troop => troop.Type == UnitType.Peasant)] = AIPlayer.PeasantTask.BuildTownBuilding;
+		foreach (Troop troop in Enemy.Troops.FindAll(troop => alone && !troop.isHero))
+		{
+			Game.RemoveUnit(troop);
+		}
+
+		EndTurn();
+		Play("wait 30");
+
+		Assert.Same(France, Game.CurrentPlayer);
+		Assert.Equal(alone ? 1 : 3, Enemy.Troops.FindAll(troop => troop.IsTurnComplete).Count);
+		Assert.Empty(Errors);
 	}
 
 	// Before its eighth step the tutorial lets no tap through; then only the player's own unit, then its moves; the

@@ -582,7 +582,7 @@ public class AIPlayer : BattlePlayer
             return;
         }
 
-        if (Capital.Level < 3) {
+        if (Capital && Capital.Level < 3) {
             //Check for the requirements of upgrading and that there is enough tech points for the upgrade
             if (Capital.UpgradeCost <= Capital.Owner.Wood
                 && TechTree[6].level < 3 && TechTree[6].pointsReq[TechTree[6].level - 1] <= TechPoints) {
@@ -599,7 +599,7 @@ public class AIPlayer : BattlePlayer
             }
         }
         else {
-            //Capital is maxed out, so go upgrade resource tech instead.
+            //Capital is lost or maxed out, so go upgrade resource tech instead.
             UpgradeResourceTech(++currentLevel);
         }
     }
@@ -615,7 +615,7 @@ public class AIPlayer : BattlePlayer
     private bool ThinkForTraining()
     {
         //to add some element of randomness, create a new list and populate it with shuffled list elements of "Capital.CanTrainList" (the full list of trainable units)
-        List<Troop> trainOptions = this.Shuffle<Troop>(Capital.CanTrainList);
+        List<Troop> trainOptions = this.Shuffle<Troop>(Capital ? Capital.CanTrainList : new List<Troop>());
 
         //train units at Capital
         foreach (Troop type in trainOptions)
@@ -744,7 +744,7 @@ public class AIPlayer : BattlePlayer
 
             if (enemy.Capital == null)
             {
-                destSelect = enemy.AllUnits.Find(delegate(Unit hero) { return hero.Type == UnitType.Hero; }).node;
+                destSelect = (enemy.AllUnits.Find(delegate(Unit hero) { return hero.Type == UnitType.Hero; }) ?? enemy.AllUnits[0]).node;
             }
             else
             {
@@ -758,8 +758,11 @@ public class AIPlayer : BattlePlayer
             {
                 List<TileNode> nodesInRange = new List<TileNode>();
                 List<TileNode> nodesInCloserRange = new List<TileNode>();
-                nodesInRange = Capital.node.GetNodesInRange(meleeIndex, TileNode.TileType.LandUnit, Capital.Team, true, false, true);
-				nodesInCloserRange = Capital.node.GetNodesInRange(meleeIndex-1, TileNode.TileType.LandUnit, Capital.Team, true, false, true);
+                if(Capital != null)
+                {
+                	nodesInRange = Capital.node.GetNodesInRange(meleeIndex, TileNode.TileType.LandUnit, Capital.Team, true, false, true);
+                	nodesInCloserRange = Capital.node.GetNodesInRange(meleeIndex-1, TileNode.TileType.LandUnit, Capital.Team, true, false, true);
+                }
 				foreach(TileNode tileOut in nodesInCloserRange)   //remove closer range tiles from nodes in Range
 				{
 					if(nodesInRange.Contains(tileOut))
@@ -780,9 +783,9 @@ public class AIPlayer : BattlePlayer
                 }
                 else
                 {
-                    if ( AllUnits.Count > 1) {
-                        nodesInRange = AllUnits[0].node.GetNodesInRange(meleeIndex, TileNode.TileType.LandUnit, Capital.Team, false, false, true);
-                        nodesInCloserRange = AllUnits[0].node.GetNodesInRange(meleeIndex - 1, TileNode.TileType.LandUnit, Capital.Team, false, false, true);
+                    if ( AllUnits.Count > 0) {
+                        nodesInRange = AllUnits[0].node.GetNodesInRange(meleeIndex, TileNode.TileType.LandUnit, Team, false, false, true);
+                        nodesInCloserRange = AllUnits[0].node.GetNodesInRange(meleeIndex - 1, TileNode.TileType.LandUnit, Team, false, false, true);
                     }
                 }
                 foreach(TileNode tileOut in nodesInCloserRange)   //remove closer range tiles from nodes in Range
@@ -1102,13 +1105,13 @@ public class AIPlayer : BattlePlayer
 	private TileNode getNearestNeighborNode(Troop t, TileNode target) {
 		TileNode[] nLinks = target.nodeLinks;
 		int i;
-		for (i = 0; i < nLinks.Length && (nLinks[i].tileTypeMask == TileNode.TileType.Impassible || !isNodeFree(nLinks[i])); ++i);
+		for (i = 0; i < nLinks.Length && (!nLinks[i] || nLinks[i].tileTypeMask == TileNode.TileType.Impassible || !isNodeFree(nLinks[i])); ++i);
 
 		if (i < nLinks.Length) {  // find the closest free neighbor for this troop
 			float neighborDist = UnityEngine.Vector3.Distance(t.node.transform.position, nLinks[i].transform.position);
 			TileNode ndest = nLinks[i];
 			while (++i < nLinks.Length) {
-				if (nLinks[i].tileTypeMask != TileNode.TileType.Impassible && isNodeFree(nLinks[i])) {
+				if (nLinks[i] && nLinks[i].tileTypeMask != TileNode.TileType.Impassible && isNodeFree(nLinks[i])) {
 					float temp = UnityEngine.Vector3.Distance(t.node.transform.position, nLinks[i].transform.position);
 					if (temp < neighborDist) {
 						neighborDist = temp;
@@ -1195,7 +1198,7 @@ public class AIPlayer : BattlePlayer
 				if (t2u == null)
 					t2u = t2.GetUnitInLevel(TileNode.TileType.Building) as Unit;
 
-				if (opuntunity == null && t2u.Health < 0.30f
+				if (opuntunity == null && t2u.Health / t2u.MaxHealth < 0.30f
 					&& (t2u.Type == UnitType.Peasant || t2u.Type == UnitType.Hermandad || t2u.Type == UnitType.PeasantSpecial
 						|| t2u.Type == UnitType.Catapult || t2u.Type == UnitType.Trebuchet || t2u.Type == UnitType.Archer
 				        || t2u.Type == UnitType.Crossbowman || t2u.Type == UnitType.MoorArcherSpecial || t2u.Type == UnitType.MoorArcherMercenary
@@ -1399,7 +1402,7 @@ public class AIPlayer : BattlePlayer
 		else if (availableTaskList.Contains(PeasantTask.BuildTownBuilding) && TownBuildings.Count < 6)
 			taskFound = PeasantTask.BuildTownBuilding;
 		else
-			taskFound = taskList[UnityEngine.Random.Range(0, taskList.Count - 2)];
+			taskFound = taskList[UnityEngine.Random.Range(0, taskList.Count - 1)];
 
 		PeasantTasks[peasant] = taskFound;
 	}
@@ -1411,7 +1414,7 @@ public class AIPlayer : BattlePlayer
 
 		if (task == PeasantTask.BuildTownBuilding)
 		{
-			targetNode = Capital.node;
+			targetNode = Capital ? Capital.node : null;
 		}
 		else
 		{
@@ -1587,7 +1590,7 @@ public class AIPlayer : BattlePlayer
 			}
 		}
 
-		return hasNoBuildableGoals ? shuffledGoals[0] : null;
+		return hasNoBuildableGoals && shuffledGoals.Count > 0 ? shuffledGoals[0] : null;
 	}
 	#endregion
 
