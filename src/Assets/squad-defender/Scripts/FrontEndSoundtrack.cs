@@ -96,6 +96,7 @@ public class FrontEndSoundtrack : MonoBehaviour
 		
 		//Set New Track
 		audio.clip = p_clip;
+		audio.Play();
 		
 		//Fade In
 		TweenVolume.Begin(audio.gameObject, 2, PlayerPrefs.GetInt("S.Music", 1));
