@@ -46,6 +46,7 @@ public class InfoPanel : UI
 	
 			if (troop != null)
 			{
+				ClearTexts();
 				stats = troop.GetDescriptions();
 				for (int i = 0; i < 6; ++i)
 				{
@@ -97,13 +98,13 @@ public class InfoPanel : UI
 					switch(building.Type)
 					{
 					case UnitType.WatchTower:
-						garrison.Replace("50%", "75%");
+						garrison = garrison.Replace("50%", "75%");
 						break;
 					case UnitType.Town:
 						garrison.Replace("50%", "50%");
 						break;
 					default:
-						garrison.Replace("50%", "25%");
+						garrison = garrison.Replace("50%", "25%");
 						break;
 					}	
 					m_desc[6].text = garrison;

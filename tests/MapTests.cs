@@ -59,6 +59,23 @@ public class MapTests : GameTest
 		Assert.True(UI.m_infoPanel.m_isOpen);
 	}
 
+	// A peasant garrisoned in the watch tower (the third entry on 42) or the farm (the only one on 46) it built; then the
+	// archer on 24, in no building.
+	[Theory]
+	[InlineData(42, 42, "Create2", "Garrisoned: +75% defense")]
+	[InlineData(63, 46, "Create0", "Garrisoned: +25% defense")]
+	public void TheInfoPanelShowsTheGarrisonBonusOfTheTroopsBuilding(int peasant, int tile, string entry, string garrison)
+	{
+		LoadQuest("C-0-2");
+		Game.Instance.Players[1].Wood = 5;
+		TroopOn(peasant).LinkWith(Tile(tile));
+
+		Play("tap " + tile, "tap " + tile, "send Btn5-Build OnClick", "send " + entry + " OnClick", "tap " + tile);
+		Assert.Equal(garrison, UI.m_infoPanel.m_desc[6].text);
+		Play("tap 24");
+		Assert.Equal("", UI.m_infoPanel.m_desc[6].text);
+	}
+
 	[Fact]
 	public void AMovedTroopWalksToTheTappedTileAndOffersItsActions()
 	{
