@@ -138,7 +138,7 @@ public class ActionPanel : UI
 			
 			if (building.Level >= (building.TierObjects.Count - 1))
 			{
-				DisableWidget(m_widgets[5]);
+				DisableWidget(m_widgets[7]);
 			}
 			else if (building.Level != 0)
 			{
