@@ -151,7 +151,7 @@ public class BattlePrompt : UI
 
 
 
-		float attackStrength = CalculateAverageDamage(attacker, defender);
+		float attackStrength = attackTroop ? CalculateAverageDamage(attacker, defender) : 0f;
 		float defendStrength = 0f;
 		
 		if (defender as Building == null)
