@@ -85,8 +85,7 @@ public class CampaignSelectUI : UI
 		
 		Statics.SetGameType(GameTypes.Campaign);
 		
-		Statics.SetPlayerFaction(0, "France");
-		Statics.SetPlayerFaction(1, "England");
+		changeFaction();
 		
 		m_widgets[1].GetComponents<UIControllerWithoutClickCall>()[1].m_toOpen = m_campaignMapUI[m_campIdx];
 		UpdateNavButtons();
