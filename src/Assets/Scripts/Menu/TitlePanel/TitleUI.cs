@@ -149,6 +149,7 @@ public class TitleUI : UI
     {
         base.OnClose();
 
+        Profile.loadFromCloudAction -= loadFromCloudAction;
         GPGManager.authenticationSucceededEvent -= OnSignInSucceededEvent;
         GPGManager.authenticationFailedEvent -= OnSignInFailedEvent;
 
@@ -156,6 +157,13 @@ public class TitleUI : UI
         {
             m_tegraDetectLabel.Hide();
         }
+    }
+
+    private void OnDestroy()
+    {
+        Profile.loadFromCloudAction -= loadFromCloudAction;
+        GPGManager.authenticationSucceededEvent -= OnSignInSucceededEvent;
+        GPGManager.authenticationFailedEvent -= OnSignInFailedEvent;
     }
 
     private void QuitGameCallback()
