@@ -22,6 +22,7 @@ public class EndTurnPanel : UI
 		{
 			m_message.text = p_message;
 		}
+		m_bIsClosing = false;
 		Open();
 		return true;
 	}
@@ -34,6 +35,7 @@ public class EndTurnPanel : UI
 	public void Button2Callback()
 	{
 		if (m_bIsClosing) return;
+		m_bIsClosing = true;
 		Close();
 		OnFunction2Event.fire();
 	}
@@ -41,6 +43,7 @@ public class EndTurnPanel : UI
 	public void Button3Callback()
 	{
 		if (m_bIsClosing) return;
+		m_bIsClosing = true;
 		Close();
 		OnFunction3Event.fire();
 	}

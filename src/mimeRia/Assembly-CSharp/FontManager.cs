@@ -66,29 +66,30 @@ public class FontManager : MonoBehaviour {
 	public void SwitchFontsToRussian(){
 		// change font material
 		foreach( UILabel text in m_charlemagneStdBoldLabels){
-			text.font = m_notoSerifRegularFont;
+			if(text != null) text.font = m_notoSerifRegularFont;
 		}
 		foreach( UILabel text in m_daunPenhLabels){
-			text.font = m_notoSerifRegularFont;
+			if(text != null) text.font = m_notoSerifRegularFont;
 		}
 		foreach( UILabel text in m_arialLabels){
-			text.font = m_notoSerifRegularFont;
+			if(text != null) text.font = m_notoSerifRegularFont;
 		}
 		SwitchSizeForRussian();
 	}
 
 	private void SwitchSizeForRussian(){
 		for( int i = 0; i < m_charlemagneStdBoldLabels.Length; ++i ){
-			m_charlemagneStdBoldLabels[i].transform.localScale = m_charlemagneStdBolDimensions[i]*m_notoToCharlemagneRatio; //if you are trying to scale using PIXEL values set font size to 1, then use transform to scale to make it easier
+			if(m_charlemagneStdBoldLabels[i] != null) m_charlemagneStdBoldLabels[i].transform.localScale = m_charlemagneStdBolDimensions[i]*m_notoToCharlemagneRatio; //if you are trying to scale using PIXEL values set font size to 1, then use transform to scale to make it easier
 		}
 		for( int i = 0; i < m_daunPenhLabels.Length; ++i ){
+			if(m_daunPenhLabels[i] == null) continue;
 			m_daunPenhLabels[i].transform.localScale = m_daunPenhFontDimensions[i]*m_notoToDaunPenhRatio; //if you are trying to scale using PIXEL values set font size to 1, then use transform to scale to make it easier
 			if(!m_daunPenhLabels[i].CompareTag("immovable")){
 				m_daunPenhLabels[i].transform.localPosition = m_daunPenhInitPos[i] + 10f*Vector3.up;
 			}
 		}
 		for( int i = 0; i < m_arialLabels.Length; ++i ){
-			m_arialLabels[i].transform.localScale = m_arialDimensions[i]*m_notoToArialRatio; //if you are trying to scale using PIXEL values set font size to 1, then use transform to scale to make it easier
+			if(m_arialLabels[i] != null) m_arialLabels[i].transform.localScale = m_arialDimensions[i]*m_notoToArialRatio; //if you are trying to scale using PIXEL values set font size to 1, then use transform to scale to make it easier
 		}
 	}
 

@@ -101,6 +101,7 @@ public class TechTreePanel : UI
 			}
 			else
 			{
+				DisableWidget(m_widgets[i]);
 				canResearchTech = false;
 			}
 

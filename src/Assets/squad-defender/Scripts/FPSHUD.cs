@@ -35,11 +35,11 @@ public class FPSHUD : MonoBehaviour
 	{
 		++frames;
 		dTime += Time.deltaTime;
-		if (dTime > 1.0f / updateInterval)
+		if (dTime > updateInterval)
 		{
 			float fps = frames / dTime;
 			frames = 0;
-			dTime -= 1.0f / updateInterval;
+			dTime -= updateInterval;
 			format = System.String.Format("FPS: {0:F2}", fps);
 		}
 

@@ -141,7 +141,7 @@ public class UI : MonoBehaviour
 		if(m_touchBlocker != null)
 			m_touchBlocker.SetActive(false);
 		
-		if(m_unpauseOnClose && (UI)GamepadManager.Instance.SecondItem() == this
+		if(m_unpauseOnClose && GamepadManager.Instance && (UI)GamepadManager.Instance.SecondItem() == this
 			&& GamepadManager.Instance.StackCount() == 2)
 			Game.IsPaused = false;
 
