@@ -147,7 +147,7 @@ public class BattleTests : GameTest
 	}
 
 	// A defend buff guards the troop that has it when struck, not when it strikes: 8 less a defense of 3, or of 6 when
-	// doubled, a quarter more against the pikeman.
+	// doubled, a quarter more against the pikeman; the battle prompt foresees the pikeman at 5 health felled only unbuffed.
 	[Theory]
 	[InlineData(true, 6.25f)]
 	[InlineData(false, 2.5f)]
@@ -160,6 +160,10 @@ public class BattleTests : GameTest
 		(attackerBuffed ? swordsman : pikeman).defendBuffBonus = 1f;
 
 		Assert.Equal(damage, swordsman.GetDamageTo(pikeman), 3);
+		pikeman.Health = 5;
+		Act(100, "Btn1-Attack");
+		Play("tap 101");
+		Assert.Equal(attackerBuffed, UI.m_battlePrompt.m_descPrediction.text == "game_label_thisShallBeAVictorySire");
 	}
 
 	// A map whose weather is not set up (the game keeps no weather controller) is saved all the same.

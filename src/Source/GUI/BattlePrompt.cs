@@ -187,14 +187,15 @@ public class BattlePrompt : UI
 	private float CalculateAverageDamage(Unit attacker, Unit defender)
 	{
 		Troop attackerTroop = attacker as Troop;
+		Troop defenderTroop = defender as Troop;
 		float attackVal = 0f;
 		if (attackerTroop.AttackRange > 1)
 		{
-			attackVal = ((attackerTroop.CurAtkDmgMax + attackerTroop.CurAtkDmgMin) / 2) + attackerTroop.AttackBonus + Mathf.Floor(attackerTroop.killBonus) + attackerTroop.abilityBonus - (defender.CurDefense + (defender.CurDefense*attackerTroop.secondDefendBuffBonus) + defender.DefenseBonus);
+			attackVal = ((attackerTroop.CurAtkDmgMax + attackerTroop.CurAtkDmgMin) / 2) + attackerTroop.AttackBonus + Mathf.Floor(attackerTroop.killBonus) + attackerTroop.abilityBonus - (defender.CurDefense + (defender.CurDefense*(defenderTroop ? defenderTroop.secondDefendBuffBonus : 0)) + defender.DefenseBonus);
 		}
 		else
 		{
-			attackVal = ((attackerTroop.CurAtkDmgMax + attackerTroop.CurAtkDmgMin) / 2) + attackerTroop.AttackBonus + Mathf.Floor(attackerTroop.killBonus) + attackerTroop.abilityBonus - (defender.CurDefense + (defender.CurDefense*attackerTroop.defendBuffBonus) + defender.DefenseBonus);
+			attackVal = ((attackerTroop.CurAtkDmgMax + attackerTroop.CurAtkDmgMin) / 2) + attackerTroop.AttackBonus + Mathf.Floor(attackerTroop.killBonus) + attackerTroop.abilityBonus - (defender.CurDefense + (defender.CurDefense*(defenderTroop ? defenderTroop.defendBuffBonus : 0)) + defender.DefenseBonus);
 		}
 		
 		float vsBonus = 0;
