@@ -89,15 +89,15 @@ public class ResourcesBuilding : Building
         int addableResources = 0;
         if(BuildableResource == ResourceType.Food)
         {
-            addableResources = Owner.TechTree[0].level * 2;
+            addableResources = Owner.TechTree[(int)Tech.Farming].level * 2;
         }
         else if(BuildableResource == ResourceType.Wood)
         {
-            addableResources = Owner.TechTree[1].level * 2;
+            addableResources = Owner.TechTree[(int)Tech.Forestry].level * 2;
         }
         else if(BuildableResource == ResourceType.Gold)
         {
-            addableResources = Owner.TechTree[2].level * 2;
+            addableResources = Owner.TechTree[(int)Tech.Mining].level * 2;
         }
         
         if(Attachments.Count >= addableResources)
