@@ -71,7 +71,7 @@ public class CapitalBuilding : Building
 
 	public override bool FillCreateUnitPanel(CreateUnitEntry entry, int index)
 	{
-        if (Level > 0 && Owner.Faction == Faction.Spain && Owner.TechTree[6].level > 1 && index == CanTrainList.Count - 1)
+        if (Level > 0 && Owner.Faction == Faction.Spain && Owner.TechTree[(int)Tech.Engineering].level > 1 && index == CanTrainList.Count - 1)
         {
             entry.Init(CanTrainList[index]);
             return true;
@@ -111,7 +111,7 @@ public class CapitalBuilding : Building
 
     public override void DoAction(int index)
     {
-        if (Level > 0 && Owner.Faction == Faction.Spain && Owner.TechTree[6].level > 1 && index == CanTrainList.Count - 1)
+        if (Level > 0 && Owner.Faction == Faction.Spain && Owner.TechTree[(int)Tech.Engineering].level > 1 && index == CanTrainList.Count - 1)
         {
             if (CanTrain(CanTrainList[index]))
             {
