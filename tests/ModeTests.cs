@@ -1,4 +1,4 @@
-// Hot-seat (J11), champion mode (J12) and resuming an interrupted game (J7) from the title's menus, through the
+// Hot-seat, champion mode and resuming an interrupted game from the title's menus, through the
 // player's commands, and the rules they rest on: the start positions, the faction and map locks, the save's round trip.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Online play (J13, J36): two players, the test's own game and a second player process, meet in the loopback room and
+// Online play: two players, the test's own game and a second player process, meet in the loopback room and
 // see each other's moves; the rules of the messages: each of the opponent's actions played on this side, the queue's
 // order and the maps' acks, the lobby's messages, a lost connection.
 using System;
@@ -97,7 +97,7 @@ public class OnlineTests : GameTest
 		Assert.True(condition(), what + "; the other player printed:\n" + other.Output);
 	}
 
-	// J13: this test's game invites, the other player takes the invitation from its inbox; the host's settings reach
+	// This test's game invites, the other player takes the invitation from its inbox; the host's settings reach
 	// the other, it gets ready (checked on the host), the host starts, both play the same map, each side's moves and end of turn are played on
 	// the other, and the other's leaving ends the game for this side.
 	[Fact]
@@ -242,7 +242,7 @@ public class OnlineTests : GameTest
 			+ (drawn ? "" : MonoRandom.randomSeed.ToString()) + " " + SceneControl.toLoad);
 	}
 
-	// J36: the connection lost during online play shows the overlay while it retries, then the message, then the title.
+	// The connection lost during online play shows the overlay while it retries, then the message, then the title.
 	[Fact]
 	public void ALostConnectionDuringOnlinePlayReturnsToTheTitle()
 	{

@@ -1,6 +1,6 @@
-// Step 8's jobs on a map as the player builds it, driven by the player's commands: the turn's end and the AI's turn
-// (J28), research and hero skills behind the "tech" product (J26, J27), hero abilities (J25), winning and losing (J31),
-// the tutorial (J33), the in-game shop (J34) and achievements (J35); and the rules they rest on.
+// A map's turns as the player builds it, driven by the player's commands: the turn's end and the AI's turn,
+// research and hero skills behind the "tech" product, hero abilities, winning and losing,
+// the tutorial, the in-game shop and achievements; and the rules they rest on.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
