@@ -1,4 +1,4 @@
-// The player's commands, as DESIGN.md lists them: send, tap, drag, pinch, key, wait, show.
+// The player's commands, as the README lists them: send, tap, drag, pinch, key, wait, show.
 using System;
 using System.Globalization;
 using System.IO;
