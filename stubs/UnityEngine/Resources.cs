@@ -41,9 +41,8 @@ namespace UnityEngine
 			return Load(path, typeof(Object));
 		}
 
-		public static Object Load(string path, Type systemTypeInstance)
+		public static Object Load(string path, Type type)
 		{
-			Type type = systemTypeInstance;
 			if (type != typeof(Object) && type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
 			{
 				return Asset(path, type);
