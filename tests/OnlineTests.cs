@@ -145,7 +145,7 @@ public class OnlineTests : GameTest
 	// makes the opponent's side first (3) or ours (0). The opponent's messages are handed to the queue by the test.
 	static void LoadOnlineMap(int seed)
 	{
-		Statics.SetGameType(2);
+		Statics.SetGameType(GameType.ONLINE);
 		MultiplayerMode.secondPlayerIndex = 1;
 		new GameObject("MultiplayerMode").AddComponent<MultiplayerMode>().InitializeGame("online");
 		MonoRandom.randomSeed = seed;
@@ -224,7 +224,7 @@ public class OnlineTests : GameTest
 	[InlineData("NoHost", true, "\"InitializeQuickAck\",\"m_playerIndex\":0,\"m_factionIndex\":2,\"m_randSeed\":8", "0 0 False 2 True True  MP_heart_of_winter")]
 	public void TheLobbysMessagesTakeEffectAsTheyArrive(string role, bool ready, string message, string state)
 	{
-		Statics.SetGameType(2);
+		Statics.SetGameType(GameType.ONLINE);
 		MultiplayerMode mode = new GameObject("MultiplayerMode").AddComponent<MultiplayerMode>();
 		mode.ResetMatchSettings();
 		MultiplayerMode.currentPlayerType = (MultiplayerMode.playerType)Enum.Parse(typeof(MultiplayerMode.playerType), role);
