@@ -264,13 +264,13 @@ public class MultiplayerMode : MonoBehaviour {
 	{
 		m_isOppReady = false;
 		
-		Message m_message = new Message();
-		m_message.m_type = "UpdateMatch";
-		m_message.m_mapIndex = currentMapIndex;
-		m_message.m_factionIndex = firstPlayerIndex;
-		m_message.m_goalIndex = currentGoalIndex;
-		m_message.m_isFogOn = m_isFogEnabled;
-		SendMessageToQueue(m_message);
+		Message message = new Message();
+		message.m_type = "UpdateMatch";
+		message.m_mapIndex = currentMapIndex;
+		message.m_factionIndex = firstPlayerIndex;
+		message.m_goalIndex = currentGoalIndex;
+		message.m_isFogOn = m_isFogEnabled;
+		SendMessageToQueue(message);
 	}
 
 	public void SetAsQuickMatch()
@@ -308,11 +308,11 @@ public class MultiplayerMode : MonoBehaviour {
 
 		m_isReady = true;
 
-		Message m_message = new Message();
-		m_message.m_type = "ReadyAck";
-		m_message.m_factionIndex = firstPlayerIndex;
-		m_message.m_isRdy = m_isReady;
-		SendMessageToQueue(m_message);
+		Message message = new Message();
+		message.m_type = "ReadyAck";
+		message.m_factionIndex = firstPlayerIndex;
+		message.m_isRdy = m_isReady;
+		SendMessageToQueue(message);
 	}
 
 	public void LeaveRoom()
@@ -358,12 +358,12 @@ public class MultiplayerMode : MonoBehaviour {
 
 		m_isReady = true;
 		
-		Message m_message = new Message();
-		m_message.m_type = "InitializeQuickAck";
-		m_message.m_playerIndex = m_myIndex;
-		m_message.m_factionIndex = firstPlayerIndex;
-		m_message.m_randSeed = MonoRandom.randomSeed;
-		SendMessageToQueue(m_message);
+		Message message = new Message();
+		message.m_type = "InitializeQuickAck";
+		message.m_playerIndex = m_myIndex;
+		message.m_factionIndex = firstPlayerIndex;
+		message.m_randSeed = MonoRandom.randomSeed;
+		SendMessageToQueue(message);
 	
 		if( m_isOppReady )
 		{
@@ -459,11 +459,11 @@ public class MultiplayerMode : MonoBehaviour {
 	{
 		MonoRandom.randomSeed = System.DateTime.Now.Second;
 		
-		Message m_message = new Message();
-		m_message.m_type = "Start";
-		m_message.m_randSeed = MonoRandom.randomSeed;
+		Message message = new Message();
+		message.m_type = "Start";
+		message.m_randSeed = MonoRandom.randomSeed;
 		
-		SendMessageToQueue(m_message);
+		SendMessageToQueue(message);
 	}
 	#endregion
 
