@@ -123,10 +123,10 @@ public class OnlineMultiplayerGame : Game
             {
                 // Rotate troops to face other players capital.
                 int oppositePlayer = i == 1 ? 2 : 1;
-                Quaternion p_rot = Quaternion.LookRotation(Players[oppositePlayer].Capital.transform.position - Players[i].Capital.transform.position);
-                foreach (Troop p_troop in Players[i].Troops)
+                Quaternion rotation = Quaternion.LookRotation(Players[oppositePlayer].Capital.transform.position - Players[i].Capital.transform.position);
+                foreach (Troop troop in Players[i].Troops)
                 {
-                    p_troop.transform.rotation = p_rot;
+                    troop.transform.rotation = rotation;
                 }
             }
         }
