@@ -375,15 +375,15 @@ public class OnlineMultiplayerGame : Game
         string path;
 
         path = "Units/Troops/" + p_type.ToString() + "/" + p_type.ToString() + "_" + p_owner.Faction;
-        Troop p_refTroop = (Troop)Resources.Load(path, typeof(Troop));
+        Troop refTroop = (Troop)Resources.Load(path, typeof(Troop));
 
-        if (p_refTroop == null)
+        if (refTroop == null)
         {
             path = "Units/Buildings/" + p_type.ToString() + "/" + p_type.ToString() + "_" + p_owner.Faction;
-            Building p_refBuilding = (Building)Resources.Load(path, typeof(Building));
-			return SpawnUnit(p_owner, p_refBuilding, map.GetTileAtPos(p_point), null);
+            Building refBuilding = (Building)Resources.Load(path, typeof(Building));
+			return SpawnUnit(p_owner, refBuilding, map.GetTileAtPos(p_point), null);
 		} else {
-		    return SpawnUnit(p_owner, p_refTroop, map.GetTileAtPos(p_point), null);
+		    return SpawnUnit(p_owner, refTroop, map.GetTileAtPos(p_point), null);
 		}
     }
 
@@ -392,15 +392,15 @@ public class OnlineMultiplayerGame : Game
 		string path;
 		
 		path = "Units/Troops/" + p_type.ToString() + "/" + p_type.ToString() + "_" + p_owner.Faction;
-		Troop p_refTroop = (Troop)Resources.Load(path, typeof(Troop));
+		Troop refTroop = (Troop)Resources.Load(path, typeof(Troop));
 		
-		if (p_refTroop == null)
+		if (refTroop == null)
 		{
 			path = "Units/Buildings/" + p_type.ToString() + "/" + p_type.ToString() + "_" + p_owner.Faction;
-			Building p_refBuilding = (Building)Resources.Load(path, typeof(Building));
-			return SpawnUnit(p_owner, p_refBuilding, p_node, null);
+			Building refBuilding = (Building)Resources.Load(path, typeof(Building));
+			return SpawnUnit(p_owner, refBuilding, p_node, null);
 		} else {
-		    return SpawnUnit(p_owner, p_refTroop, p_node, null);
+		    return SpawnUnit(p_owner, refTroop, p_node, null);
 		}
 	}
 
