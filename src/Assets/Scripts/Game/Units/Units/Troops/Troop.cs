@@ -40,7 +40,7 @@ public class Troop : Unit
 	{
 		get
 		{
-			int num = 0;
+			int bonus = 0;
 			if (Type == UnitType.Archer ||
 			    Type == UnitType.Crossbowman ||
 			    Type == UnitType.MoorArcherSpecial || 
@@ -51,7 +51,7 @@ public class Troop : Unit
 			{
 				if (this.Owner.TechTree[(int)Tech.Fletching].level >= 2)
 				{
-					num += 2;
+					bonus += 2;
 				}
 			}
 			if (Type == UnitType.Archer || 
@@ -64,7 +64,7 @@ public class Troop : Unit
 			{
 				if (this.Owner.TechTree[(int)Tech.Fletching].level >= 3)
 				{
-					num += 2;
+					bonus += 2;
 				}
 			}
 			if (Type == UnitType.Knight || 
@@ -75,10 +75,10 @@ public class Troop : Unit
 			{
 				if (this.Owner.TechTree[(int)Tech.HorseBreeding].level >= 3)
 				{
-					num += 2;
+					bonus += 2;
 				}
 			}
-			return num;
+			return bonus;
 		}
 	}
 
