@@ -538,9 +538,9 @@ public class BattlePlayer : MonoBehaviour
             tech.level = data.ReadByte();
         }
 
-         Int16 num = data.ReadInt16();
+         Int16 unitCount = data.ReadInt16();
          
-         for (int i = 0; i < num; ++i)
+         for (int i = 0; i < unitCount; ++i)
          {
              UnitType type = (UnitType)data.ReadByte();
              Vector3 point = new Vector3(data.ReadSingle(), data.ReadSingle(), data.ReadSingle());
