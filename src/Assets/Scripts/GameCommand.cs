@@ -95,30 +95,30 @@ public class GameCommand
 	
 	public int GetParameterInt(string key)
 	{
-		int num = int.MinValue;
+		int value = int.MinValue;
 		if (parameters != null)
 		{
 			string str = string.Empty;
 			if (parameters.TryGetValue(key, out str))
 			{
-				num = int.Parse(str);
+				value = int.Parse(str);
 			}
 		}
-		return num;
+		return value;
 	}
 	
 	public float GetParameterFloat(string key)
 	{
-		float num = float.MinValue;
+		float value = float.MinValue;
 		if (parameters != null)
 		{
 			string str = string.Empty;
 			if (parameters.TryGetValue(key, out str))
 			{
-				num = float.Parse(str);
+				value = float.Parse(str);
 			}
 		}
-		return num;
+		return value;
 	}
 	
 	public bool GetParameterBool(string key)
