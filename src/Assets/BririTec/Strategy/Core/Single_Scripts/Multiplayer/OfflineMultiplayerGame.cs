@@ -147,41 +147,41 @@ public class OfflineMultiplayerGame : Game {
 
 	public Unit SpawnUnitAtPoint(Vector3 p_point, UnitType p_type, BattlePlayer p_owner)
 	{
-		string placeHolder = "Units/Troops/" + p_type.ToString() + "/" + p_type.ToString() + "_" + p_owner.Faction;
+		string path = "Units/Troops/" + p_type.ToString() + "/" + p_type.ToString() + "_" + p_owner.Faction;
 		
-		Troop placeholder = (Troop)Resources.Load(placeHolder, typeof(Troop));
+		Troop prefab = (Troop)Resources.Load(path, typeof(Troop));
 		
-		if (placeholder == null)
+		if (prefab == null)
 		{	
-			placeHolder = "Units/Buildings/" + p_type.ToString() + "/" + p_type.ToString() + "_" + p_owner.Faction;
+			path = "Units/Buildings/" + p_type.ToString() + "/" + p_type.ToString() + "_" + p_owner.Faction;
 			
-			Building placeholder1 = (Building)Resources.Load(placeHolder, typeof(Building));
+			Building building = (Building)Resources.Load(path, typeof(Building));
 			
-			return SpawnUnit(p_owner, placeholder1, map.GetTileAtPos(p_point));
+			return SpawnUnit(p_owner, building, map.GetTileAtPos(p_point));
 		}
 		else
 		{	
-			return SpawnUnit(p_owner, placeholder, map.GetTileAtPos(p_point));
+			return SpawnUnit(p_owner, prefab, map.GetTileAtPos(p_point));
 		}
 	}
 
 	public Unit SpawnUnitAtPoint(TileNode p_node, UnitType p_type, BattlePlayer p_owner)
 	{	
-		string placeHolder = "Units/Troops/" + p_type.ToString() + "/" + p_type.ToString() + "_" + p_owner.Faction;
+		string path = "Units/Troops/" + p_type.ToString() + "/" + p_type.ToString() + "_" + p_owner.Faction;
 		
-		Troop placeholder = (Troop)Resources.Load(placeHolder, typeof(Troop));
+		Troop prefab = (Troop)Resources.Load(path, typeof(Troop));
 		
-		if (placeholder == null)
+		if (prefab == null)
 		{	
-			placeHolder = "Units/Buildings/" + p_type.ToString() + "/" + p_type.ToString() + "_" + p_owner.Faction;
+			path = "Units/Buildings/" + p_type.ToString() + "/" + p_type.ToString() + "_" + p_owner.Faction;
 			
-			Building placeholder1 = (Building)Resources.Load(placeHolder, typeof(Building));
+			Building building = (Building)Resources.Load(path, typeof(Building));
 			
-			return SpawnUnit(p_owner, placeholder1, p_node);
+			return SpawnUnit(p_owner, building, p_node);
 		}
 		else
 		{	
-			return SpawnUnit(p_owner, placeholder, p_node);
+			return SpawnUnit(p_owner, prefab, p_node);
 		}
 	}
 
