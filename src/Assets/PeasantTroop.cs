@@ -176,14 +176,14 @@ public class PeasantTroop : Troop
 			if(OnlineMultiplayerGame.Instance && OnlineMultiplayerGame.Instance.CurrentPlayer.IsMe)
 			{
 				string path = "Units/Buildings/";
-				string[] temp = p_building.name.Split('_');
-				if(temp.Length > 1)
+				string[] nameParts = p_building.name.Split('_');
+				if(nameParts.Length > 1)
 				{
-					path += temp[0] + "/" + p_building.name;
+					path += nameParts[0] + "/" + p_building.name;
 				}
 				else
 				{
-					path += temp[0];
+					path += nameParts[0];
 				}
 
 				OnlineMultiplayerGame.Instance.SendBuildMessage(node.idx, path);
@@ -196,9 +196,9 @@ public class PeasantTroop : Troop
 			// Upload build data to Google Analytics.
 			if(Owner.IsMe)
 			{
-				string[] tempArray2 = {"_"};
-				string[] tempArray = p_building.name.Split(tempArray2, System.StringSplitOptions.RemoveEmptyEntries);
-				Analytics.Instance.LogEvent(new EventHitBuilder().SetEventCategory("Building").SetEventAction("Spawned").SetEventLabel(Owner.Faction.ToString() + "_" + tempArray[0]));
+				string[] separators = {"_"};
+				string[] nameParts = p_building.name.Split(separators, System.StringSplitOptions.RemoveEmptyEntries);
+				Analytics.Instance.LogEvent(new EventHitBuilder().SetEventCategory("Building").SetEventAction("Spawned").SetEventLabel(Owner.Faction.ToString() + "_" + nameParts[0]));
 
 				if(building.Type == UnitType.SawMill)
 				{
