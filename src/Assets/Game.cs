@@ -165,8 +165,6 @@ public class Game : TMNController
 			InGameUI.m_topPanel.UpdateAll();
 			
 			state = State.Running;
-
-			String nameed = String.Empty;
 		}
 
 		if (m_controllerState != null) {
@@ -567,8 +565,6 @@ public class Game : TMNController
 	public void RemoveUnitWithOutAnimation( Unit unit, bool destroy = true )
 	{
 		if( SelectedUnitDeprecated == unit ) SelectedUnitDeprecated = null;
-		
-		Troop t = unit as Troop;
 		
 		Players[unit.Team].RemoveUnit( unit );
 		if(destroy && unit)
@@ -1178,7 +1174,7 @@ public class Game : TMNController
 			troop.prevNode = troop.node;
 			troop.node.units.Remove(troop);
 			troop.node = node;
-			troop.node.units.Add((NaviUnit) troop);
+			troop.node.units.Add(troop);
 		}
 		else if(troop.prevNode == null)
 		{
@@ -2184,7 +2180,6 @@ public void salvageInfosUndo()
 	public void saveUnitState()
 	{
 		List<SavedUnit> units = new List<SavedUnit>();
-		string nodeName = string.Empty;
 		foreach(Unit unit in Players[1].AllUnits)
 		{
 			SavedUnit savedUnit = new SavedUnit();
@@ -2358,13 +2353,13 @@ public void salvageInfosUndo()
 				path = "Units/Buildings/"+ type +"/" + type + "_" + p_owner.Faction;
 			}
 			Building building = (Building)Resources.Load(path, typeof(Building));
-			Unit theBuilding = SpawnUnit(p_owner, building, ((map.transform.FindChild(node) as Transform).GetComponent("TileNode") as TileNode), null);
+			Unit theBuilding = SpawnUnit(p_owner, building, (map.transform.FindChild(node).GetComponent("TileNode") as TileNode), null);
 			
-			return configuereUnit(theBuilding, health, rotation, turnCompleted, isBeingBuilded, isBuilding, level) as Unit;
+			return configuereUnit(theBuilding, health, rotation, turnCompleted, isBeingBuilded, isBuilding, level);
 		}
 		else
 		{
-			Unit troop = SpawnUnit(p_owner, prefab, (map.transform.FindChild(node) as Transform).GetComponent("TileNode") as TileNode);
+			Unit troop = SpawnUnit(p_owner, prefab, map.transform.FindChild(node).GetComponent("TileNode") as TileNode);
 			return configuereUnit(troop, health, rotation, turnCompleted, isBeingBuilded, isBuilding, level);
 		}
 	} 
@@ -2383,7 +2378,7 @@ public void salvageInfosUndo()
 		
 		if(isBuilding)
 		{
-			((unit as Building) as Building).SetLevel(level,false);
+			(unit as Building).SetLevel(level,false);
 		}
 		
 		unit.transform.rotation = rotation;
