@@ -203,7 +203,7 @@ public class PeasantTroop : Troop
 				if(building.Type == UnitType.SawMill)
 				{
 					Debug.Log("New sawmill");
-					Game.Instance.GetComponent<Game>().numberOfSawmills++;
+					Game.Instance.numberOfSawmills++;
 				}
 			} 
 

@@ -708,7 +708,7 @@ public class AIPlayer : BattlePlayer
 
         SendDelay(0.4f);
 
-		float troopHealthPercent = (troop as Troop).Health / (troop as Troop).MaxHealth;
+		float troopHealthPercent = troop.Health / troop.MaxHealth;
 		if (troopHealthPercent < 0.30f) {             // healing/retreat criteria is health below 30%
 			if (!attemptMerge(troop))			      // should be first choice to even numbers of troops for future battles
 				retreatAndHeal(troop);

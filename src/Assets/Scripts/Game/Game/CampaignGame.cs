@@ -366,7 +366,7 @@ public class CampaignGame : Game
 
             if(achievementManager){
                 AchievementManager.UnlockAchievement(AchievementList.kItBeginsID);
-                if((int)(NumTurns/2)<8){
+                if(NumTurns/2<8){
                     AchievementManager.UnlockAchievement(AchievementList.kSavingDaylightID);
                 }
                 if(!didTakeCasualty){
