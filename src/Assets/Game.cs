@@ -1650,11 +1650,11 @@ public void salvageInfosUndo()
 		switch(building)
 		{
 			case UnitType.Mill:
-				return (CurrentPlayer.TechTree[0].level * 2);
+				return (CurrentPlayer.TechTree[(int)Tech.Farming].level * 2);
 			case UnitType.GoldMine:
-				return (CurrentPlayer.TechTree[2].level * 2);
+				return (CurrentPlayer.TechTree[(int)Tech.Mining].level * 2);
 			case UnitType.SawMill:
-				return (CurrentPlayer.TechTree[1].level * 2);
+				return (CurrentPlayer.TechTree[(int)Tech.Forestry].level * 2);
 			default:
 				return 0;
 		}
@@ -1967,7 +1967,7 @@ public void salvageInfosUndo()
 		
 		if(target && target.UpgradeCost <= target.Owner.Wood)
 		{
-			if(target.Level == 2 && target.Owner.TechTree[6].level < 3 && !Instance.CurrentPlayer.IsAI)
+			if(target.Level == 2 && target.Owner.TechTree[(int)Tech.Engineering].level < 3 && !Instance.CurrentPlayer.IsAI)
 			{
 				Instance.InGameUI.m_errorPanel.ShowMessage(Localization.Localize("game_label_mesTitleResearchToUpgrade"),Localization.Localize("game_label_mesDescResearchToUpgrade"));
 				return;

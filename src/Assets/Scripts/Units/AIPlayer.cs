@@ -547,23 +547,23 @@ public class AIPlayer : BattlePlayer
             TechPoints -= TechTree[unitTechToUpgrade].pointsReq[TechTree[unitTechToUpgrade].level - 1];
             TechTree[unitTechToUpgrade].level++;
         }
-        else if (TechTree[4].level < 3 
-                && TechTree[4].pointsReq[TechTree[4].level - 1] <= TechPoints) {
+        else if (TechTree[(int)Tech.Forging].level < 3 
+                && TechTree[(int)Tech.Forging].pointsReq[TechTree[(int)Tech.Forging].level - 1] <= TechPoints) {
             Debug.Log("AI - Upgrade Smithing Tech");
-            TechPoints -= TechTree[4].pointsReq[TechTree[4].level - 1];
-            TechTree[4].level++;
+            TechPoints -= TechTree[(int)Tech.Forging].pointsReq[TechTree[(int)Tech.Forging].level - 1];
+            TechTree[(int)Tech.Forging].level++;
         }
-        else if (TechTree[3].level < 3 
-                && TechTree[3].pointsReq[TechTree[3].level - 1] <= TechPoints) {
+        else if (TechTree[(int)Tech.Ballistics].level < 3 
+                && TechTree[(int)Tech.Ballistics].pointsReq[TechTree[(int)Tech.Ballistics].level - 1] <= TechPoints) {
             Debug.Log("AI - Upgrade Ballistics Tech");
-            TechPoints -= TechTree[3].pointsReq[TechTree[3].level - 1];
-            TechTree[3].level++;
+            TechPoints -= TechTree[(int)Tech.Ballistics].pointsReq[TechTree[(int)Tech.Ballistics].level - 1];
+            TechTree[(int)Tech.Ballistics].level++;
         }
-        else if (TechTree[5].level < 3 
-                && TechTree[5].pointsReq[TechTree[5].level - 1] <= TechPoints) {
+        else if (TechTree[(int)Tech.Husbandry].level < 3 
+                && TechTree[(int)Tech.Husbandry].pointsReq[TechTree[(int)Tech.Husbandry].level - 1] <= TechPoints) {
             Debug.Log("AI - Upgrade Husbandry Tech");
-            TechPoints -= TechTree[5].pointsReq[TechTree[5].level - 1];
-            TechTree[5].level++;
+            TechPoints -= TechTree[(int)Tech.Husbandry].pointsReq[TechTree[(int)Tech.Husbandry].level - 1];
+            TechTree[(int)Tech.Husbandry].level++;
         }
         else {
             UpgradeHeroSkill(++currentLevel);
@@ -585,10 +585,10 @@ public class AIPlayer : BattlePlayer
         if (Capital && Capital.Level < 3) {
             //Check for the requirements of upgrading and that there is enough tech points for the upgrade
             if (Capital.UpgradeCost <= Capital.Owner.Wood
-                && TechTree[6].level < 3 && TechTree[6].pointsReq[TechTree[6].level - 1] <= TechPoints) {
+                && TechTree[(int)Tech.Engineering].level < 3 && TechTree[(int)Tech.Engineering].pointsReq[TechTree[(int)Tech.Engineering].level - 1] <= TechPoints) {
                 Debug.Log("AI - Upgrade Engineering Tech");
-                TechPoints -= TechTree[6].pointsReq[TechTree[6].level - 1];
-                TechTree[6].level++;
+                TechPoints -= TechTree[(int)Tech.Engineering].pointsReq[TechTree[(int)Tech.Engineering].level - 1];
+                TechTree[(int)Tech.Engineering].level++;
 
                 Debug.Log("AI - Capital Upgrade");
                 Capital.Upgrade();
