@@ -147,7 +147,7 @@ public class CommandQueue : MonoBehaviour
 			{
 			case GameAction.Move:
 				{
-					if (eventCode == 1)
+					if (eventCode == (int)UnitEventCode.MoveComplete)
 					{
 						mEndTime = Time.time + 0.25f;
 						cmd.troop.onUnitEvent -= OnUnitEvent;

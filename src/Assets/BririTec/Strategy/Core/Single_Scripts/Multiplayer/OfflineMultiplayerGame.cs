@@ -36,13 +36,13 @@ public class OfflineMultiplayerGame : Game {
 
 	public override void Awake()
 	{	
-		if(Statics.GetGameType() != 1 && Statics.GetGameType() != 3)
+		if(Statics.GetGameType() != GameType.OFFLINE_PLAYER && Statics.GetGameType() != GameType.Championship)
 		{
 			Destroy(GetComponent<OfflineMultiplayerGame>());
 		}
 		else
 		{
-			if(Statics.GetGameType() == 3)
+			if(Statics.GetGameType() == GameType.Championship)
 			{
 				Players[2] = ChampionPlayer;
 			}
@@ -93,7 +93,7 @@ public class OfflineMultiplayerGame : Game {
 
 		InitHealthBars();
 
-		if(Statics.GetGameType() == 3)
+		if(Statics.GetGameType() == GameType.Championship)
 		{
 			CurrentPlayer = Players[1];
 		}
@@ -240,7 +240,7 @@ public class OfflineMultiplayerGame : Game {
 			AchievementManager.UnlockAchievement(AchievementList.kLumberBaronID);
 		}
 
-		if(Statics.GetGameType() == 3 && p_winner.IsMe)
+		if(Statics.GetGameType() == GameType.Championship && p_winner.IsMe)
 		{
 			AchievementManager.IncrementAchievement(AchievementList.kChampionsChampionID, 1);
 		}
