@@ -1182,19 +1182,19 @@ public class Game : TMNController
 		}
 		
 		TileNode from;
-		int m = 0;
+		int moves = 0;
 		
 		from = troop.prevNode;
 		if(troop.Owner.IsAI)
 		{
-			m = troop.MovesLeft;
+			moves = troop.MovesLeft;
 		}
 		else
 		{
-			m = -1;
+			moves = -1;
 		}
 		
-		bool bSucceeded = troop.MoveTo(map, from, node, ref m, false);
+		bool bSucceeded = troop.MoveTo(map, from, node, ref moves, false);
 		if(bSucceeded)
 		{
 			troop.actualNode = node.name;
@@ -1236,7 +1236,7 @@ public class Game : TMNController
 			}
 			
 			prevNode = from ;         // We store the last node in order to update the unit's position and links when the move completes
-			troop.MovesLeft = m;
+			troop.MovesLeft = moves;
 			
 			allowInput = false;
 			m_gameCamera.FollowObject(troop.transform);
