@@ -165,8 +165,6 @@ public class Game : TMNController
 			InGameUI.m_topPanel.UpdateAll();
 			
 			state = State.Running;
-
-			String nameed = String.Empty;
 		}
 
 		if (m_controllerState != null) {
@@ -567,8 +565,6 @@ public class Game : TMNController
 	public void RemoveUnitWithOutAnimation( Unit unit, bool destroy = true )
 	{
 		if( SelectedUnitDeprecated == unit ) SelectedUnitDeprecated = null;
-		
-		Troop t = unit as Troop;
 		
 		Players[unit.Team].RemoveUnit( unit );
 		if(destroy && unit)
@@ -1178,7 +1174,7 @@ public class Game : TMNController
 			troop.prevNode = troop.node;
 			troop.node.units.Remove(troop);
 			troop.node = node;
-			troop.node.units.Add((NaviUnit) troop);
+			troop.node.units.Add(troop);
 		}
 		else if(troop.prevNode == null)
 		{
@@ -1186,19 +1182,19 @@ public class Game : TMNController
 		}
 		
 		TileNode from;
-		int m = 0;
+		int moves = 0;
 		
 		from = troop.prevNode;
 		if(troop.Owner.IsAI)
 		{
-			m = troop.MovesLeft;
+			moves = troop.MovesLeft;
 		}
 		else
 		{
-			m = -1;
+			moves = -1;
 		}
 		
-		bool bSucceeded = troop.MoveTo(map, from, node, ref m, false);
+		bool bSucceeded = troop.MoveTo(map, from, node, ref moves, false);
 		if(bSucceeded)
 		{
 			troop.actualNode = node.name;
@@ -1240,7 +1236,7 @@ public class Game : TMNController
 			}
 			
 			prevNode = from ;         // We store the last node in order to update the unit's position and links when the move completes
-			troop.MovesLeft = m;
+			troop.MovesLeft = moves;
 			
 			allowInput = false;
 			m_gameCamera.FollowObject(troop.transform);
@@ -1654,11 +1650,11 @@ public void salvageInfosUndo()
 		switch(building)
 		{
 			case UnitType.Mill:
-				return (CurrentPlayer.TechTree[0].level * 2);
+				return (CurrentPlayer.TechTree[(int)Tech.Farming].level * 2);
 			case UnitType.GoldMine:
-				return (CurrentPlayer.TechTree[2].level * 2);
+				return (CurrentPlayer.TechTree[(int)Tech.Mining].level * 2);
 			case UnitType.SawMill:
-				return (CurrentPlayer.TechTree[1].level * 2);
+				return (CurrentPlayer.TechTree[(int)Tech.Forestry].level * 2);
 			default:
 				return 0;
 		}
@@ -1971,7 +1967,7 @@ public void salvageInfosUndo()
 		
 		if(target && target.UpgradeCost <= target.Owner.Wood)
 		{
-			if(target.Level == 2 && target.Owner.TechTree[6].level < 3 && !Instance.CurrentPlayer.IsAI)
+			if(target.Level == 2 && target.Owner.TechTree[(int)Tech.Engineering].level < 3 && !Instance.CurrentPlayer.IsAI)
 			{
 				Instance.InGameUI.m_errorPanel.ShowMessage(Localization.Localize("game_label_mesTitleResearchToUpgrade"),Localization.Localize("game_label_mesDescResearchToUpgrade"));
 				return;
@@ -2184,7 +2180,6 @@ public void salvageInfosUndo()
 	public void saveUnitState()
 	{
 		List<SavedUnit> units = new List<SavedUnit>();
-		string nodeName = string.Empty;
 		foreach(Unit unit in Players[1].AllUnits)
 		{
 			SavedUnit savedUnit = new SavedUnit();
@@ -2358,13 +2353,13 @@ public void salvageInfosUndo()
 				path = "Units/Buildings/"+ type +"/" + type + "_" + p_owner.Faction;
 			}
 			Building building = (Building)Resources.Load(path, typeof(Building));
-			Unit theBuilding = SpawnUnit(p_owner, building, ((map.transform.FindChild(node) as Transform).GetComponent("TileNode") as TileNode), null);
+			Unit theBuilding = SpawnUnit(p_owner, building, (map.transform.FindChild(node).GetComponent("TileNode") as TileNode), null);
 			
-			return configuereUnit(theBuilding, health, rotation, turnCompleted, isBeingBuilded, isBuilding, level) as Unit;
+			return configuereUnit(theBuilding, health, rotation, turnCompleted, isBeingBuilded, isBuilding, level);
 		}
 		else
 		{
-			Unit troop = SpawnUnit(p_owner, prefab, (map.transform.FindChild(node) as Transform).GetComponent("TileNode") as TileNode);
+			Unit troop = SpawnUnit(p_owner, prefab, map.transform.FindChild(node).GetComponent("TileNode") as TileNode);
 			return configuereUnit(troop, health, rotation, turnCompleted, isBeingBuilded, isBuilding, level);
 		}
 	} 
@@ -2383,7 +2378,7 @@ public void salvageInfosUndo()
 		
 		if(isBuilding)
 		{
-			((unit as Building) as Building).SetLevel(level,false);
+			(unit as Building).SetLevel(level,false);
 		}
 		
 		unit.transform.rotation = rotation;
