@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace JalmeZa.AnimationTool {
+namespace AnimationTool {
 
 	public class GenericRigGizmos : MonoBehaviour {
 		
