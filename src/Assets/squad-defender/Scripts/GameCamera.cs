@@ -9,7 +9,7 @@ public class GameCamera : MonoBehaviour
 	private Vector3 m_targetPosition;
 	private bool m_isFollowingTarget = false;
 	
-	private Transform p_targetObject;
+	private Transform m_targetObject;
 	private bool m_isFollowingObject = false;
 	
 	private float m_targetSize = 6.5f;
@@ -60,7 +60,7 @@ public class GameCamera : MonoBehaviour
 			}
 		}
 		
-		if(p_targetObject && m_isFollowingObject)
+		if(m_targetObject && m_isFollowingObject)
 		{
 			int decalLayer = 1 << LayerMask.NameToLayer("Decal0");
 			Ray ray = camera.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
@@ -68,7 +68,7 @@ public class GameCamera : MonoBehaviour
 			
 			if(Physics.Raycast(ray, out hit, Mathf.Infinity, decalLayer))
 			{
-				Vector3 targetVec = p_targetObject.position - hit.point;
+				Vector3 targetVec = m_targetObject.position - hit.point;
 				targetVec.y = 0;
 				transform.position = Vector3.Lerp(transform.position, transform.position + targetVec, m_speed*Time.deltaTime);
 				m_targetPosition = transform.position + targetVec;
@@ -126,7 +126,7 @@ public class GameCamera : MonoBehaviour
 	{
 		m_isFollowingTarget = false;
 		m_isFollowingObject = true;
-		p_targetObject = p_transform;
+		m_targetObject = p_transform;
 	}
 	
 	public void MoveToTile(TileNode p_tile, bool p_centered=false)
