@@ -118,10 +118,10 @@ public class Controller : MonoBehaviour
                     continue;
                 }
             }
-            float p_val = GetAxis (i, p_axis);
-            if(Mathf.Abs(p_val) > m_deadZone)
+            float axisValue = GetAxis (i, p_axis);
+            if(Mathf.Abs(axisValue) > m_deadZone)
             {
-                return p_val;
+                return axisValue;
             }
         }
 
