@@ -110,8 +110,8 @@ public abstract class ControllerState : State<Game>
 
         zoomIn = Controller.GetAxis(7);
         zoomOut = Controller.GetAxis(8);
-        panA = Controller.GetAxis(3);
-        panB = -Controller.GetAxis(4);
+        panA = Controller.GetAxis(Controller.RightStickHoriz);
+        panB = -Controller.GetAxis(Controller.RightStickVic);
 
 
         if (zoomOut > 0.0f && p_owner.m_isZoomingEnabled)
