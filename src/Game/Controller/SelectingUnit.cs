@@ -41,8 +41,8 @@ public class SelectingUnit : ControllerState
 			if(newUnit && newUnit.Team == p_owner.CurrentTeam && !newUnit.IsTurnComplete)
 			{
 				if(newBuilding && newBuilding.Team == p_owner.CurrentTeam && !newBuilding.IsTurnComplete && newBuilding.HasActions	&&
-				  (newBuilding.Owner.TechTree[6].level >= 1 && newBuilding.Level == 1 ||
-				   newBuilding.Owner.TechTree[6].level >= 3 && newBuilding.Level == 2))
+				  (newBuilding.Owner.TechTree[(int)Tech.Engineering].level >= 1 && newBuilding.Level == 1 ||
+				   newBuilding.Owner.TechTree[(int)Tech.Engineering].level >= 3 && newBuilding.Level == 2))
 				{
 					p_owner.ChangeControllerState(ShowingSelectionPrompt.Instance);
 					return true;
@@ -88,8 +88,8 @@ public class SelectingUnit : ControllerState
 			if(newUnit && newUnit.Team == p_owner.CurrentTeam && !newUnit.IsTurnComplete)
 			{
 				if(newBuilding && newBuilding.Team == p_owner.CurrentTeam && !newBuilding.IsTurnComplete && newBuilding.HasActions	&&
-				  (newBuilding.Owner.TechTree[6].level >= 1 && newBuilding.Level == 1 ||
-				   newBuilding.Owner.TechTree[6].level >= 3 && newBuilding.Level == 2))
+				  (newBuilding.Owner.TechTree[(int)Tech.Engineering].level >= 1 && newBuilding.Level == 1 ||
+				   newBuilding.Owner.TechTree[(int)Tech.Engineering].level >= 3 && newBuilding.Level == 2))
 				{
 					p_owner.ChangeControllerState(ShowingSelectionPrompt.Instance);
 					return true;
