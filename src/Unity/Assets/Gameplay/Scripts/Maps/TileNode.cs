@@ -283,7 +283,7 @@ public class TileNode : MonoBehaviour
 				float range2 = range[first];
 				foreach(TileNode yey in first.nodeLinks)
 				{
-					if(!(bool)yey )
+					if(!yey )
 					{
 						continue;
 					}
@@ -401,7 +401,7 @@ public class TileNode : MonoBehaviour
 			foreach(TileNode yey in first.nodeLinks)
 			{
 				bool includeThisNode = true;
-				if(!(bool)yey)
+				if(!yey)
 				{
 					continue;
 				}
@@ -468,7 +468,7 @@ public class TileNode : MonoBehaviour
 				
 				if(!pathableNode.Contains(yey))
 				{
-					if(includeThisNode && (includeOthers || (bool)troop || (bool)building))
+					if(includeThisNode && (includeOthers || troop || building))
 					{
 						pathableNode.Add(yey);
 					}
@@ -544,7 +544,7 @@ public class TileNode : MonoBehaviour
 			float range2 = range[first];
 			foreach(TileNode yey in first.nodeLinks)
 			{
-				if(!(bool)yey)
+				if(!yey)
 				{
 					BorderListChecker(first, ref borderUnits, ref linkedPath, team);
 					continue; //has no units ... so you cant path here (unless to attack, in which case we want to do another search on these nodes to show attackables)
@@ -679,7 +679,7 @@ public class TileNode : MonoBehaviour
 			foreach(TileNode neighborNode in first.nodeLinks)
 			{
 				bool includeThisNode = true;
-				if(!(bool)neighborNode)
+				if(!neighborNode)
 				{
 					continue;
 				}
@@ -794,8 +794,8 @@ public class TileNode : MonoBehaviour
 	public void BorderListChecker(TileNode firstNode, ref List<TileNode> borderList, ref Dictionary<TileNode,TileNode> linkedPath, int team)
 	{
 
-		if((bool)(firstNode.GetUnitInLevel(TileNode.TileType.LandUnit) as Troop) || 
-		   (bool)(firstNode.GetUnitInLevel(TileNode.TileType.Building) as Building))
+		if((firstNode.GetUnitInLevel(TileNode.TileType.LandUnit) as Troop) || 
+		   (firstNode.GetUnitInLevel(TileNode.TileType.Building) as Building))
 		{
 			bool isMyUnit = false;
 			Building b = firstNode.GetUnitInLevel(TileNode.TileType.Building) as Building;
