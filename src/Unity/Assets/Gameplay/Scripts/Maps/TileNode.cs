@@ -244,16 +244,16 @@ public class TileNode : MonoBehaviour
 		System.Comparison<KeyValuePair<TileNode,float>> myComparison = delegate (KeyValuePair<TileNode,float> first, KeyValuePair<TileNode,float> second)
 		{
 			//descending sort = first value bigger than second value = -1
-			float qqq = first.Value;
-			float yyy = second.Value;
+			float firstValue = first.Value;
+			float secondValue = second.Value;
 			 
-			if(qqq>yyy)
+			if(firstValue>secondValue)
 			{
 				return -1;
 			}
 			else
 			{
-				if(qqq==yyy)
+				if(firstValue==secondValue)
 				{
 					return 0;
 				}
@@ -501,16 +501,16 @@ public class TileNode : MonoBehaviour
 		System.Comparison<KeyValuePair<TileNode,float>> myComparison = delegate (KeyValuePair<TileNode,float> first, KeyValuePair<TileNode,float> second)
 		{
 			//descending sort = first value bigger than second value = -1
-			float qqq = first.Value;
-			float yyy = second.Value;
+			float firstValue = first.Value;
+			float secondValue = second.Value;
 			
-			if(qqq>yyy)
+			if(firstValue>secondValue)
 			{
 				return -1;
 			}
 			else
 			{
-				if(qqq==yyy)
+				if(firstValue==secondValue)
 				{
 					return 0;
 				}
