@@ -942,26 +942,26 @@ public class TileNode : MonoBehaviour
 				//No close node, we should add it
 				if(show)
 				{
-					NaviUnit terrainChecker2 = null;
+					NaviUnit enemyUnit = null;
 					if(node.units.Count>0)
 					{
 						if(node.units[0].Team==0)
 						{
 							if(node.units.Count>1 && node.units[1].Team!=team)
 							{
-								terrainChecker2 = node.units[1];
+								enemyUnit = node.units[1];
 							}
 						}
 						else
 						{	
 							if(node.units[0].Team!=team)
 							{
-								terrainChecker2 = node.units[0];
+								enemyUnit = node.units[0];
 							}
 						}
 						
 					}
-					if(terrainChecker2)
+					if(enemyUnit)
 						continue;
 						
 					if((int)validNodesLayer>0) //That's 0 in binary, no flag set for valid node search
@@ -999,26 +999,26 @@ public class TileNode : MonoBehaviour
 				{
 					continue;
 				}
-				NaviUnit terrainChecker2 = null;
+				NaviUnit enemyUnit = null;
 				if(node.units.Count>0)
 				{
 					if(node.units[0].Team==0)
 					{
 						if(node.units.Count>1 && node.units[1].Team!=team)
 						{
-							terrainChecker2 = node.units[1];
+							enemyUnit = node.units[1];
 						}
 					}
 					else
 					{	
 						if(node.units[0].Team!=team)
 						{
-							terrainChecker2 = node.units[0];
+							enemyUnit = node.units[0];
 						}
 					}
 							
 				}
-				if(terrainChecker2)
+				if(enemyUnit)
 					continue;
 			}
 			
