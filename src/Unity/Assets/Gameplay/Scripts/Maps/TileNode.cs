@@ -244,16 +244,16 @@ public class TileNode : MonoBehaviour
 		System.Comparison<KeyValuePair<TileNode,float>> myComparison = delegate (KeyValuePair<TileNode,float> first, KeyValuePair<TileNode,float> second)
 		{
 			//descending sort = first value bigger than second value = -1
-			float qqq = first.Value;
-			float yyy = second.Value;
+			float firstValue = first.Value;
+			float secondValue = second.Value;
 			 
-			if(qqq>yyy)
+			if(firstValue>secondValue)
 			{
 				return -1;
 			}
 			else
 			{
-				if(qqq==yyy)
+				if(firstValue==secondValue)
 				{
 					return 0;
 				}
@@ -283,7 +283,7 @@ public class TileNode : MonoBehaviour
 				float range2 = range[first];
 				foreach(TileNode yey in first.nodeLinks)
 				{
-					if(!(bool)yey )
+					if(!yey )
 					{
 						continue;
 					}
@@ -401,7 +401,7 @@ public class TileNode : MonoBehaviour
 			foreach(TileNode yey in first.nodeLinks)
 			{
 				bool includeThisNode = true;
-				if(!(bool)yey)
+				if(!yey)
 				{
 					continue;
 				}
@@ -468,7 +468,7 @@ public class TileNode : MonoBehaviour
 				
 				if(!pathableNode.Contains(yey))
 				{
-					if(includeThisNode && (includeOthers || (bool)troop || (bool)building))
+					if(includeThisNode && (includeOthers || troop || building))
 					{
 						pathableNode.Add(yey);
 					}
@@ -501,16 +501,16 @@ public class TileNode : MonoBehaviour
 		System.Comparison<KeyValuePair<TileNode,float>> myComparison = delegate (KeyValuePair<TileNode,float> first, KeyValuePair<TileNode,float> second)
 		{
 			//descending sort = first value bigger than second value = -1
-			float qqq = first.Value;
-			float yyy = second.Value;
+			float firstValue = first.Value;
+			float secondValue = second.Value;
 			
-			if(qqq>yyy)
+			if(firstValue>secondValue)
 			{
 				return -1;
 			}
 			else
 			{
-				if(qqq==yyy)
+				if(firstValue==secondValue)
 				{
 					return 0;
 				}
@@ -544,7 +544,7 @@ public class TileNode : MonoBehaviour
 			float range2 = range[first];
 			foreach(TileNode yey in first.nodeLinks)
 			{
-				if(!(bool)yey)
+				if(!yey)
 				{
 					BorderListChecker(first, ref borderUnits, ref linkedPath, team);
 					continue; //has no units ... so you cant path here (unless to attack, in which case we want to do another search on these nodes to show attackables)
@@ -679,7 +679,7 @@ public class TileNode : MonoBehaviour
 			foreach(TileNode neighborNode in first.nodeLinks)
 			{
 				bool includeThisNode = true;
-				if(!(bool)neighborNode)
+				if(!neighborNode)
 				{
 					continue;
 				}
@@ -794,8 +794,8 @@ public class TileNode : MonoBehaviour
 	public void BorderListChecker(TileNode firstNode, ref List<TileNode> borderList, ref Dictionary<TileNode,TileNode> linkedPath, int team)
 	{
 
-		if((bool)(firstNode.GetUnitInLevel(TileNode.TileType.LandUnit) as Troop) || 
-		   (bool)(firstNode.GetUnitInLevel(TileNode.TileType.Building) as Building))
+		if((firstNode.GetUnitInLevel(TileNode.TileType.LandUnit) as Troop) || 
+		   (firstNode.GetUnitInLevel(TileNode.TileType.Building) as Building))
 		{
 			bool isMyUnit = false;
 			Building b = firstNode.GetUnitInLevel(TileNode.TileType.Building) as Building;
@@ -942,26 +942,26 @@ public class TileNode : MonoBehaviour
 				//No close node, we should add it
 				if(show)
 				{
-					NaviUnit terrainChecker2 = null;
+					NaviUnit enemyUnit = null;
 					if(node.units.Count>0)
 					{
 						if(node.units[0].Team==0)
 						{
 							if(node.units.Count>1 && node.units[1].Team!=team)
 							{
-								terrainChecker2 = node.units[1];
+								enemyUnit = node.units[1];
 							}
 						}
 						else
 						{	
 							if(node.units[0].Team!=team)
 							{
-								terrainChecker2 = node.units[0];
+								enemyUnit = node.units[0];
 							}
 						}
 						
 					}
-					if(terrainChecker2)
+					if(enemyUnit)
 						continue;
 						
 					if((int)validNodesLayer>0) //That's 0 in binary, no flag set for valid node search
@@ -999,26 +999,26 @@ public class TileNode : MonoBehaviour
 				{
 					continue;
 				}
-				NaviUnit terrainChecker2 = null;
+				NaviUnit enemyUnit = null;
 				if(node.units.Count>0)
 				{
 					if(node.units[0].Team==0)
 					{
 						if(node.units.Count>1 && node.units[1].Team!=team)
 						{
-							terrainChecker2 = node.units[1];
+							enemyUnit = node.units[1];
 						}
 					}
 					else
 					{	
 						if(node.units[0].Team!=team)
 						{
-							terrainChecker2 = node.units[0];
+							enemyUnit = node.units[0];
 						}
 					}
 							
 				}
-				if(terrainChecker2)
+				if(enemyUnit)
 					continue;
 			}
 			
