@@ -32,7 +32,7 @@ public class UI : MonoBehaviour
 
     public void Open()
 	{
-        if (Statics.GetGameType() == (int)Statics.GameType.CAMPAIGN && CampaignGame.m_isShowingTutorial)
+        if (Statics.GetGameType() == Statics.GameType.CAMPAIGN && CampaignGame.m_isShowingTutorial)
             return;
 		
 		OnOpen();
@@ -141,7 +141,7 @@ public class UI : MonoBehaviour
 		if(m_touchBlocker != null)
 			m_touchBlocker.SetActive(false);
 		
-		if(m_unpauseOnClose && GamepadManager.Instance && (UI)GamepadManager.Instance.SecondItem() == this
+		if(m_unpauseOnClose && GamepadManager.Instance && GamepadManager.Instance.SecondItem() == this
 			&& GamepadManager.Instance.StackCount() == 2)
 			Game.IsPaused = false;
 

@@ -63,9 +63,9 @@ public class TitleUI : UI
         GPGManager.authenticationFailedEvent += OnSignInFailedEvent;
 
         data = string.Empty;
-        Statics.SetGameType((int)GameType.Campaign);
+        Statics.SetGameType(GameType.Campaign);
 
-        SaveSystem.gameData[(int)GameType.Campaign] = new SavedGame();
+        SaveSystem.gameData[GameType.Campaign] = new SavedGame();
 
         data = PlayerPrefs.GetString("Data");
 
@@ -264,7 +264,7 @@ public class TitleUI : UI
 
     public void CampaignGame()
     {
-        if(data != string.Empty && SaveSystem.gameData[(int)GameType.Campaign].gameType == (int)GameType.Campaign && !firstLoadPanelOpened)
+        if(data != string.Empty && SaveSystem.gameData[GameType.Campaign].gameType == GameType.Campaign && !firstLoadPanelOpened)
         {
             firstLoadPanelOpened = true;
             m_loadSavedGamePanel.Open();
@@ -273,7 +273,7 @@ public class TitleUI : UI
 
     public void ChampionMode()
     {
-        if (data != string.Empty && SaveSystem.gameData[(int)GameType.Campaign].gameType == (int)GameType.Championship && !firstLoadPanelOpened)
+        if (data != string.Empty && SaveSystem.gameData[GameType.Campaign].gameType == GameType.Championship && !firstLoadPanelOpened)
         {
             firstLoadPanelOpened = true;
             m_loadSavedGamePanel.Open();
