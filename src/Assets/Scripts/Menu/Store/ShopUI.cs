@@ -499,14 +499,14 @@ public class ShopUI : UI
             return;
         }
 
-        string p_price = p_skuDict["com.hoplite.broadsword1." + p_key];
-        int index = p_price.IndexOf("(");
+        string title = p_skuDict["com.hoplite.broadsword1." + p_key];
+        int index = title.IndexOf("(");
         if (index > -1)
         {
-            p_price = p_price.Remove(index, p_price.Length - index);
+            title = title.Remove(index, title.Length - index);
         }
-        Debug.Log("Store Item Name Updated: " + p_price);
-        m_storeItemLabels[p_index].text = p_price;
+        Debug.Log("Store Item Name Updated: " + title);
+        m_storeItemLabels[p_index].text = title;
     }
 
     private void UpdatePrice(int p_index, string p_price)
