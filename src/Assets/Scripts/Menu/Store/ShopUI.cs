@@ -625,41 +625,41 @@ public class ShopUI : UI
     {
         m_alreadyPurchasedItems.Clear();
 
-        Dictionary<string, string> playerData = new Dictionary<string, string>();
-        Dictionary<string, string> data = new Dictionary<string, string>();
+        Dictionary<string, string> titles = new Dictionary<string, string>();
+        Dictionary<string, string> prices = new Dictionary<string, string>();
         print("SKU COUNT: " + p_skuInfo.Count);
 
         foreach (GoogleSkuInfo skuInfo in p_skuInfo)
         {
             print("Title: " + skuInfo.title + "\nDescription: " + skuInfo.description + "\nPrice: " + skuInfo.price + "\nID: " + skuInfo.productId);
-            playerData.Add(skuInfo.productId, skuInfo.title);
-            data.Add(skuInfo.productId, skuInfo.price);
+            titles.Add(skuInfo.productId, skuInfo.title);
+            prices.Add(skuInfo.productId, skuInfo.price);
         }
-        UpdateName(0, "tech", playerData);
-        UpdateName(1, "spain", playerData);
-        UpdateName(2, "hapsburgs", playerData);
-        UpdateName(3, "fullversion", playerData);
-        UpdateName(4, "heavyinfantry", playerData);
-        UpdateName(5, "moorarcher", playerData);
-        UpdateName(6, "batteringram", playerData);
-        UpdateName(7, "facinghills", playerData);
-        UpdateName(8, "ambush", playerData);
-        UpdateName(9, "lightinfantry", playerData);
-        UpdateName(10, "crossbowman", playerData);
-        UpdateName(11, "mountedarcher", playerData);
+        UpdateName(0, "tech", titles);
+        UpdateName(1, "spain", titles);
+        UpdateName(2, "hapsburgs", titles);
+        UpdateName(3, "fullversion", titles);
+        UpdateName(4, "heavyinfantry", titles);
+        UpdateName(5, "moorarcher", titles);
+        UpdateName(6, "batteringram", titles);
+        UpdateName(7, "facinghills", titles);
+        UpdateName(8, "ambush", titles);
+        UpdateName(9, "lightinfantry", titles);
+        UpdateName(10, "crossbowman", titles);
+        UpdateName(11, "mountedarcher", titles);
 
-        UpdatePrice(0, "tech", data);
-        UpdatePrice(1, "spain", data);
-        UpdatePrice(2, "hapsburgs", data);
-        UpdatePrice(3, "fullversion", data);
-        UpdatePrice(4, "heavyinfantry", data);
-        UpdatePrice(5, "moorarcher", data);
-        UpdatePrice(6, "batteringram", data);
-        UpdatePrice(7, "facinghills", data);
-        UpdatePrice(8, "ambush", data);
-        UpdatePrice(9, "lightinfantry", data);
-        UpdatePrice(10, "crossbowman", data);
-        UpdatePrice(11, "mountedarcher", data);
+        UpdatePrice(0, "tech", prices);
+        UpdatePrice(1, "spain", prices);
+        UpdatePrice(2, "hapsburgs", prices);
+        UpdatePrice(3, "fullversion", prices);
+        UpdatePrice(4, "heavyinfantry", prices);
+        UpdatePrice(5, "moorarcher", prices);
+        UpdatePrice(6, "batteringram", prices);
+        UpdatePrice(7, "facinghills", prices);
+        UpdatePrice(8, "ambush", prices);
+        UpdatePrice(9, "lightinfantry", prices);
+        UpdatePrice(10, "crossbowman", prices);
+        UpdatePrice(11, "mountedarcher", prices);
 
         MonoBehaviour.print("PRICE UPDATED");
 
