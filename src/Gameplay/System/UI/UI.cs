@@ -38,11 +38,11 @@ public class UI : MonoBehaviour
 		OnOpen();
 		if(m_tweenOnOpen)
 		{
-			UITweener temp = TweenOnOpen();
-			if(temp != null)
+			UITweener tweener = TweenOnOpen();
+			if(tweener != null)
 			{
-				temp.eventReceiver = this.gameObject;
-				temp.callWhenFinished = "OnOpenComplete";
+				tweener.eventReceiver = this.gameObject;
+				tweener.callWhenFinished = "OnOpenComplete";
 			}
 		}
 		else
@@ -98,9 +98,9 @@ public class UI : MonoBehaviour
 		OnClose();
 		if(m_tweenOnClose)
 		{
-			UITweener temp = TweenOnClose();
-			temp.eventReceiver = this.gameObject;
-			temp.callWhenFinished = "OnCloseComplete";
+			UITweener tweener = TweenOnClose();
+			tweener.eventReceiver = this.gameObject;
+			tweener.callWhenFinished = "OnCloseComplete";
 		}
 		else
 		{
