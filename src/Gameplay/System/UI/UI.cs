@@ -419,10 +419,10 @@ public class UI : MonoBehaviour
 	// Other controls, such as modifying labels, can be overriden as necessary
 	public virtual GameObject SelectWidget(GameObject p_widget)
 	{
-		UIImageButton temp = p_widget.GetComponent<UIImageButton>();
-		if (temp != null)
+		UIImageButton imageButton = p_widget.GetComponent<UIImageButton>();
+		if (imageButton != null)
 		{
-			temp.target.spriteName = temp.pressedSprite;
+			imageButton.target.spriteName = imageButton.pressedSprite;
 		}
 		else
 		{
@@ -438,10 +438,10 @@ public class UI : MonoBehaviour
 
 	public virtual void UnselectWidget(GameObject p_widget)
 	{
-		UIImageButton temp = p_widget.GetComponent<UIImageButton>();
-		if (temp != null)
+		UIImageButton imageButton = p_widget.GetComponent<UIImageButton>();
+		if (imageButton != null)
 		{
-			temp.target.spriteName = temp.normalSprite;
+			imageButton.target.spriteName = imageButton.normalSprite;
 		}
 		else
 		{
@@ -455,10 +455,10 @@ public class UI : MonoBehaviour
 	
 	public void EnableWidget(GameObject p_widget)
 	{
-		UIImageButton temp = p_widget.GetComponent<UIImageButton>();
-		if (temp != null)
+		UIImageButton imageButton = p_widget.GetComponent<UIImageButton>();
+		if (imageButton != null)
 		{
-			temp.target.spriteName = temp.normalSprite;
+			imageButton.target.spriteName = imageButton.normalSprite;
 			UILabel[] uiLabels = p_widget.GetComponentsInChildren<UILabel>();
 			for (int i=0; i<uiLabels.Length; i++)
 			{
@@ -479,10 +479,10 @@ public class UI : MonoBehaviour
 	
 	public void DisableWidget(GameObject p_widget)
 	{
-		UIImageButton temp = p_widget.GetComponent<UIImageButton>();
-		if (temp != null && temp.disabledSprite != null)
+		UIImageButton imageButton = p_widget.GetComponent<UIImageButton>();
+		if (imageButton != null && imageButton.disabledSprite != null)
 		{
-			temp.target.spriteName = temp.disabledSprite;
+			imageButton.target.spriteName = imageButton.disabledSprite;
 			UILabel[] uiLabels = p_widget.GetComponentsInChildren<UILabel>();
 			for (int i=0; i<uiLabels.Length; i++)
 			{
