@@ -27,7 +27,7 @@ public class CampaignDescUI : UI
 		Profile.Load();
 		
 		UILabel label = m_widgets[0].GetComponentInChildren<UILabel>();
-		if (Profile.Campaigns[m_campaignIndex].quests[m_questIndex] == 0)
+		if (Profile.Campaigns[m_campaignIndex].quests[m_questIndex] == Profile.LOCKED)
 		{
 			DisableWidget(m_widgets[0]);
 			label.text = "Locked";

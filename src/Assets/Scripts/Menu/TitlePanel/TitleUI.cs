@@ -288,7 +288,7 @@ public class TitleUI : UI
             Profile.CampaignStatus campaignState = Profile.GetCampaign(camp);
             for (int quest = 0; quest < 5; ++quest)
             {
-                campaignState.quests[quest] = 2;
+                campaignState.quests[quest] = Profile.DONE;
             }
         }
         Profile.Save();
