@@ -165,16 +165,14 @@ public class CampaignSelectUI : UI
 	{
 		TweenAlpha.Begin(m_flag.gameObject, 0.1f, 1f);
 		TweenAlpha.Begin(m_faction.gameObject, 0.1f, 1f);
-		UITweener tween = TweenAlpha.Begin(m_desc.gameObject, 0.1f, 1f);
-		return tween;
+		return TweenAlpha.Begin(m_desc.gameObject, 0.1f, 1f);
 	}
 	
 	private UITweener HideTween()
 	{
 		TweenAlpha.Begin(m_flag.gameObject, 0.1f, 0f);
 		TweenAlpha.Begin(m_faction.gameObject, 0.1f, 0f);
-		UITweener tween = TweenAlpha.Begin(m_desc.gameObject, 0.1f, 0f);
-		return tween;
+		return TweenAlpha.Begin(m_desc.gameObject, 0.1f, 0f);
 	}
 	
 	private void UpdateNavButtons()
