@@ -131,9 +131,9 @@ public class CampaignSelectUI : UI
 		m_touchBlocker.gameObject.SetActive(true);
 		m_selectedWidget = null;
 		UpdateNavButtons();
-		UITweener comp = HideTween();
-		comp.eventReceiver = gameObject;
-		comp.callWhenFinished = "TweenPanel";
+		UITweener tweener = HideTween();
+		tweener.eventReceiver = gameObject;
+		tweener.callWhenFinished = "TweenPanel";
 	}
 	
 	public void OnNextButton()
@@ -150,9 +150,9 @@ public class CampaignSelectUI : UI
 		m_touchBlocker.gameObject.SetActive(true);
 		m_selectedWidget = null;
 		UpdateNavButtons();
-		UITweener comp = HideTween();
-		comp.eventReceiver = gameObject;
-		comp.callWhenFinished = "TweenPanel";
+		UITweener tweener = HideTween();
+		tweener.eventReceiver = gameObject;
+		tweener.callWhenFinished = "TweenPanel";
 	}
 	
 	public void SetSecondCampaign()
@@ -250,9 +250,9 @@ public class CampaignSelectUI : UI
 		m_selectedWidget = m_widgets[1];
 		if (p_tweenOnShow)
 		{
-			UITweener comp = ShowTween();
-			comp.eventReceiver = gameObject;
-			comp.callWhenFinished = "DisableTouchBlocker";
+			UITweener tweener = ShowTween();
+			tweener.eventReceiver = gameObject;
+			tweener.callWhenFinished = "DisableTouchBlocker";
 		}
 		else
 		{
