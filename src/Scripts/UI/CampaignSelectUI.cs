@@ -131,9 +131,9 @@ public class CampaignSelectUI : UI
 		m_touchBlocker.gameObject.SetActive(true);
 		m_selectedWidget = null;
 		UpdateNavButtons();
-		UITweener comp = HideTween();
-		comp.eventReceiver = gameObject;
-		comp.callWhenFinished = "TweenPanel";
+		UITweener tweener = HideTween();
+		tweener.eventReceiver = gameObject;
+		tweener.callWhenFinished = "TweenPanel";
 	}
 	
 	public void OnNextButton()
@@ -150,9 +150,9 @@ public class CampaignSelectUI : UI
 		m_touchBlocker.gameObject.SetActive(true);
 		m_selectedWidget = null;
 		UpdateNavButtons();
-		UITweener comp = HideTween();
-		comp.eventReceiver = gameObject;
-		comp.callWhenFinished = "TweenPanel";
+		UITweener tweener = HideTween();
+		tweener.eventReceiver = gameObject;
+		tweener.callWhenFinished = "TweenPanel";
 	}
 	
 	public void SetSecondCampaign()
@@ -165,16 +165,14 @@ public class CampaignSelectUI : UI
 	{
 		TweenAlpha.Begin(m_flag.gameObject, 0.1f, 1f);
 		TweenAlpha.Begin(m_faction.gameObject, 0.1f, 1f);
-		UITweener tween = TweenAlpha.Begin(m_desc.gameObject, 0.1f, 1f);
-		return tween;
+		return TweenAlpha.Begin(m_desc.gameObject, 0.1f, 1f);
 	}
 	
 	private UITweener HideTween()
 	{
 		TweenAlpha.Begin(m_flag.gameObject, 0.1f, 0f);
 		TweenAlpha.Begin(m_faction.gameObject, 0.1f, 0f);
-		UITweener tween = TweenAlpha.Begin(m_desc.gameObject, 0.1f, 0f);
-		return tween;
+		return TweenAlpha.Begin(m_desc.gameObject, 0.1f, 0f);
 	}
 	
 	private void UpdateNavButtons()
@@ -252,9 +250,9 @@ public class CampaignSelectUI : UI
 		m_selectedWidget = m_widgets[1];
 		if (p_tweenOnShow)
 		{
-			UITweener comp = ShowTween();
-			comp.eventReceiver = gameObject;
-			comp.callWhenFinished = "DisableTouchBlocker";
+			UITweener tweener = ShowTween();
+			tweener.eventReceiver = gameObject;
+			tweener.callWhenFinished = "DisableTouchBlocker";
 		}
 		else
 		{

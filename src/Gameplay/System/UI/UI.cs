@@ -32,17 +32,17 @@ public class UI : MonoBehaviour
 
     public void Open()
 	{
-        if (Statics.GetGameType() == (int)Statics.GameType.CAMPAIGN && CampaignGame.m_isShowingTutorial)
+        if (Statics.GetGameType() == Statics.GameType.CAMPAIGN && CampaignGame.m_isShowingTutorial)
             return;
 		
 		OnOpen();
 		if(m_tweenOnOpen)
 		{
-			UITweener temp = TweenOnOpen();
-			if(temp != null)
+			UITweener tweener = TweenOnOpen();
+			if(tweener != null)
 			{
-				temp.eventReceiver = this.gameObject;
-				temp.callWhenFinished = "OnOpenComplete";
+				tweener.eventReceiver = this.gameObject;
+				tweener.callWhenFinished = "OnOpenComplete";
 			}
 		}
 		else
@@ -98,9 +98,9 @@ public class UI : MonoBehaviour
 		OnClose();
 		if(m_tweenOnClose)
 		{
-			UITweener temp = TweenOnClose();
-			temp.eventReceiver = this.gameObject;
-			temp.callWhenFinished = "OnCloseComplete";
+			UITweener tweener = TweenOnClose();
+			tweener.eventReceiver = this.gameObject;
+			tweener.callWhenFinished = "OnCloseComplete";
 		}
 		else
 		{
@@ -141,7 +141,7 @@ public class UI : MonoBehaviour
 		if(m_touchBlocker != null)
 			m_touchBlocker.SetActive(false);
 		
-		if(m_unpauseOnClose && GamepadManager.Instance && (UI)GamepadManager.Instance.SecondItem() == this
+		if(m_unpauseOnClose && GamepadManager.Instance && GamepadManager.Instance.SecondItem() == this
 			&& GamepadManager.Instance.StackCount() == 2)
 			Game.IsPaused = false;
 
@@ -419,10 +419,10 @@ public class UI : MonoBehaviour
 	// Other controls, such as modifying labels, can be overriden as necessary
 	public virtual GameObject SelectWidget(GameObject p_widget)
 	{
-		UIImageButton temp = p_widget.GetComponent<UIImageButton>();
-		if (temp != null)
+		UIImageButton imageButton = p_widget.GetComponent<UIImageButton>();
+		if (imageButton != null)
 		{
-			temp.target.spriteName = temp.pressedSprite;
+			imageButton.target.spriteName = imageButton.pressedSprite;
 		}
 		else
 		{
@@ -438,10 +438,10 @@ public class UI : MonoBehaviour
 
 	public virtual void UnselectWidget(GameObject p_widget)
 	{
-		UIImageButton temp = p_widget.GetComponent<UIImageButton>();
-		if (temp != null)
+		UIImageButton imageButton = p_widget.GetComponent<UIImageButton>();
+		if (imageButton != null)
 		{
-			temp.target.spriteName = temp.normalSprite;
+			imageButton.target.spriteName = imageButton.normalSprite;
 		}
 		else
 		{
@@ -455,10 +455,10 @@ public class UI : MonoBehaviour
 	
 	public void EnableWidget(GameObject p_widget)
 	{
-		UIImageButton temp = p_widget.GetComponent<UIImageButton>();
-		if (temp != null)
+		UIImageButton imageButton = p_widget.GetComponent<UIImageButton>();
+		if (imageButton != null)
 		{
-			temp.target.spriteName = temp.normalSprite;
+			imageButton.target.spriteName = imageButton.normalSprite;
 			UILabel[] uiLabels = p_widget.GetComponentsInChildren<UILabel>();
 			for (int i=0; i<uiLabels.Length; i++)
 			{
@@ -479,10 +479,10 @@ public class UI : MonoBehaviour
 	
 	public void DisableWidget(GameObject p_widget)
 	{
-		UIImageButton temp = p_widget.GetComponent<UIImageButton>();
-		if (temp != null && temp.disabledSprite != null)
+		UIImageButton imageButton = p_widget.GetComponent<UIImageButton>();
+		if (imageButton != null && imageButton.disabledSprite != null)
 		{
-			temp.target.spriteName = temp.disabledSprite;
+			imageButton.target.spriteName = imageButton.disabledSprite;
 			UILabel[] uiLabels = p_widget.GetComponentsInChildren<UILabel>();
 			for (int i=0; i<uiLabels.Length; i++)
 			{
