@@ -17,8 +17,7 @@ public class SkipBattleUI : UI
 	{		
 		if(m_isOpen && !m_touchBlocker.activeInHierarchy)
 		{
-			if( Controller.IsButtonDown(0, false) || 
-				Controller.IsButtonDown(0, false))
+			if( Controller.IsButtonDown(Controller.A, false))
 			{
 				m_widgets[0].SendMessage("OnClick");
 			}
