@@ -78,7 +78,7 @@ public class InGameUI : MonoBehaviour
 		OpenAtStart(m_topPanel);
 
 		int gameType = Statics.GetGameType();
-		if (gameType == 0 && Controller.ControllerCount() > 0 && PlayerPrefs.GetInt("ViewControls", 1) == 1)
+		if (gameType == Statics.GAME_TYPE.CAMPAIGN && Controller.ControllerCount() > 0 && PlayerPrefs.GetInt("ViewControls", 1) == 1)
 		{
 			OpenAtStart(m_helpUI);
 			PlayerPrefs.SetInt("ViewControls", 0);
@@ -103,7 +103,7 @@ public class InGameUI : MonoBehaviour
 	{
 		if (!Game.IsPaused && m_resultsPanel.m_gameResults == null)
 		{
-			if ((Statics.GetGameType() == 0 && !CampaignGame.m_isShowingTutorial) || Statics.GetGameType() != 0)
+			if ((Statics.GetGameType() == Statics.GAME_TYPE.CAMPAIGN && !CampaignGame.m_isShowingTutorial) || Statics.GetGameType() != Statics.GAME_TYPE.CAMPAIGN)
 			{
 				m_pausePanel.Open();
 			}
