@@ -26,21 +26,21 @@ public class ReviewPanel : UI
         string flagSprite = string.Empty;
         string specialUnitSprite = string.Empty;
 
-        switch ((int)Game.Instance.CurrentPlayer.Faction)
+        switch (Game.Instance.CurrentPlayer.Faction)
         {
-            case (int)global::Faction.England:
+            case Faction.England:
                 flagSprite = "flag_england";
                 specialUnitSprite = "icon_longbow";
                 break;
-            case (int)global::Faction.France:
+            case Faction.France:
                 flagSprite = "flag_france";
                 specialUnitSprite = "icon_knight_special";
                 break;
-            case (int)global::Faction.Hapsburgs:
+            case Faction.Hapsburgs:
                 flagSprite = "flag_germany";
                 specialUnitSprite = "icon_pikemen_special";
                 break;
-            case (int)global::Faction.Spain:
+            case Faction.Spain:
                 flagSprite = "flag_spain";
                 specialUnitSprite = "icon_peasant";
                 break;
