@@ -4,13 +4,13 @@ public class BannerFollowTarget : UIFollowTarget
 {	
 	protected override void OnUpdate (bool isVisible)
 	{
-		Vector3 eh = gameCamera.WorldToViewportPoint(target.position);
+		Vector3 pos = gameCamera.WorldToViewportPoint(target.position);
 		Vector3 sc = new Vector3(1f, 1f, 1f);
 		if (isVisible)
 		{
-			transform.position = uiCamera.ViewportToWorldPoint(eh);
+			transform.position = uiCamera.ViewportToWorldPoint(pos);
 			
-			eh = mTrans.localPosition;
+			pos = mTrans.localPosition;
 			
 			Troop troop;
 			float pixelSize = (480f / gameCamera.orthographicSize);
@@ -19,21 +19,21 @@ public class BannerFollowTarget : UIFollowTarget
 			
 			if (!(troop==null?false:true))
 			{
-				eh.x = Mathf.FloorToInt(eh.x) - (float)gameCamera.orthographicSize - ((pixelSize * 1.1f)) + (pixelSize/2);
-				eh.y = Mathf.FloorToInt(eh.y) + 23;
+				pos.x = Mathf.FloorToInt(pos.x) - (float)gameCamera.orthographicSize - ((pixelSize * 1.1f)) + (pixelSize/2);
+				pos.y = Mathf.FloorToInt(pos.y) + 23;
 			}
 			else if (troop.IsCavalry == true)
       		{
-				  eh.x = Mathf.FloorToInt(eh.x) - (float)gameCamera.orthographicSize - ((pixelSize * 0.8f)) + (pixelSize/2);
-				  eh.y = Mathf.FloorToInt(eh.y) + 23;
+				  pos.x = Mathf.FloorToInt(pos.x) - (float)gameCamera.orthographicSize - ((pixelSize * 0.8f)) + (pixelSize/2);
+				  pos.y = Mathf.FloorToInt(pos.y) + 23;
 			}
       		else
       		{
-				eh.x = Mathf.FloorToInt(eh.x) - (float)gameCamera.orthographicSize - ((pixelSize * 0.8f)) + (pixelSize/2);
-				eh.y = Mathf.FloorToInt(eh.y) + 23;
+				pos.x = Mathf.FloorToInt(pos.x) - (float)gameCamera.orthographicSize - ((pixelSize * 0.8f)) + (pixelSize/2);
+				pos.y = Mathf.FloorToInt(pos.y) + 23;
 			}
-			eh.z = -1f;
-			mTrans.localPosition = eh;
+			pos.z = -1f;
+			mTrans.localPosition = pos;
 			
 			sc.x = (1800 / gameCamera.orthographicSize) * 1.2f;
 			sc.y = (1800 / gameCamera.orthographicSize) * 1.2f;

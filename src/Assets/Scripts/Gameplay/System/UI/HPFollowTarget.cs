@@ -6,14 +6,14 @@ public class HPFollowTarget : UIFollowTarget
 	private Building[] building;
 	protected override void OnUpdate (bool isVisible)
 	{
-		Vector3 eh = gameCamera.WorldToViewportPoint(target.position);
+		Vector3 pos = gameCamera.WorldToViewportPoint(target.position);
 		Vector3 sc = new Vector3(1f, 1f, 1f);
 		if (isVisible)
 		{
-			transform.position = uiCamera.ViewportToWorldPoint(eh);
+			transform.position = uiCamera.ViewportToWorldPoint(pos);
 			
-			eh = mTrans.localPosition;
-			eh.x = Mathf.FloorToInt(eh.x);
+			pos = mTrans.localPosition;
+			pos.x = Mathf.FloorToInt(pos.x);
 			
 			Troop troop;
 			Unit unit;
@@ -24,23 +24,23 @@ public class HPFollowTarget : UIFollowTarget
 			
 			if (!(troop==null?false:true))
       		{
-				eh.y = Mathf.FloorToInt(eh.y) + Mathf.Sqrt(pixelSize * 45f);
+				pos.y = Mathf.FloorToInt(pos.y) + Mathf.Sqrt(pixelSize * 45f);
 			}
       		else if (troop.IsCavalry == true)
       		{
-				eh.y = Mathf.FloorToInt(eh.y) + Mathf.Sqrt(pixelSize * 80f);
+				pos.y = Mathf.FloorToInt(pos.y) + Mathf.Sqrt(pixelSize * 80f);
 			}
       		else
       		{
-				eh.y = Mathf.FloorToInt(eh.y) + Mathf.Sqrt(pixelSize * 45f);
+				pos.y = Mathf.FloorToInt(pos.y) + Mathf.Sqrt(pixelSize * 45f);
 			}	
-			eh.z = 0f;
+			pos.z = 0f;
 			if (!(troop==null?false:true))
       		{
-				eh.z = 10f;
+				pos.z = 10f;
 			}
 			
-			mTrans.localPosition = eh;
+			mTrans.localPosition = pos;
 			
 			//resize start
 			sc.x = 0.45f;
