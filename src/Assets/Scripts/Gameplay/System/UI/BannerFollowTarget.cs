@@ -17,7 +17,7 @@ public class BannerFollowTarget : UIFollowTarget
 			
 			troop = target.transform.GetComponent<Troop>();
 			
-			if (!(troop==null?false:true))
+			if (troop == null)
 			{
 				pos.x = Mathf.FloorToInt(pos.x) - (float)gameCamera.orthographicSize - ((pixelSize * 1.1f)) + (pixelSize/2);
 				pos.y = Mathf.FloorToInt(pos.y) + 23;

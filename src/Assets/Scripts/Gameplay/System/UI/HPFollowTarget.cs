@@ -22,7 +22,7 @@ public class HPFollowTarget : UIFollowTarget
 			troop = target.transform.GetComponent<Troop>();
 			unit = target.transform.GetComponent<Unit>();
 			
-			if (!(troop==null?false:true))
+			if (troop == null)
       		{
 				pos.y = Mathf.FloorToInt(pos.y) + Mathf.Sqrt(pixelSize * 45f);
 			}
@@ -35,7 +35,7 @@ public class HPFollowTarget : UIFollowTarget
 				pos.y = Mathf.FloorToInt(pos.y) + Mathf.Sqrt(pixelSize * 45f);
 			}	
 			pos.z = 0f;
-			if (!(troop==null?false:true))
+			if (troop == null)
       		{
 				pos.z = 10f;
 			}
