@@ -19,17 +19,17 @@ public class BannerFollowTarget : UIFollowTarget
 			
 			if (troop == null)
 			{
-				pos.x = Mathf.FloorToInt(pos.x) - (float)gameCamera.orthographicSize - ((pixelSize * 1.1f)) + (pixelSize/2);
+				pos.x = Mathf.FloorToInt(pos.x) - gameCamera.orthographicSize - ((pixelSize * 1.1f)) + (pixelSize/2);
 				pos.y = Mathf.FloorToInt(pos.y) + 23;
 			}
 			else if (troop.IsCavalry == true)
       		{
-				  pos.x = Mathf.FloorToInt(pos.x) - (float)gameCamera.orthographicSize - ((pixelSize * 0.8f)) + (pixelSize/2);
+				  pos.x = Mathf.FloorToInt(pos.x) - gameCamera.orthographicSize - ((pixelSize * 0.8f)) + (pixelSize/2);
 				  pos.y = Mathf.FloorToInt(pos.y) + 23;
 			}
       		else
       		{
-				pos.x = Mathf.FloorToInt(pos.x) - (float)gameCamera.orthographicSize - ((pixelSize * 0.8f)) + (pixelSize/2);
+				pos.x = Mathf.FloorToInt(pos.x) - gameCamera.orthographicSize - ((pixelSize * 0.8f)) + (pixelSize/2);
 				pos.y = Mathf.FloorToInt(pos.y) + 23;
 			}
 			pos.z = -1f;
