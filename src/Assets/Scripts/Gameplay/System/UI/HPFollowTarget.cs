@@ -3,7 +3,7 @@ using UnityEngine;
 public class HPFollowTarget : UIFollowTarget
 {	
 	private bool isGlow;
-	private Building[] building;
+	private Building[] buildings;
 	protected override void OnUpdate (bool isVisible)
 	{
 		Vector3 pos = gameCamera.WorldToViewportPoint(target.position);
@@ -101,11 +101,11 @@ public class HPFollowTarget : UIFollowTarget
 	}
 	private void Start()
 	{
-		building = FindObjectsOfType(typeof(Building)) as Building[];
+		buildings = FindObjectsOfType(typeof(Building)) as Building[];
 	}
 	private bool isOnBuilding(Unit m_unit)
 	{
-		foreach(Building thing in building)
+		foreach(Building thing in buildings)
 		{
 			if(m_unit.node == thing.node)
 			{
