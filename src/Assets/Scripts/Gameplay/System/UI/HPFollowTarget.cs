@@ -103,11 +103,11 @@ public class HPFollowTarget : UIFollowTarget
 	{
 		buildings = FindObjectsOfType(typeof(Building)) as Building[];
 	}
-	private bool isOnBuilding(Unit m_unit)
+	private bool isOnBuilding(Unit p_unit)
 	{
 		foreach(Building thing in buildings)
 		{
-			if(m_unit.node == thing.node)
+			if(p_unit.node == thing.node)
 			{
 				return true;
 			}
