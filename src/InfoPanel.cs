@@ -42,7 +42,7 @@ public class InfoPanel : UI
 	
 			Troop troop = m_unit as Troop;
 			string[] stats;
-			string linePrexix = (Localization.instance.currentLanguage=="Russian"?"      ":"    ");
+			string linePrefix = (Localization.instance.currentLanguage=="Russian"?"      ":"    ");
 	
 			if (troop != null)
 			{
@@ -50,7 +50,7 @@ public class InfoPanel : UI
 				stats = troop.GetDescriptions();
 				for (int i = 0; i < 6; ++i)
 				{
-					m_desc[i].text = linePrexix + stats[i];
+					m_desc[i].text = linePrefix + stats[i];
 				}
 			}
 			else
