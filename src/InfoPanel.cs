@@ -25,7 +25,7 @@ public class InfoPanel : UI
 	
 	public void UpdateInfo()
 	{
-		List<GameObject> posi = new List<GameObject>();
+		List<GameObject> iconsToPlace = new List<GameObject>();
 
 		if(m_unit) {
 
@@ -72,12 +72,12 @@ public class InfoPanel : UI
 				m_StatIcons[4].SetActive(true);
 				m_StatIcons[5].SetActive(true);
 	
-				posi.Add(m_StatIcons[0]);
-				posi.Add(m_StatIcons[1]);
-				posi.Add(m_StatIcons[2]);
-				posi.Add(m_StatIcons[3]);
-				posi.Add(m_StatIcons[4]);
-				posi.Add(m_StatIcons[5]);
+				iconsToPlace.Add(m_StatIcons[0]);
+				iconsToPlace.Add(m_StatIcons[1]);
+				iconsToPlace.Add(m_StatIcons[2]);
+				iconsToPlace.Add(m_StatIcons[3]);
+				iconsToPlace.Add(m_StatIcons[4]);
+				iconsToPlace.Add(m_StatIcons[5]);
 	
 				if (m_unit.GetComponent<Troop>().IsRanged)
 				{
@@ -112,8 +112,8 @@ public class InfoPanel : UI
 			}
 			else
 			{
-				posi.Add(m_StatIcons[0]);
-				posi.Add(m_StatIcons[2]);
+				iconsToPlace.Add(m_StatIcons[0]);
+				iconsToPlace.Add(m_StatIcons[2]);
 				m_StatIcons[1].SetActive(false);
 				m_StatIcons[3].SetActive(false);
 				m_StatIcons[4].SetActive(false);
@@ -121,7 +121,7 @@ public class InfoPanel : UI
 			}
 	
 			Vector3 temPosi=m_StatIcons[0].transform.position;
-			for (int i = 0; i < posi.Count; i++)
+			for (int i = 0; i < iconsToPlace.Count; i++)
 			{
 				//multiline
 				if (i == 3) 
@@ -130,7 +130,7 @@ public class InfoPanel : UI
 					temPosi.x += 0.33f;
 				}
 				
-				posi[i].transform.position = temPosi;
+				iconsToPlace[i].transform.position = temPosi;
 				temPosi.y -= 0.095f;
 			}
 		}
