@@ -120,18 +120,18 @@ public class InfoPanel : UI
 				m_StatIcons[5].SetActive(false);
 			}
 	
-			Vector3 temPosi=m_StatIcons[0].transform.position;
+			Vector3 iconPos=m_StatIcons[0].transform.position;
 			for (int i = 0; i < iconsToPlace.Count; i++)
 			{
 				//multiline
 				if (i == 3) 
 				{
-					temPosi=m_StatIcons[0].transform.position;
-					temPosi.x += 0.33f;
+					iconPos=m_StatIcons[0].transform.position;
+					iconPos.x += 0.33f;
 				}
 				
-				iconsToPlace[i].transform.position = temPosi;
-				temPosi.y -= 0.095f;
+				iconsToPlace[i].transform.position = iconPos;
+				iconPos.y -= 0.095f;
 			}
 		}
 		else {
