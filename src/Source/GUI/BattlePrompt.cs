@@ -170,17 +170,17 @@ public class BattlePrompt : UI
 		if (defendStrength < attacker.Health && attackStrength >= defender.Health)
 		{
 			m_descPrediction.text = Localization.Localize("game_label_thisShallBeAVictorySire");
-			m_BGPrediction.color = new Color32(39, 120, 39, (byte)200);
+			m_BGPrediction.color = new Color32(39, 120, 39, 200);
 		}
 		else if( attackStrength / defender.MaxHealth > defendStrength / attacker.MaxHealth && defendStrength < attacker.Health)
 		{
 			m_descPrediction.text = Localization.Localize("game_label_theOddsFavorUsSire");
-			m_BGPrediction.color = new Color32(27, 130, 228, (byte)200);
+			m_BGPrediction.color = new Color32(27, 130, 228, 200);
 		}
 		else 
 		{
 			m_descPrediction.text = Localization.Localize("game_label_theOddsDoNotFavorUsSire");
-			m_BGPrediction.color = new Color32(248, 89, 78, (byte)200);
+			m_BGPrediction.color = new Color32(248, 89, 78, 200);
 		}
 	}
 	
