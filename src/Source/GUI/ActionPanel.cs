@@ -162,9 +162,9 @@ public class ActionPanel : UI
 		}
 		//Here we set the background height to the amount of objects active
 		// The magic numbers are added to get more control
-		Vector3 temp = new Vector3(350f, 70f, 1f);
-		temp.y = 150 + (objectToButtonOrder.Count * 70);
-		m_background.transform.localScale = temp;
+		Vector3 scale = new Vector3(350f, 70f, 1f);
+		scale.y = 150 + (objectToButtonOrder.Count * 70);
+		m_background.transform.localScale = scale;
 		//Here we iterate through the buttons and update the height
 		Vector3 btnPos = new Vector3(175f, 94f, -20);
 		
