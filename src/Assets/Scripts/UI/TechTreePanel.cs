@@ -285,15 +285,15 @@ public class TechTreePanel : UI
 	{
 		int currentLvl = player.TechTree[techIndex].level - 1;
 
-		for (int linesMade = 0; linesMade < 3; linesMade++)
+		for (int lvl = 0; lvl < 3; lvl++)
 		{
-			if(linesMade <= currentLvl)
+			if(lvl <= currentLvl)
 			{
-				m_widgets[linesMade + 2].GetComponent<UISprite>().spriteName = "level_on_" + (linesMade + 1).ToString();
+				m_widgets[lvl + 2].GetComponent<UISprite>().spriteName = "level_on_" + (lvl + 1).ToString();
 			}
 			else
 			{
-				m_widgets[linesMade + 2].GetComponent<UISprite>().spriteName = "level_off_" + (linesMade + 1).ToString();
+				m_widgets[lvl + 2].GetComponent<UISprite>().spriteName = "level_off_" + (lvl + 1).ToString();
 			}
 		}
 	}
