@@ -11,10 +11,6 @@ public class TurnPanel : UI
 	private int index1;
 	private int index2;
 			
-	public TurnPanel()
-	{
-	}
-	
 	private void Awake()
 	{
 		if (Statics.GetGameType() == GameTypes.Online)
