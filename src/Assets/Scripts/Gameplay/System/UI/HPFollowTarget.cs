@@ -3,17 +3,17 @@ using UnityEngine;
 public class HPFollowTarget : UIFollowTarget
 {	
 	private bool isGlow;
-	private Building[] building;
+	private Building[] buildings;
 	protected override void OnUpdate (bool isVisible)
 	{
-		Vector3 eh = gameCamera.WorldToViewportPoint(target.position);
+		Vector3 pos = gameCamera.WorldToViewportPoint(target.position);
 		Vector3 sc = new Vector3(1f, 1f, 1f);
 		if (isVisible)
 		{
-			transform.position = uiCamera.ViewportToWorldPoint(eh);
+			transform.position = uiCamera.ViewportToWorldPoint(pos);
 			
-			eh = mTrans.localPosition;
-			eh.x = Mathf.FloorToInt(eh.x);
+			pos = mTrans.localPosition;
+			pos.x = Mathf.FloorToInt(pos.x);
 			
 			Troop troop;
 			Unit unit;
@@ -22,25 +22,25 @@ public class HPFollowTarget : UIFollowTarget
 			troop = target.transform.GetComponent<Troop>();
 			unit = target.transform.GetComponent<Unit>();
 			
-			if (!(troop==null?false:true))
+			if (troop == null)
       		{
-				eh.y = Mathf.FloorToInt(eh.y) + Mathf.Sqrt(pixelSize * 45f);
+				pos.y = Mathf.FloorToInt(pos.y) + Mathf.Sqrt(pixelSize * 45f);
 			}
       		else if (troop.IsCavalry == true)
       		{
-				eh.y = Mathf.FloorToInt(eh.y) + Mathf.Sqrt(pixelSize * 80f);
+				pos.y = Mathf.FloorToInt(pos.y) + Mathf.Sqrt(pixelSize * 80f);
 			}
       		else
       		{
-				eh.y = Mathf.FloorToInt(eh.y) + Mathf.Sqrt(pixelSize * 45f);
+				pos.y = Mathf.FloorToInt(pos.y) + Mathf.Sqrt(pixelSize * 45f);
 			}	
-			eh.z = 0f;
-			if (!(troop==null?false:true))
+			pos.z = 0f;
+			if (troop == null)
       		{
-				eh.z = 10f;
+				pos.z = 10f;
 			}
 			
-			mTrans.localPosition = eh;
+			mTrans.localPosition = pos;
 			
 			//resize start
 			sc.x = 0.45f;
@@ -101,13 +101,13 @@ public class HPFollowTarget : UIFollowTarget
 	}
 	private void Start()
 	{
-		building = FindObjectsOfType(typeof(Building)) as Building[];
+		buildings = FindObjectsOfType(typeof(Building)) as Building[];
 	}
-	private bool isOnBuilding(Unit m_unit)
+	private bool isOnBuilding(Unit p_unit)
 	{
-		foreach(Building thing in building)
+		foreach(Building thing in buildings)
 		{
-			if(m_unit.node == thing.node)
+			if(p_unit.node == thing.node)
 			{
 				return true;
 			}
