@@ -150,7 +150,7 @@ public class Game : TMNController
 
 	public virtual void Update()
 	{
-		if(state == State.Init && Statics.GetGameType() == Statics.GameType.SinglePlayer)
+		if(state == State.Init && Statics.GetGameType() == GameType.Campaign)
 		{
 			DetectPremadeUnits();
 			InitHealthBars();
@@ -486,7 +486,7 @@ public class Game : TMNController
 		Instance.CurrentPlayer.Gold += Mathf.FloorToInt(building.GoldCost * 0.75f);
 		ActionPromptDone(); // all has to lose all move orders and turn back to Selecting Unit state
 		
-		if(Statics.GetGameType() == Statics.GameType.MultiPlayerOnline && OnlineMultiplayerGame.Instance.CurrentPlayer.IsMe)
+		if(Statics.GetGameType() == GameType.ONLINE && OnlineMultiplayerGame.Instance.CurrentPlayer.IsMe)
 		{
 			OnlineMultiplayerGame.Instance.SendSalvageMessage(building.node.idx);
 		}
@@ -520,7 +520,7 @@ public class Game : TMNController
 			Destroy(unitToMerge.gameObject);
 		}
 		
-		if(Statics.GetGameType() == Statics.GameType.MultiPlayerOnline && OnlineMultiplayerGame.Instance.CurrentPlayer.IsMe)
+		if(Statics.GetGameType() == GameType.ONLINE && OnlineMultiplayerGame.Instance.CurrentPlayer.IsMe)
 		{
 			OnlineMultiplayerGame.Instance.SendMergeMessage(target.node.idx,unitToMerge.node.idx);
 		}
@@ -627,7 +627,7 @@ public class Game : TMNController
 		bool oldBanners = true;
 		
 		//for player vs player online i don't want faction colored banners
-		if(Statics.GetGameType() != Statics.GameType.SinglePlayer && MultiplayerMode.m_myFaction == MultiplayerMode.m_enemyFaction)
+		if(Statics.GetGameType() != GameType.Campaign && MultiplayerMode.m_myFaction == MultiplayerMode.m_enemyFaction)
 		{
 			oldBanners = false;
 		}
@@ -1048,7 +1048,7 @@ public class Game : TMNController
 		{
 			leveltheme.DisableGrass();
 		}
-		if(Statics.GetGameType() == Statics.GameType.SinglePlayer || Statics.GetGameType() == Statics.GameType.LocalCoop)
+		if(Statics.GetGameType() == GameType.Campaign || Statics.GetGameType() == GameType.Championship)
 		{
 			saveAction(null);
 		}
@@ -1308,7 +1308,7 @@ public class Game : TMNController
 		}
 		
 		InGameUI.m_actionPrompt.Close();
-		if(Statics.GetGameType() == Statics.GameType.SinglePlayer || Statics.GetGameType() == Statics.GameType.LocalCoop)
+		if(Statics.GetGameType() == GameType.Campaign || Statics.GetGameType() == GameType.Championship)
 		{
 			saveAction(null);
 		}
@@ -1979,7 +1979,7 @@ public void salvageInfosUndo()
 			{
 				OnlineMultiplayerGame.Instance.SendUpgradeMessage(target.node.idx);
 			}
-			if(Statics.GetGameType() == Statics.GameType.SinglePlayer || Statics.GetGameType() == Statics.GameType.LocalCoop)
+			if(Statics.GetGameType() == GameType.Campaign || Statics.GetGameType() == GameType.Championship)
 			{
 				saveAction(null);
 			}
@@ -2023,7 +2023,7 @@ public void salvageInfosUndo()
 	
 	public virtual void BackToMainMenu()
 	{
-		if(Statics.GetGameType() == Statics.GameType.SinglePlayer || Statics.GetGameType() == Statics.GameType.LocalCoop)
+		if(Statics.GetGameType() == GameType.Campaign || Statics.GetGameType() == GameType.Championship)
 		{
 			PlayerPrefs.SetInt("GameClosedCorrectly",1);
 		}
@@ -2034,7 +2034,7 @@ public void salvageInfosUndo()
 	
 	public virtual void Quit()
 	{
-		if(Statics.GetGameType() == Statics.GameType.SinglePlayer || Statics.GetGameType() == Statics.GameType.LocalCoop)
+		if(Statics.GetGameType() == GameType.Campaign || Statics.GetGameType() == GameType.Championship)
 		{
 			PlayerPrefs.SetInt("GameClosedCorrectly",1);
 		}
@@ -2124,14 +2124,14 @@ public void salvageInfosUndo()
 	private void saveMatchData()
 	{
 		SaveSystem.gameData[0].gameType = Statics.GetGameType();
-		if(Statics.GetGameType() == Statics.GameType.LocalCoop)
+		if(Statics.GetGameType() == GameType.Championship)
 		{
 			SaveSystem.gameData[0].levelIndex = MultiplayerMode.currentMapIndex;
 			SaveSystem.gameData[0].goalIndex = MultiplayerMode.currentGoalIndex;
 			SaveSystem.gameData[0].myFaction = MultiplayerMode.firstPlayerIndex;
 			SaveSystem.gameData[0].enemyFaction = MultiplayerMode.secondPlayerIndex;
 		}
-		else if(Statics.GetGameType() == Statics.GameType.SinglePlayer)
+		else if(Statics.GetGameType() == GameType.Campaign)
 		{
 			SaveSystem.gameData[0].savedMap = "C-" + Statics.GetCampaignIndex() + "-" + Statics.GetQuestIndex(); //    "C-1-2" = Campaign 1 Quest 2
 		}

@@ -221,7 +221,7 @@ public class PeasantTroop : Troop
 			building.OnBuilt(this);
 
             if(Game.Instance.onBuildAutoZoom){
-                if(Statics.GetGameType() == (int)TestGameController.GameType.Online){ 
+                if(Statics.GetGameType() == GameType.ONLINE){ 
                     if(!OnlineMultiplayerGame.Instance.CurrentPlayer.IsMe){
                         StartCoroutine(FakeCameraZoom());
                     }

@@ -95,13 +95,13 @@ public class BattlePlayer : MonoBehaviour
     // ============================================================
     public virtual void Awake()
     {
-        if (name.Contains("2") && Statics.GetGameType() == GameType.SINGLE_PLAYER && !IsAI)
+        if (name.Contains("2") && Statics.GetGameType() == GameType.Campaign && !IsAI)
         {
             Destroy(this);
             return;
         }
 
-        if (name.Contains("2") && Statics.GetGameType() == GameType.PASS_N_PLAY && !IsAI)
+        if (name.Contains("2") && Statics.GetGameType() == GameType.Championship && !IsAI)
         {
             Destroy(this);
             return;

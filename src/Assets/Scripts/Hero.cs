@@ -435,7 +435,7 @@ public class Hero : Troop
 		}
 		
 		// Multiplayer skill callers.
-		if(Statics.GetGameType() == (int)TestGameController.GameType.Online && OnlineMultiplayerGame.Instance.CurrentPlayer.IsMe){
+		if(Statics.GetGameType() == GameType.ONLINE && OnlineMultiplayerGame.Instance.CurrentPlayer.IsMe){
 			OnlineMultiplayerGame.Instance.SendSkillMessage(index, node.idx);
 		}
 	}

@@ -26,7 +26,7 @@ public static class Statics
 
 	public static void Initialize()
 	{
-		m_gameType = GAME_TYPE.CAMPAIGN;
+		m_gameType = GameType.Campaign;
 		m_playerFactions = new string[] { "France", "England" };
 		m_spawnPointIndex = 0;
 		m_campaignIndex = 0;
@@ -83,21 +83,6 @@ public static class Statics
 	public static void SetCurrentCameraIndex(int index)
 	{
 		m_cameraIndex = index;
-	}
-
-	public static class GameType
-	{
-		public const int CAMPAIGN = 0;
-		public const int SinglePlayer = 0;
-		public const int LocalCoop = 3;	// champion: with the campaign, the mode that autosaves and that TitleUI offers to resume
-		public const int MultiPlayerOnline = 2;
-		public const int SKIRMISH = 3;	// champion: a map against the AI, laid out as the campaign's
-	}
-
-	public static class GAME_TYPE
-	{
-		public const int CAMPAIGN = 0;
-		public const int P31 = 3;
 	}
 
 	public enum Techs

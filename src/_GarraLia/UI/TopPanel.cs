@@ -12,7 +12,7 @@ public class TopPanel : UI
 
 	public void UpdateAll()
 	{
-		if (Statics.GetGameType() == Statics.GAME_TYPE.CAMPAIGN)
+		if (Statics.GetGameType() == GameType.Campaign)
 		{
 			m_name.text = Localization.Localize("game_label_" + Game.Instance.CurrentPlayer.Name.ToString());
 		}

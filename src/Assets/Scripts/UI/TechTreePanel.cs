@@ -220,8 +220,8 @@ public class TechTreePanel : UI
 
  		if(!Store.OwnsProduct("tech"))
  		{
-			if (Statics.GetGameType() == Statics.GAME_TYPE.CAMPAIGN ||
-			    Statics.GetGameType() == Statics.GAME_TYPE.P31)
+			if (Statics.GetGameType() == GameType.Campaign ||
+			    Statics.GetGameType() == GameType.Championship)
 			{
 	 			m_buyFullVersionPanel.ShowMessage(Localization.Localize("game_label_techPromptPurchase"));
 			}
@@ -393,8 +393,8 @@ public class TechTreePanel : UI
  		if(!Store.OwnsProduct("tech"))
  		{
 
-			if (Statics.GetGameType() == Statics.GAME_TYPE.CAMPAIGN ||
-			    Statics.GetGameType() == Statics.GAME_TYPE.P31)
+			if (Statics.GetGameType() == GameType.Campaign ||
+			    Statics.GetGameType() == GameType.Championship)
 			{
 	 			m_buyFullVersionPanel.ShowMessage(Localization.Localize("game_label_abilityPromptPurchase"));
 			}

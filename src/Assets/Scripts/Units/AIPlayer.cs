@@ -99,7 +99,7 @@ public class AIPlayer : BattlePlayer
     /// </summary>
     public override void Awake()
     {
-		if(name.Contains("2") && Statics.GetGameType() != GameType.SinglePlayer
+		if(name.Contains("2") && Statics.GetGameType() != GameType.Campaign
 		   && Statics.GetGameType() != GameType.Campaign && IsAI)
 		{
 			Destroy(this);
@@ -198,8 +198,8 @@ public class AIPlayer : BattlePlayer
 			return true;
 		}
 
-		if (Statics.GetGameType() == GameType.SinglePlayer 
-            || Statics.GetGameType() == GameType.Multiplayer)
+		if (Statics.GetGameType() == GameType.Campaign 
+            || Statics.GetGameType() == GameType.Championship)
         {
             Game.Instance.saveAction(this);
             Game.Instance.EndTurn();

@@ -7,8 +7,8 @@ public class MoveUIPCVersion : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {		
 		if(Statics.GetGameType()
-			== (int)Statics.GameType.CAMPAIGN ||
-        	Statics.GetGameType() == (int)Statics.GameType.SKIRMISH )
+			== GameType.Campaign ||
+        	Statics.GetGameType() == GameType.Championship )
 		{
 			if(disable)
 			gameObject.SetActive(!disable);

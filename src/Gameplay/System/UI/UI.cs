@@ -32,7 +32,7 @@ public class UI : MonoBehaviour
 
     public void Open()
 	{
-        if (Statics.GetGameType() == (int)Statics.GameType.CAMPAIGN && CampaignGame.m_isShowingTutorial)
+        if (Statics.GetGameType() == GameType.Campaign && CampaignGame.m_isShowingTutorial)
             return;
 		
 		OnOpen();

@@ -1,7 +1,0 @@
-public static class TestGameController
-{
-	public enum GameType
-	{
-		Online = 2,
-	}
-}
