@@ -122,7 +122,7 @@ public class MultiplayerMatchSettingsUI : UI
 	{
 		Controller.Restrict = false;
 		// check if i'm the one who create the room
-		if (MultiplayerMode.m_isLobbyOnline && Statics.GetGameType() == 2)
+		if (MultiplayerMode.m_isLobbyOnline && Statics.GetGameType() == GameType.ONLINE)
 		{
 			MultiplayerMode.Instance.LeaveRoom();
 		}

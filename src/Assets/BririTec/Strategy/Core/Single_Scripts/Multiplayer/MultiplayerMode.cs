@@ -394,12 +394,12 @@ public class MultiplayerMode : MonoBehaviour {
 		{	
 			int randomMapIndex = 1;
 
-			if( Statics.GetGameType() == 1 || Statics.GetGameType() == 2 )
+			if( Statics.GetGameType() == GameType.OFFLINE_PLAYER || Statics.GetGameType() == GameType.ONLINE )
 			{
 				randomMapIndex = MonoRandom.fetchRandom(1, m_mapFileName.Count - subversion);
 				m_lobby.m_levelId = m_mapFileName[randomMapIndex];
 			}
-			else if( Statics.GetGameType() == 3 )
+			else if( Statics.GetGameType() == GameType.Championship )
 			{
 				randomMapIndex = MonoRandom.fetchRandom(1, m_championMapFileName.Count - subversion);
 				m_lobby.m_levelId = m_championMapFileName[randomMapIndex];
@@ -409,11 +409,11 @@ public class MultiplayerMode : MonoBehaviour {
 		}
 		else
 		{
-			if( Statics.GetGameType() == 1 || Statics.GetGameType() == 2 )
+			if( Statics.GetGameType() == GameType.OFFLINE_PLAYER || Statics.GetGameType() == GameType.ONLINE )
 			{
 				m_lobby.m_levelId = m_mapFileName[currentMapIndex];
 			}
-			else if( Statics.GetGameType() == 3 )
+			else if( Statics.GetGameType() == GameType.Championship )
 			{
 				m_lobby.m_levelId = m_championMapFileName[currentMapIndex];
 			}
