@@ -49,7 +49,7 @@ public class MultiplayerMatchSettingsUI : UI
 		
 		if (MultiplayerMode.Instance.comeFromInviteFriend)
 		{
-			Statics.SetGameType( 2 );
+			Statics.SetGameType( GameType.ONLINE );
 			MultiplayerMode.m_isPlayingOnline = true;
 		}
 		

@@ -90,7 +90,7 @@ public class MultiplayerModeUINew : UI
 	#region Public Functions
 	public void HotseatCallback()
 	{
-		Statics.SetGameType( 1 );
+		Statics.SetGameType( GameType.OFFLINE_PLAYER );
 		MultiplayerMode.currentPlayerType = MultiplayerMode.playerType.BothHost;
 		
 		Close();
@@ -99,7 +99,7 @@ public class MultiplayerModeUINew : UI
 	
 	public void ChampionCallback()
 	{
-		Statics.SetGameType( 3 );
+		Statics.SetGameType( GameType.Championship );
 		MultiplayerMode.currentPlayerType = MultiplayerMode.playerType.BothHost;
 		
 		Close();
@@ -114,7 +114,7 @@ public class MultiplayerModeUINew : UI
 		if (!CheckForInternet())
 			return;
 		
-		Statics.SetGameType( 2 );
+		Statics.SetGameType( GameType.ONLINE );
 		MultiplayerMode.m_isPlayingOnline = true;
 		m_bFromOnlineMatch = true;
 		
