@@ -78,7 +78,7 @@ public class InGameUI : MonoBehaviour
 		OpenAtStart(m_topPanel);
 
 		int gameType = Statics.GetGameType();
-		if (gameType == Statics.GAME_TYPE.CAMPAIGN && Controller.ControllerCount() > 0 && PlayerPrefs.GetInt("ViewControls", 1) == 1)
+		if (gameType == GameType.Campaign && Controller.ControllerCount() > 0 && PlayerPrefs.GetInt("ViewControls", 1) == 1)
 		{
 			OpenAtStart(m_helpUI);
 			PlayerPrefs.SetInt("ViewControls", 0);
@@ -103,7 +103,7 @@ public class InGameUI : MonoBehaviour
 	{
 		if (!Game.IsPaused && m_resultsPanel.m_gameResults == null)
 		{
-			if ((Statics.GetGameType() == Statics.GAME_TYPE.CAMPAIGN && !CampaignGame.m_isShowingTutorial) || Statics.GetGameType() != Statics.GAME_TYPE.CAMPAIGN)
+			if ((Statics.GetGameType() == GameType.Campaign && !CampaignGame.m_isShowingTutorial) || Statics.GetGameType() != GameType.Campaign)
 			{
 				m_pausePanel.Open();
 			}

@@ -7,8 +7,8 @@ public class MoveUIPCVersion : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {		
 		if(Statics.GetGameType()
-			== Statics.GameType.CAMPAIGN ||
-        	Statics.GetGameType() == Statics.GameType.SKIRMISH )
+			== GameType.Campaign ||
+        	Statics.GetGameType() == GameType.Championship )
 		{
 			if(disable)
 			gameObject.SetActive(!disable);
