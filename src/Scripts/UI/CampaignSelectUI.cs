@@ -83,7 +83,7 @@ public class CampaignSelectUI : UI
 		m_descs[2] = Localization.Localize("title_label_campaignDescSpain");
 		m_descs[3] = Localization.Localize("title_label_campaignDescHapsburg");
 		
-		Statics.SetGameType(GameTypes.Campaign);
+		Statics.SetGameType(GameType.Campaign);
 		
 		changeFaction();
 		

@@ -13,7 +13,7 @@ public class TurnPanel : UI
 			
 	private void Awake()
 	{
-		if (Statics.GetGameType() == GameTypes.Online)
+		if (Statics.GetGameType() == GameType.ONLINE)
 		{
 			Destroy(m_msgs[0].gameObject);
 			Destroy(m_msgs[1].gameObject);
