@@ -6,7 +6,7 @@ public class CampaignGame : Game
 {
     [SerializeField]private EndTurnPanel m_endTurnPanel;
     public int CampaignId;
-    public int CampaignIndex;
+    public int QuestIndex;
     public bool endureTurnsMode=false;
     public int neededTurnsForwin=0;
     private int turnsAlive;
@@ -71,16 +71,16 @@ public class CampaignGame : Game
         else
         {
             CampaignId = Statics.GetCampaignIndex();
-            CampaignIndex =  Statics.GetQuestIndex();
-            m_level = (5*CampaignId) + CampaignIndex;
+            QuestIndex =  Statics.GetQuestIndex();
+            m_level = (5*CampaignId) + QuestIndex;
             if(Statics.GetGameType() == GameType.Campaign)
             {
                 asignPlayers();
             }
-            Debug.Log("MAP ID: "+CampaignId+"QUEST ID: "+ CampaignIndex + " LEVEL: " + m_level);
+            Debug.Log("MAP ID: "+CampaignId+"QUEST ID: "+ QuestIndex + " LEVEL: " + m_level);
             
             base.Awake();
-            string label = (CampaignId + 1)+ "_" + (CampaignIndex+1);
+            string label = (CampaignId + 1)+ "_" + (QuestIndex+1);
             Analytics.Instance.LogEvent(new EventHitBuilder()
                                         .SetEventCategory("Campaign")
                                         .SetEventAction("Played")
@@ -125,7 +125,7 @@ public class CampaignGame : Game
 
         InGameUI.m_goalPanel.SetTitleAndMessage(Localization.Localize("game_label_goal"), GoalsTexts[Statics.GetCurrentCameraIndex()]);
         AIPlayer ai = Players[2] as AIPlayer;
-        ai.AICanTrainUnits = AICanTrainUnits[CampaignIndex];
+        ai.AICanTrainUnits = AICanTrainUnits[QuestIndex];
         ai.IsAgressive = IsAggressive[m_level];
 
         if(IsTutorialLevel[m_level]){
@@ -326,16 +326,16 @@ public class CampaignGame : Game
     public override void Complete(BattlePlayer winner)
     {
         string action = winner.IsMe ? "Won" : "Lose";
-        string label = (CampaignId + 1)+ "_" + (CampaignIndex+1);
+        string label = (CampaignId + 1)+ "_" + (QuestIndex+1);
 
         Analytics.Instance.LogEvent("Campaign",action, label,Convert.ToInt64(Time.timeSinceLevelLoad));
         base.Complete (winner);
 
         if (winner.IsMe)
         {
-            Profile.GetCampaign(CampaignId).quests[CampaignIndex] = 2;
+            Profile.GetCampaign(CampaignId).quests[QuestIndex] = 2;
 
-            int newQuest = CampaignIndex+1;
+            int newQuest = QuestIndex+1;
             if(newQuest > 4)
             {
                 if(CampaignId == 0)
@@ -376,7 +376,7 @@ public class CampaignGame : Game
                     AchievementManager.UnlockAchievement(AchievementList.kLumberBaronID);
                 }
 
-                if(CampaignIndex == 4){
+                if(QuestIndex == 4){
                     switch(CampaignId){
                     case 0:
                         AchievementManager.UnlockAchievement(AchievementList.kVictorieuxID);
@@ -773,13 +773,13 @@ public class CampaignGame : Game
     }
 
     public override void Quit(){
-        string label = (CampaignId + 1)+ "_" + (CampaignIndex+1);
+        string label = (CampaignId + 1)+ "_" + (QuestIndex+1);
         Analytics.Instance.LogEvent("Campaign","Quit",label,Convert.ToInt64(Time.timeSinceLevelLoad));
         base.Quit();
     }
 
     public override void BackToMainMenu(){
-        string label = (CampaignId + 1)+ "_" + (CampaignIndex+1);
+        string label = (CampaignId + 1)+ "_" + (QuestIndex+1);
         Analytics.Instance.LogEvent("Campaign","Quit",label,Convert.ToInt64(Time.timeSinceLevelLoad));
         base.BackToMainMenu();
     }
