@@ -281,28 +281,28 @@ public class TileNode : MonoBehaviour
 				
 				yeOldeQueue.Remove(first);
 				float range2 = range[first];
-				foreach(TileNode yey in first.nodeLinks)
+				foreach(TileNode neighbour in first.nodeLinks)
 				{
-					if(!yey )
+					if(!neighbour )
 					{
 						continue;
 					}
 					
 					float moveCost;
-						bool isPathable = ((yey.tileTypeMask & validNodesLayer) == validNodesLayer);
+						bool isPathable = ((neighbour.tileTypeMask & validNodesLayer) == validNodesLayer);
 					if(!isPathable)
 					{
 						continue;
 					}
 					
-					if(range.ContainsKey(yey))
+					if(range.ContainsKey(neighbour))
 					{
 						continue;
 					}
 					
 					if(useActualMoveCost)
 					{
-						moveCost = TileDataTable.getMoveCostFor(yey.Terrain);
+						moveCost = TileDataTable.getMoveCostFor(neighbour.Terrain);
 					}
 					else
 					{
@@ -315,14 +315,14 @@ public class TileNode : MonoBehaviour
 					}
 					else
 					{			
-						if(!range.ContainsKey(yey))
+						if(!range.ContainsKey(neighbour))
 						{
-							range.Add(yey, range2-moveCost);
+							range.Add(neighbour, range2-moveCost);
 						}
 					}
 
-					Troop troop = yey.GetUnitInLevel(TileNode.TileType.LandUnit) as Troop;
-					Building building = yey.GetUnitInLevel(TileNode.TileType.Building) as Building;
+					Troop troop = neighbour.GetUnitInLevel(TileNode.TileType.LandUnit) as Troop;
+					Building building = neighbour.GetUnitInLevel(TileNode.TileType.Building) as Building;
 					bool addPathNode = true;
 					if(troop)
 					{
@@ -344,11 +344,11 @@ public class TileNode : MonoBehaviour
 						
 					}
 
-					if(!pathableNode.Contains(yey))
+					if(!pathableNode.Contains(neighbour))
 					{
 						if(addPathNode)
-							pathableNode.Add(yey);
-						yeOldeQueue.Add(yey, range2-moveCost);
+							pathableNode.Add(neighbour);
+						yeOldeQueue.Add(neighbour, range2-moveCost);
 						compList.Clear();
 						foreach(KeyValuePair<TileNode,float> comp in yeOldeQueue)
 						{
@@ -398,21 +398,21 @@ public class TileNode : MonoBehaviour
 			
 			yeOldeQueue.Remove(first);
 			float range2 = range[first];
-			foreach(TileNode yey in first.nodeLinks)
+			foreach(TileNode neighbour in first.nodeLinks)
 			{
 				bool includeThisNode = true;
-				if(!yey)
+				if(!neighbour)
 				{
 					continue;
 				}
 				
-				bool isPathable = ((yey.tileTypeMask & validNodesLayer) == validNodesLayer); 
+				bool isPathable = ((neighbour.tileTypeMask & validNodesLayer) == validNodesLayer); 
 				if(!isPathable)
 				{
 					includeThisNode = false;
 				}
 
-				if(range.ContainsKey(yey))
+				if(range.ContainsKey(neighbour))
 				{
 					continue;
 				}
@@ -423,13 +423,13 @@ public class TileNode : MonoBehaviour
 				{
 					continue;
 				}
-				if(!range.ContainsKey(yey))
+				if(!range.ContainsKey(neighbour))
 				{
-					range.Add(yey, range2-moveCost);
+					range.Add(neighbour, range2-moveCost);
 				}
 				
-				Troop troop = yey.GetUnitInLevel(TileNode.TileType.LandUnit) as Troop;
-				Building building = yey.GetUnitInLevel(TileNode.TileType.Building) as Building;
+				Troop troop = neighbour.GetUnitInLevel(TileNode.TileType.LandUnit) as Troop;
+				Building building = neighbour.GetUnitInLevel(TileNode.TileType.Building) as Building;
 				if(troop)
 				{
 					if(troop.Team != team)
@@ -466,14 +466,14 @@ public class TileNode : MonoBehaviour
 
 				}
 				
-				if(!pathableNode.Contains(yey))
+				if(!pathableNode.Contains(neighbour))
 				{
 					if(includeThisNode && (includeOthers || troop || building))
 					{
-						pathableNode.Add(yey);
+						pathableNode.Add(neighbour);
 					}
 					
-					yeOldeQueue.Add(yey, range2-moveCost);
+					yeOldeQueue.Add(neighbour, range2-moveCost);
 				}
 			}
 		}
@@ -542,9 +542,9 @@ public class TileNode : MonoBehaviour
 			yeOldeQueue.Remove(first);
 
 			float range2 = range[first];
-			foreach(TileNode yey in first.nodeLinks)
+			foreach(TileNode neighbour in first.nodeLinks)
 			{
-				if(!yey)
+				if(!neighbour)
 				{
 					BorderListChecker(first, ref borderUnits, ref linkedPath, team);
 					continue; //has no units ... so you cant path here (unless to attack, in which case we want to do another search on these nodes to show attackables)
@@ -552,21 +552,21 @@ public class TileNode : MonoBehaviour
 				
 				float moveCost;
 				
-				bool isPathable = ((yey.tileTypeMask & validNodesLayer) == validNodesLayer);
+				bool isPathable = ((neighbour.tileTypeMask & validNodesLayer) == validNodesLayer);
 				if(!isPathable)
 				{
 					BorderListChecker(first, ref borderUnits, ref linkedPath, team);
 					continue;
 				}
 				
-				if(range.ContainsKey(yey))
+				if(range.ContainsKey(neighbour))
 				{
 					continue;
 				}
 				
 				if(useActualMoveCost)
 				{
-					moveCost = TileDataTable.getMoveCostFor(yey.Terrain);
+					moveCost = TileDataTable.getMoveCostFor(neighbour.Terrain);
 				}
 				else
 				{
@@ -580,32 +580,32 @@ public class TileNode : MonoBehaviour
 				}
 				else
 				{			
-					if(!range.ContainsKey(yey))
+					if(!range.ContainsKey(neighbour))
 					{
-						range.Add(yey, range2-moveCost);
+						range.Add(neighbour, range2-moveCost);
 					}
 				}
 				
 				Troop firstTroop = GetUnitInLevel(TileNode.TileType.LandUnit) as Troop;
-				Troop yeyTroop = yey.GetUnitInLevel(TileNode.TileType.LandUnit) as Troop;
-				Building yeyBuilding = yey.GetUnitInLevel(TileNode.TileType.Building) as Building;
+				Troop yeyTroop = neighbour.GetUnitInLevel(TileNode.TileType.LandUnit) as Troop;
+				Building yeyBuilding = neighbour.GetUnitInLevel(TileNode.TileType.Building) as Building;
 				bool addPathNode = true;
 				if(yeyTroop && (!firstTroop || !firstTroop.IsMachine))
 				{
 					if(yeyTroop.Team != team)
 					{
-						if(includeEnemies && !pathableEnemies.Contains(yey))
+						if(includeEnemies && !pathableEnemies.Contains(neighbour))
 						{
-							pathableEnemies.Add(yey);
+							pathableEnemies.Add(neighbour);
 						}
 						BorderListChecker(first, ref borderUnits, ref linkedPath, team);
 						continue;						
 					}
 					else
 					{
-						if(includeFriends && !pathableEnemies.Contains(yey))
+						if(includeFriends && !pathableEnemies.Contains(neighbour))
 						{
-							pathableEnemies.Add(yey);
+							pathableEnemies.Add(neighbour);
 						}
 						addPathNode = false;
 					}
@@ -614,9 +614,9 @@ public class TileNode : MonoBehaviour
 				{
 					if(yeyBuilding.Team != team)
 					{
-						if(includeEnemies && !pathableEnemies.Contains(yey))
+						if(includeEnemies && !pathableEnemies.Contains(neighbour))
 						{
-							pathableEnemies.Add(yey);
+							pathableEnemies.Add(neighbour);
 						}
 
 						BorderListChecker(first, ref borderUnits, ref linkedPath, team);
@@ -624,22 +624,22 @@ public class TileNode : MonoBehaviour
 					}
 					else
 					{
-						if(includeFriends && !pathableEnemies.Contains(yey))
+						if(includeFriends && !pathableEnemies.Contains(neighbour))
 						{
-							pathableEnemies.Add(yey);
+							pathableEnemies.Add(neighbour);
 						}
 					}
 				}
 				
-				if(!pathable.Contains(yey))
+				if(!pathable.Contains(neighbour))
 				{
 					if(addPathNode)
 					{
-						pathable.Add(yey);
+						pathable.Add(neighbour);
 					}
 
 					//Add linked
-						yeOldeQueue.Add(yey, range2-moveCost);
+						yeOldeQueue.Add(neighbour, range2-moveCost);
 						compList.Clear();
 						foreach(KeyValuePair<TileNode,float> comp in yeOldeQueue)
 						{
@@ -652,7 +652,7 @@ public class TileNode : MonoBehaviour
 							yeOldeQueue.Add(comp.Key, comp.Value);
 						}
 						
-						linkedPath.Add(yey, first);
+						linkedPath.Add(neighbour, first);
 				}
 			}
 		}
