@@ -236,7 +236,7 @@ public class TileNode : MonoBehaviour
 	public List<TileNode> GetPathable(float moveRange, TileNode.TileType validNodesLayer, int team, bool useActualMoveCost = false)
 	{
 		List<TileNode> pathableNode= new List<TileNode>();
-		Dictionary<TileNode,float> yeOldeQueue = new Dictionary<TileNode, float>();
+		Dictionary<TileNode,float> queue = new Dictionary<TileNode, float>();
 		List<KeyValuePair<TileNode,float>> compList = new List<KeyValuePair<TileNode,float>>();
 		Dictionary<TileNode,float> range = new Dictionary<TileNode, float>();
 
@@ -268,18 +268,18 @@ public class TileNode : MonoBehaviour
 			SearchIndex++;
 			
 			pathableNode.Add(this);
-			yeOldeQueue.Add(this,moveRange);
+			queue.Add(this,moveRange);
 			range.Add(this, moveRange);
-			while(yeOldeQueue.Count>0)
+			while(queue.Count>0)
 			{
 				TileNode first = null; //This is like this for compiler
-				foreach(TileNode hex in yeOldeQueue.Keys)
+				foreach(TileNode hex in queue.Keys)
 				{
 					first = hex;
 					break;
 				}
 				
-				yeOldeQueue.Remove(first);
+				queue.Remove(first);
 				float range2 = range[first];
 				foreach(TileNode neighbour in first.nodeLinks)
 				{
@@ -348,17 +348,17 @@ public class TileNode : MonoBehaviour
 					{
 						if(addPathNode)
 							pathableNode.Add(neighbour);
-						yeOldeQueue.Add(neighbour, range2-moveCost);
+						queue.Add(neighbour, range2-moveCost);
 						compList.Clear();
-						foreach(KeyValuePair<TileNode,float> comp in yeOldeQueue)
+						foreach(KeyValuePair<TileNode,float> comp in queue)
 						{
 							compList.Add(comp);
 						}
 						compList.Sort(myComparison);
-						yeOldeQueue.Clear();
+						queue.Clear();
 						foreach(KeyValuePair<TileNode,float> comp in compList)
 						{
-							yeOldeQueue.Add(comp.Key, comp.Value);
+							queue.Add(comp.Key, comp.Value);
 						}
 						
 					}
@@ -375,28 +375,28 @@ public class TileNode : MonoBehaviour
 	                                                            bool includeOthers=true)
 	{
 		List<TileNode> pathableNode= new List<TileNode>();
-		Dictionary<TileNode,float> yeOldeQueue = new Dictionary<TileNode, float>();
+		Dictionary<TileNode,float> queue = new Dictionary<TileNode, float>();
 		Dictionary<TileNode,float> range = new Dictionary<TileNode, float>();
 
 
 		SearchIndex++;
 		
 		pathableNode.Add(this);
-		yeOldeQueue.Add(this,radius);
+		queue.Add(this,radius);
 		range.Add(this, radius);
 
-		while(yeOldeQueue.Count>0)
+		while(queue.Count>0)
 		{
 			TileNode first = null; //This is like this for compiler
-			foreach(KeyValuePair<TileNode,float> ram in yeOldeQueue)
+			foreach(KeyValuePair<TileNode,float> ram in queue)
 			{
-				if(first == null || ram.Value > yeOldeQueue[first])
+				if(first == null || ram.Value > queue[first])
 				{
 					first = ram.Key;
 				}
 			}
 			
-			yeOldeQueue.Remove(first);
+			queue.Remove(first);
 			float range2 = range[first];
 			foreach(TileNode neighbour in first.nodeLinks)
 			{
@@ -473,7 +473,7 @@ public class TileNode : MonoBehaviour
 						pathableNode.Add(neighbour);
 					}
 					
-					yeOldeQueue.Add(neighbour, range2-moveCost);
+					queue.Add(neighbour, range2-moveCost);
 				}
 			}
 		}
@@ -492,7 +492,7 @@ public class TileNode : MonoBehaviour
 		List<TileNode> borderUnits = new List<TileNode>();
 		
 
-		Dictionary<TileNode,float> yeOldeQueue = new Dictionary<TileNode, float>();
+		Dictionary<TileNode,float> queue = new Dictionary<TileNode, float>();
 		List<KeyValuePair<TileNode,float>> compList = new List<KeyValuePair<TileNode,float>>();
 		Dictionary<TileNode,float> range = new Dictionary<TileNode, float>();
 		Dictionary<TileNode, TileNode> linkedPath = new Dictionary<TileNode, TileNode>();
@@ -525,21 +525,21 @@ public class TileNode : MonoBehaviour
 		SearchIndex++;
 		
 		pathable.Add(this);
-		yeOldeQueue.Add(this,moveRange);
+		queue.Add(this,moveRange);
 		range.Add(this, moveRange);
 
 		linkedPath.Add(this, null);
 
-		while(yeOldeQueue.Count>0)
+		while(queue.Count>0)
 		{
 			TileNode first = null; //This is like this for compiler
-			foreach(TileNode hex in yeOldeQueue.Keys)
+			foreach(TileNode hex in queue.Keys)
 			{
 				first = hex;
 				break;
 			}
 			
-			yeOldeQueue.Remove(first);
+			queue.Remove(first);
 
 			float range2 = range[first];
 			foreach(TileNode neighbour in first.nodeLinks)
@@ -639,17 +639,17 @@ public class TileNode : MonoBehaviour
 					}
 
 					//Add linked
-						yeOldeQueue.Add(neighbour, range2-moveCost);
+						queue.Add(neighbour, range2-moveCost);
 						compList.Clear();
-						foreach(KeyValuePair<TileNode,float> comp in yeOldeQueue)
+						foreach(KeyValuePair<TileNode,float> comp in queue)
 						{
 							compList.Add(comp);
 						}
 						compList.Sort(myComparison);
-						yeOldeQueue.Clear();
+						queue.Clear();
 						foreach(KeyValuePair<TileNode,float> comp in compList)
 						{
-							yeOldeQueue.Add(comp.Key, comp.Value);
+							queue.Add(comp.Key, comp.Value);
 						}
 						
 						linkedPath.Add(neighbour, first);
@@ -659,21 +659,21 @@ public class TileNode : MonoBehaviour
 
 		foreach(TileNode U in borderUnits)
 		{
-			yeOldeQueue.Add(U,atkRange);
+			queue.Add(U,atkRange);
 			range[U] = atkRange;
 		}
 
 		//Code to search for attack nodes
-		while(yeOldeQueue.Count>0)
+		while(queue.Count>0)
 		{
 			TileNode first = null; //This is like this for compiler
-			foreach(TileNode hex in yeOldeQueue.Keys)
+			foreach(TileNode hex in queue.Keys)
 			{
 				first = hex;
 				break;
 			}
 			
-			yeOldeQueue.Remove(first);
+			queue.Remove(first);
 
 			float range2 = range[first];
 			foreach(TileNode neighborNode in first.nodeLinks)
@@ -763,17 +763,17 @@ public class TileNode : MonoBehaviour
 					{
 						pathable.Add(neighborNode);
 					}
-					yeOldeQueue.Add(neighborNode, range2-moveCost);
+					queue.Add(neighborNode, range2-moveCost);
 					compList.Clear();
-					foreach(KeyValuePair<TileNode,float> comp in yeOldeQueue)
+					foreach(KeyValuePair<TileNode,float> comp in queue)
 					{
 						compList.Add(comp);
 					}
 					compList.Sort(myComparison);
-					yeOldeQueue.Clear();
+					queue.Clear();
 					foreach(KeyValuePair<TileNode,float> comp in compList)
 					{
-						yeOldeQueue.Add(comp.Key, comp.Value);
+						queue.Add(comp.Key, comp.Value);
 					}
 				}
 			}
