@@ -280,7 +280,7 @@ public class TileNode : MonoBehaviour
 				}
 				
 				queue.Remove(first);
-				float range2 = range[first];
+				float rangeLeft = range[first];
 				foreach(TileNode neighbour in first.nodeLinks)
 				{
 					if(!neighbour )
@@ -309,7 +309,7 @@ public class TileNode : MonoBehaviour
 						moveCost = 1.0f;
 					}
 					
-					if((range2-moveCost)<0.0f)
+					if((rangeLeft-moveCost)<0.0f)
 					{
 						continue;
 					}
@@ -317,7 +317,7 @@ public class TileNode : MonoBehaviour
 					{			
 						if(!range.ContainsKey(neighbour))
 						{
-							range.Add(neighbour, range2-moveCost);
+							range.Add(neighbour, rangeLeft-moveCost);
 						}
 					}
 
@@ -348,7 +348,7 @@ public class TileNode : MonoBehaviour
 					{
 						if(addPathNode)
 							pathableNode.Add(neighbour);
-						queue.Add(neighbour, range2-moveCost);
+						queue.Add(neighbour, rangeLeft-moveCost);
 						compList.Clear();
 						foreach(KeyValuePair<TileNode,float> comp in queue)
 						{
@@ -388,16 +388,16 @@ public class TileNode : MonoBehaviour
 		while(queue.Count>0)
 		{
 			TileNode first = null; //This is like this for compiler
-			foreach(KeyValuePair<TileNode,float> ram in queue)
+			foreach(KeyValuePair<TileNode,float> entry in queue)
 			{
-				if(first == null || ram.Value > queue[first])
+				if(first == null || entry.Value > queue[first])
 				{
-					first = ram.Key;
+					first = entry.Key;
 				}
 			}
 			
 			queue.Remove(first);
-			float range2 = range[first];
+			float rangeLeft = range[first];
 			foreach(TileNode neighbour in first.nodeLinks)
 			{
 				bool includeThisNode = true;
@@ -419,13 +419,13 @@ public class TileNode : MonoBehaviour
 
 				float moveCost = 1.0f;
 
-				if((range2-moveCost)<0.0f)
+				if((rangeLeft-moveCost)<0.0f)
 				{
 					continue;
 				}
 				if(!range.ContainsKey(neighbour))
 				{
-					range.Add(neighbour, range2-moveCost);
+					range.Add(neighbour, rangeLeft-moveCost);
 				}
 				
 				Troop troop = neighbour.GetUnitInLevel(TileNode.TileType.LandUnit) as Troop;
@@ -473,7 +473,7 @@ public class TileNode : MonoBehaviour
 						pathableNode.Add(neighbour);
 					}
 					
-					queue.Add(neighbour, range2-moveCost);
+					queue.Add(neighbour, rangeLeft-moveCost);
 				}
 			}
 		}
@@ -541,7 +541,7 @@ public class TileNode : MonoBehaviour
 			
 			queue.Remove(first);
 
-			float range2 = range[first];
+			float rangeLeft = range[first];
 			foreach(TileNode neighbour in first.nodeLinks)
 			{
 				if(!neighbour)
@@ -573,7 +573,7 @@ public class TileNode : MonoBehaviour
 					moveCost = 1.0f;
 				}
 				
-				if((range2-moveCost)<0.0f)
+				if((rangeLeft-moveCost)<0.0f)
 				{
 					BorderListChecker(first, ref borderUnits, ref linkedPath, team);
 					continue;
@@ -582,7 +582,7 @@ public class TileNode : MonoBehaviour
 				{			
 					if(!range.ContainsKey(neighbour))
 					{
-						range.Add(neighbour, range2-moveCost);
+						range.Add(neighbour, rangeLeft-moveCost);
 					}
 				}
 				
@@ -639,7 +639,7 @@ public class TileNode : MonoBehaviour
 					}
 
 					//Add linked
-						queue.Add(neighbour, range2-moveCost);
+						queue.Add(neighbour, rangeLeft-moveCost);
 						compList.Clear();
 						foreach(KeyValuePair<TileNode,float> comp in queue)
 						{
@@ -675,7 +675,7 @@ public class TileNode : MonoBehaviour
 			
 			queue.Remove(first);
 
-			float range2 = range[first];
+			float rangeLeft = range[first];
 			foreach(TileNode neighborNode in first.nodeLinks)
 			{
 				bool includeThisNode = true;
@@ -694,7 +694,7 @@ public class TileNode : MonoBehaviour
 				
 				moveCost = 1.0f;
 				
-				if((range2-moveCost)<0.0f)
+				if((rangeLeft-moveCost)<0.0f)
 				{
 					continue;
 				}
@@ -702,7 +702,7 @@ public class TileNode : MonoBehaviour
 				{			
 					if(!range.ContainsKey(neighborNode))
 					{
-						range.Add(neighborNode, range2-moveCost);
+						range.Add(neighborNode, rangeLeft-moveCost);
 					}
 				}
 
@@ -763,7 +763,7 @@ public class TileNode : MonoBehaviour
 					{
 						pathable.Add(neighborNode);
 					}
-					queue.Add(neighborNode, range2-moveCost);
+					queue.Add(neighborNode, rangeLeft-moveCost);
 					compList.Clear();
 					foreach(KeyValuePair<TileNode,float> comp in queue)
 					{
