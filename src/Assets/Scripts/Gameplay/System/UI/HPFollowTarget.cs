@@ -59,16 +59,16 @@ public class HPFollowTarget : UIFollowTarget
 			
 			if(unit.Health == unit.MaxHealth)
 			{
-				foreach (Transform thing in transform)
+				foreach (Transform child in transform)
 				{
-					thing.gameObject.SetActive(false);
+					child.gameObject.SetActive(false);
 				}
 			}
 			else
 			{
-				foreach (Transform thing in transform)
+				foreach (Transform child in transform)
 				{
-					thing.gameObject.SetActive(true);
+					child.gameObject.SetActive(true);
 				}
 			}
 			//resize end
@@ -105,9 +105,9 @@ public class HPFollowTarget : UIFollowTarget
 	}
 	private bool isOnBuilding(Unit p_unit)
 	{
-		foreach(Building thing in buildings)
+		foreach(Building building in buildings)
 		{
-			if(p_unit.node == thing.node)
+			if(p_unit.node == building.node)
 			{
 				return true;
 			}
